@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using DRARITEC.Crafties.Audio;
+
+namespace DRARITEC.Crafties.CharEditor
+{
+    public class PanelTiles : MonoBehaviour
+    {
+        [SerializeField]
+        private List<GameObject> _tilesGoList;
+
+        public event Action<TileType, Transform> OnChangeTile;
+
+        public void Start()
+        {
+            foreach (var tile in _tilesGoList)
+            {
+                UIEventListener.Get(tile).onPress += OnTilePressed;
+            }
+        }
+
+        public void OnDisable()
+        {
+            foreach (var tile in _tilesGoList)
+            {
+                UIEventListener.Get(tile).onPress -= OnTilePressed;
+            }
+        }
+
+        private void OnTilePressed(GameObject go, bool state)
+        {
+            if (state)
+            {
+                if (this.OnChangeTile != null)
+                    this.OnChangeTile(go.GetComponent<PanelTileContainer>()._tileType, go.transform);
+                Sound.TextureApply.Play();
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using Mopsicus.Plugins.GVClient;
+using UnityEngine;
+using UnityDI;
+
+namespace DRARITEC.Crafties.InApp
+{
+    [Serializable]
+    public class InAppInfo
+    {
+        public string PurchaseObj;
+        public string PurchaseIdendificator;
+    }
+}

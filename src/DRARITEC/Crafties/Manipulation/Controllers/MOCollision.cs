@@ -1,0 +1,51 @@
+using UnityEngine;
+
+namespace DRARITEC.Crafties.Manipulation.Controllers
+{
+	public partial class MOCollision
+	{
+		private readonly GameObject _collision;
+		private readonly GameObject _stand;
+
+		private MODragState _isDraging;
+		private bool _isAttached;
+
+		public MOCollision(GameObject collision, GameObject stand)
+		{
+			_collision = collision;
+			_stand = stand;
+		}
+
+		public MODragState IsDrag
+		{
+			private get { return _isDraging; }
+			set
+			{
+				_isDraging = value;
+
+				if (!_isAttached)
+					Stand.SetActive(_isDraging != MODragState.MainCamera);
+				Collision.SetActive(_isDraging != MODragState.DragCamera);
+			}
+		}
+
+		public bool IsAttached
+		{
+			set
+			{
+				_isAttached = value;
+				Stand.SetActive(!_isAttached);
+			}
+		}
+
+		public GameObject Stand
+		{
+			get { return _stand; }
+		}
+
+		public GameObject Collision
+		{
+			get { return _collision; }
+		}
+	}
+}

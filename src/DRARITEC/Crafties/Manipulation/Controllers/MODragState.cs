@@ -1,0 +1,13 @@
+using System;
+
+namespace DRARITEC.Crafties.Manipulation.Controllers
+{
+	[Serializable]
+	public enum MODragState
+	{
+		MainCamera,
+		InHere,
+		StartMainCamera,
+		DragCamera
+	}
+}

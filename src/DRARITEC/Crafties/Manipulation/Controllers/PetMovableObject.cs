@@ -1,0 +1,10 @@
+using UnityDI;
+using UnityEngine;
+
+namespace DRARITEC.Crafties.Manipulation.Controllers
+{
+	public class PetMovableObject : MovableObject
+	{
+
+	}
+}

@@ -1,0 +1,20 @@
+using System;
+using DRARITEC.Crafties.Animation;
+using DRARITEC.Crafties.Manipulation.StatesContainers;
+
+namespace DRARITEC.Crafties.Manipulation.Controllers
+{
+    public class WateringCanController : InteractiveObjectController
+    {
+        public override void Awake()
+        {
+            base.Awake();
+            var anim = GetComponentInParent<SingleActionAnimationController>();
+            var liquidContainer = GetComponent<LiquidContainer>();
+
+            Action onAnimStart = () => liquidContainer.ClearState();
+
+            anim.OnAnimationStart += onAnimStart;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace DRARITEC.Crafties.UI
+{
+	[Serializable]
+	public class CharInfo
+	{
+		public string Name;
+		public string OriginalScene;
+	}
+}

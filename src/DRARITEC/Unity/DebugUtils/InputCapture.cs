@@ -1,0 +1,16 @@
+using UnityEngine;
+
+namespace DRARITEC.Unity.DebugUtils
+{
+	public class InputCapture : MonoBehaviour
+	{
+
+	  public InputCapture ()
+	  {
+	  }
+
+    public static void AddHandler(KeyCode k, System.Action a)
+    {
+    }
+	}
+}

@@ -1,0 +1,21 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+public class DictionaryFriendlyContractResolver : CamelCasePropertyNamesContractResolver
+{
+    protected override JsonContract CreateContract(Type objectType)
+    {
+        if (objectType.IsGenericType && objectType.GetGenericTypeDefinition() == typeof (IDictionary<,>))
+        {
+            return new JsonArrayContract(objectType);
+        }
+
+        var iDictionaryType = objectType.GetInterfaces().Any(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof (IDictionary<,>));
+
+        return iDictionaryType ? new JsonArrayContract(objectType) : base.CreateContract(objectType);
+    }
+}

@@ -1,0 +1,12 @@
+namespace ParadoxNotion
+{
+	/// <summary>
+	/// Down is zero, so an unset PressTypes field means Down.
+	/// </summary>
+	public enum PressTypes
+	{
+		Down,
+		Up,
+		Pressed
+	}
+}

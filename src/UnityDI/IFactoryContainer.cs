@@ -1,0 +1,15 @@
+#region
+
+
+#endregion
+
+namespace UnityDI
+{
+	public interface IFactoryContainer
+	{
+		/// <summary>
+		/// BuildUp takes an untyped object, so any instance can be passed.
+		/// </summary>
+		void BuildUp(object obj);
+	}
+}
