@@ -1,5 +1,4 @@
 using System;
-using Mopsicus.Plugins.GVClient;
 using UnityEngine;
 using UnityDI;
 

@@ -1,0 +1,15 @@
+// Stands in for the GVClient billing SDK: its log level setting.
+namespace GVClient
+{
+    public enum LogLevel
+    {
+        All,
+        Warning,
+        Error
+    }
+
+    public static class Log
+    {
+        public static LogLevel Threshold = LogLevel.Warning;
+    }
+}

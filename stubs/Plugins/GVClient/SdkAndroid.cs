@@ -1,0 +1,105 @@
+// Stands in for the GVClient billing SDK on Android: no network and no store, so nothing is ever paid.
+using System.Collections.Generic;
+using GVClient.IAP;
+using GVClient.Push;
+using GVClient.RemoteContent;
+using UnityEngine;
+
+namespace GVClient.Android
+{
+    public static class SdkAndroid
+    {
+        private static readonly InAppPurchaseManagerAndroid _inAppPurchaseManager = new InAppPurchaseManagerAndroid();
+        private static readonly ContentManagerAndroid _contentManager = new ContentManagerAndroid();
+        private static readonly PushManagerAndroid _pushManager = new PushManagerAndroid();
+
+        public static float Timeout { get; set; }
+
+        public static string AppId { get; private set; }
+
+        public static string Url { get; private set; }
+
+        public static void SetAppId(string appId, string url)
+        {
+            AppId = appId;
+            Url = url;
+        }
+
+        public static IInAppPurchaseManager GetInAppPurchaseManager()
+        {
+            return _inAppPurchaseManager;
+        }
+
+        public static IContentManager GetContentManager()
+        {
+            return _contentManager;
+        }
+
+        public static IPushManager GetPushManager()
+        {
+            return _pushManager;
+        }
+    }
+
+    public static class SdkUtilsAndroid
+    {
+        public static bool IsNetworkAvailable()
+        {
+            return false;
+        }
+
+        public static bool IsHostReachable(string hostname)
+        {
+            return false;
+        }
+
+        public static void OpenFacebookPage(string pageId)
+        {
+            Application.OpenURL("https://www.facebook.com/" + pageId);
+        }
+    }
+
+    public class InAppPurchaseManagerAndroid : IInAppPurchaseManager
+    {
+        private const string StoreUnreachable = "Store unreachable";
+
+        /// <summary>What the store says was bought. The game never adds to it; only a test may.</summary>
+        public readonly List<IProduct> Purchased = new List<IProduct>();
+
+        /// <summary>Given at the SDK's setup, which this game does not call; a test may set it.</summary>
+        public IPurchaseListener PurchaseListener { get; set; }
+
+        public IProduct[] GetProducts()
+        {
+            // The catalogue comes from the store, which is unreachable.
+            return new IProduct[0];
+        }
+
+        public IProduct[] GetPurchasedNonConsumables()
+        {
+            return Purchased.ToArray();
+        }
+
+        public void LaunchPurchaseFlow(IProduct product)
+        {
+            Debug.Log("GVClient purchase flow: " + product + ": " + StoreUnreachable);
+            if (PurchaseListener != null)
+            {
+                PurchaseListener.OnPurchaseFailed(product, StoreUnreachable);
+            }
+        }
+
+        public void RestorePurchases(IRestorePurchaseListener listener)
+        {
+            listener.OnRestoreFailed(StoreUnreachable);
+        }
+    }
+
+    public class ContentManagerAndroid : IContentManager
+    {
+    }
+
+    public class PushManagerAndroid : IPushManager
+    {
+    }
+}
