@@ -46,7 +46,7 @@ public class UIScrollOnSwipe : MonoBehaviour
             if (Mathf.Abs(_distance) > ClickTreshold)
             {
                 // A rightward drag (positive distance) moves to the neighbour on the left.
-                _centerOnChild.CenterOnNearby((_distance > 0) ? UICenterOnChild.Side.left : UICenterOnChild.Side.right);
+                _centerOnChild.CenterOnNearby((_distance > 0) ? UICenterOnChild.Side.Left : UICenterOnChild.Side.Right);
             }
         }
 
