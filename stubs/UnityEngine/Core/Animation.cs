@@ -1,0 +1,333 @@
+// Stands in for the Unity engine: Animator and Animation keep their parameters and the state last played, and play nothing.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine
+{
+    public enum AnimatorControllerParameterType
+    {
+        Float = 1,
+        Int = 3,
+        Bool = 4,
+        Trigger = 9
+    }
+
+    public partial class AnimatorControllerParameter
+    {
+        public string name { get; set; }
+
+        public AnimatorControllerParameterType type { get; set; }
+
+        public int nameHash
+        {
+            get { return Animator.StringToHash(name); }
+        }
+    }
+
+    public partial struct AnimatorStateInfo
+    {
+        internal string _fullPath;
+        internal string _shortName;
+
+        public int fullPathHash
+        {
+            get { return Animator.StringToHash(_fullPath ?? ""); }
+        }
+
+        public int shortNameHash
+        {
+            get { return Animator.StringToHash(_shortName ?? ""); }
+        }
+
+        public int nameHash
+        {
+            get { return fullPathHash; }
+        }
+
+        public float normalizedTime { get; internal set; }
+
+        public float length { get; internal set; }
+
+        public float speed { get; internal set; }
+
+        public bool loop { get; internal set; }
+
+        public bool IsName(string name)
+        {
+            return name == _fullPath || name == _shortName;
+        }
+
+        public bool IsTag(string tag)
+        {
+            return false;
+        }
+    }
+
+    public partial class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+    }
+
+    public partial class AnimationClip : Object
+    {
+        public float length { get; set; } = 1f;
+
+        public WrapMode wrapMode { get; set; }
+    }
+
+    public partial class Animator : Behaviour
+    {
+        private readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
+        private string _state = "";
+        private float _stateTime;
+
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+        public float speed { get; set; } = 1f;
+
+        public bool applyRootMotion { get; set; }
+
+        /// <summary>The length of every state, in seconds: there are no clips to measure.</summary>
+        public float stateLength { get; set; } = 1f;
+
+        public AnimatorControllerParameter[] parameters
+        {
+            get
+            {
+                return _parameters.Select(p => new AnimatorControllerParameter
+                {
+                    name = p.Key,
+                    type = p.Value is float ? AnimatorControllerParameterType.Float : p.Value is int ? AnimatorControllerParameterType.Int : AnimatorControllerParameterType.Bool
+                }).ToArray();
+            }
+        }
+
+        public static int StringToHash(string name)
+        {
+            uint crc = 0xFFFFFFFF;
+            foreach (var b in Encoding.UTF8.GetBytes(name))
+            {
+                crc ^= b;
+                for (var k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+            }
+            return (int)~crc;
+        }
+
+        private T Get<T>(string name)
+        {
+            object value;
+            return _parameters.TryGetValue(name, out value) && value is T ? (T)value : default(T);
+        }
+
+        public void SetBool(string name, bool value)
+        {
+            _parameters[name] = value;
+        }
+
+        public bool GetBool(string name)
+        {
+            return Get<bool>(name);
+        }
+
+        public void SetFloat(string name, float value)
+        {
+            _parameters[name] = value;
+        }
+
+        public void SetFloat(string name, float value, float dampTime, float deltaTime)
+        {
+            _parameters[name] = value;
+        }
+
+        public float GetFloat(string name)
+        {
+            return Get<float>(name);
+        }
+
+        public void SetInteger(string name, int value)
+        {
+            _parameters[name] = value;
+        }
+
+        public int GetInteger(string name)
+        {
+            return Get<int>(name);
+        }
+
+        public void SetTrigger(string name)
+        {
+            _parameters[name] = true;
+        }
+
+        public void ResetTrigger(string name)
+        {
+            _parameters[name] = false;
+        }
+
+        public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
+        {
+            _state = stateName.Contains(".") ? stateName : "Base Layer." + stateName;
+            _stateTime = normalizedTime * stateLength;
+        }
+
+        public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = 0f)
+        {
+            Play(stateName, layer, normalizedTime);
+        }
+
+        public bool IsInTransition(int layerIndex)
+        {
+            return false;
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo
+            {
+                _fullPath = _state,
+                _shortName = _state.Substring(_state.LastIndexOf('.') + 1),
+                normalizedTime = stateLength > 0f ? _stateTime / stateLength : 0f,
+                length = stateLength,
+                speed = speed
+            };
+        }
+
+        public void Rebind()
+        {
+            _parameters.Clear();
+        }
+
+        public void Update(float deltaTime)
+        {
+            _stateTime += deltaTime * speed;
+        }
+
+        internal override void EngineUpdate()
+        {
+            Update(Time.deltaTime);
+        }
+    }
+
+    public partial class AnimationState
+    {
+        public string name { get; set; }
+
+        public bool enabled { get; set; }
+
+        public float weight { get; set; }
+
+        public float time { get; set; }
+
+        public float speed { get; set; } = 1f;
+
+        public float length { get; set; } = 1f;
+
+        public WrapMode wrapMode { get; set; }
+
+        public AnimationClip clip { get; set; }
+
+        public float normalizedTime
+        {
+            get { return length > 0f ? time / length : 0f; }
+            set { time = value * length; }
+        }
+    }
+
+    public enum PlayMode
+    {
+        StopSameLayer = 0,
+        StopAll = 4
+    }
+
+    public partial class Animation : Behaviour, IEnumerable
+    {
+        private readonly List<AnimationState> _states = new List<AnimationState>();
+
+        public AnimationClip clip { get; set; }
+
+        public bool playAutomatically { get; set; } = true;
+
+        public WrapMode wrapMode { get; set; }
+
+        public bool isPlaying
+        {
+            get { return _states.Any(s => s.enabled); }
+        }
+
+        public AnimationState this[string name]
+        {
+            get { return _states.FirstOrDefault(s => s.name == name); }
+        }
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            _states.RemoveAll(s => s.name == newName);
+            _states.Add(new AnimationState { name = newName, clip = clip, length = clip != null ? clip.length : 1f });
+        }
+
+        public bool Play()
+        {
+            return clip != null && Play(clip.name);
+        }
+
+        public bool Play(string animation)
+        {
+            return Play(animation, PlayMode.StopSameLayer);
+        }
+
+        public bool Play(string animation, PlayMode mode)
+        {
+            var state = this[animation];
+            if (state == null) return false;
+            foreach (var s in _states) s.enabled = false;
+            state.enabled = true;
+            state.weight = 1f;
+            state.time = 0f;
+            return true;
+        }
+
+        public bool IsPlaying(string name)
+        {
+            var state = this[name];
+            return state != null && state.enabled;
+        }
+
+        public void Stop()
+        {
+            foreach (var s in _states)
+            {
+                s.enabled = false;
+                s.time = 0f;
+            }
+        }
+
+        public void Stop(string name)
+        {
+            var state = this[name];
+            if (state == null) return;
+            state.enabled = false;
+            state.time = 0f;
+        }
+
+        public void Sample()
+        {
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return _states.ToArray().GetEnumerator();
+        }
+
+        internal override void EngineUpdate()
+        {
+            foreach (var s in _states.Where(s => s.enabled))
+            {
+                s.time += Time.deltaTime * s.speed;
+                if (s.wrapMode != WrapMode.Loop && s.time >= s.length) s.enabled = false;
+            }
+        }
+    }
+}

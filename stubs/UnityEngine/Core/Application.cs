@@ -1,0 +1,246 @@
+// Stands in for the Unity engine: Application, scene loading and AsyncOperation.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform
+    {
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13
+    }
+
+    public enum NetworkReachability
+    {
+        NotReachable,
+        ReachableViaCarrierDataNetwork,
+        ReachableViaLocalAreaNetwork
+    }
+
+    public partial class AsyncOperation : YieldInstruction
+    {
+        public bool isDone { get; internal set; }
+
+        public float progress
+        {
+            get { return isDone ? 1f : 0f; }
+        }
+
+        public bool allowSceneActivation { get; set; } = true;
+
+        public int priority { get; set; }
+    }
+
+    public static partial class Application
+    {
+        private static string _persistentDataPath;
+
+        public static bool isPlaying
+        {
+            get { return true; }
+        }
+
+        public static bool isEditor
+        {
+            get { return false; }
+        }
+
+        public static bool isMobilePlatform
+        {
+            get { return true; }
+        }
+
+        public static RuntimePlatform platform
+        {
+            get { return RuntimePlatform.Android; }
+        }
+
+        public static string version { get; set; } = "1.0";
+
+        public static string productName { get; set; } = "Game";
+
+        public static string bundleIdentifier { get; set; } = "com.example.game";
+
+        public static string identifier
+        {
+            get { return bundleIdentifier; }
+        }
+
+        public static int targetFrameRate { get; set; } = 60;
+
+        public static bool runInBackground { get; set; }
+
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+
+        public static NetworkReachability internetReachability
+        {
+            get { return NetworkReachability.NotReachable; }
+        }
+
+        /// <summary>Set from the environment variable UNITY_PERSISTENT_DATA_PATH, else a folder under the system's temp.</summary>
+        public static string persistentDataPath
+        {
+            get
+            {
+                if (_persistentDataPath == null)
+                {
+                    _persistentDataPath = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") ?? Path.Combine(Path.GetTempPath(), "game-data");
+                }
+                Directory.CreateDirectory(_persistentDataPath);
+                return _persistentDataPath;
+            }
+            set { _persistentDataPath = value; }
+        }
+
+        public static string temporaryCachePath
+        {
+            get
+            {
+                var path = Path.Combine(persistentDataPath, "cache");
+                Directory.CreateDirectory(path);
+                return path;
+            }
+        }
+
+        public static string dataPath
+        {
+            get { return AppContext.BaseDirectory; }
+        }
+
+        public static string streamingAssetsPath
+        {
+            get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
+        }
+
+        public static string loadedLevelName
+        {
+            get { return SceneLoader.LoadedName; }
+        }
+
+        public static int loadedLevel
+        {
+            get { return SceneLoader.LoadedIndex; }
+        }
+
+        public static int levelCount
+        {
+            get { return SceneLoader.Count; }
+        }
+
+        public static void LoadLevel(string name)
+        {
+            SceneLoader.Request(name);
+        }
+
+        public static void LoadLevel(int index)
+        {
+            SceneLoader.Request(SceneLoader.NameOf(index));
+        }
+
+        public static AsyncOperation LoadLevelAsync(string name)
+        {
+            return SceneLoader.Request(name);
+        }
+
+        public static AsyncOperation LoadLevelAsync(int index)
+        {
+            return SceneLoader.Request(SceneLoader.NameOf(index));
+        }
+
+        public static void OpenURL(string url)
+        {
+            Console.WriteLine("OpenURL: " + url);
+        }
+
+        public static void Quit()
+        {
+            EngineHost.Quit();
+        }
+    }
+
+    public enum SystemLanguage
+    {
+        English = 10,
+        French = 14,
+        German = 15,
+        Italian = 21,
+        Japanese = 22,
+        Portuguese = 28,
+        Russian = 30,
+        Spanish = 34,
+        Chinese = 6,
+        Unknown = 42
+    }
+
+    internal static class SceneLoader
+    {
+        private static readonly List<KeyValuePair<string, Action>> Builders = new List<KeyValuePair<string, Action>>();
+        private static string _pendingName;
+        private static AsyncOperation _pendingOperation;
+
+        internal static string LoadedName = "";
+        internal static int LoadedIndex;
+
+        internal static int Count
+        {
+            get { return Builders.Count; }
+        }
+
+        internal static void Reset()
+        {
+            Builders.Clear();
+            _pendingName = null;
+            _pendingOperation = null;
+            LoadedName = "";
+            LoadedIndex = 0;
+        }
+
+        internal static void Register(string name, Action builder)
+        {
+            Builders.RemoveAll(b => b.Key == name);
+            Builders.Add(new KeyValuePair<string, Action>(name, builder));
+        }
+
+        internal static string NameOf(int index)
+        {
+            return index >= 0 && index < Builders.Count ? Builders[index].Key : index.ToString();
+        }
+
+        internal static AsyncOperation Request(string name)
+        {
+            _pendingName = name;
+            _pendingOperation = new AsyncOperation();
+            return _pendingOperation;
+        }
+
+        internal static void ProcessPending()
+        {
+            if (_pendingName == null) return;
+            var name = _pendingName;
+            var operation = _pendingOperation;
+            _pendingName = null;
+            _pendingOperation = null;
+            Load(name);
+            operation.isDone = true;
+        }
+
+        /// <summary>Destroys what is not kept, builds the named scene and tells every script.</summary>
+        internal static void Load(string name)
+        {
+            foreach (var go in Engine.AllGameObjects())
+            {
+                if (go._transform._parent == null && !go._dontDestroyOnLoad) Engine.DestroyNow(go);
+            }
+            LoadedName = name;
+            LoadedIndex = Builders.FindIndex(b => b.Key == name);
+            Time.LevelLoaded();
+            var builder = Builders.FirstOrDefault(b => b.Key == name).Value;
+            if (builder != null) builder();
+            Engine.SendToAll("OnLevelWasLoaded", LoadedIndex);
+        }
+    }
+}

@@ -1,0 +1,136 @@
+// Stands in for the Unity engine: audio and particles, which keep their values and play nothing.
+namespace UnityEngine
+{
+    public partial class AudioClip : Object
+    {
+        public float length { get; set; }
+    }
+
+    public partial class AudioSource : Behaviour
+    {
+        public AudioClip clip { get; set; }
+
+        public float volume { get; set; } = 1f;
+
+        public float pitch { get; set; } = 1f;
+
+        public bool loop { get; set; }
+
+        public bool mute { get; set; }
+
+        public bool playOnAwake { get; set; } = true;
+
+        public bool isPlaying { get; private set; }
+
+        public float time { get; set; }
+
+        public void Play()
+        {
+            isPlaying = true;
+        }
+
+        public void Stop()
+        {
+            isPlaying = false;
+        }
+
+        public void Pause()
+        {
+            isPlaying = false;
+        }
+
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
+        {
+        }
+    }
+
+    public partial class AudioListener : Behaviour
+    {
+        public static float volume { get; set; } = 1f;
+
+        public static bool pause { get; set; }
+    }
+
+    public partial class ParticleSystem : Component
+    {
+        private bool _playing;
+
+        public bool isPlaying
+        {
+            get { return _playing; }
+        }
+
+        public bool isStopped
+        {
+            get { return !_playing; }
+        }
+
+        public bool loop { get; set; }
+
+        public float duration { get; set; } = 1f;
+
+        public bool playOnAwake { get; set; } = true;
+
+        public float startDelay { get; set; }
+
+        public float time { get; set; }
+
+        public int particleCount
+        {
+            get { return 0; }
+        }
+
+        public bool enableEmission { get; set; } = true;
+
+        public void Play()
+        {
+            Play(true);
+        }
+
+        public void Play(bool withChildren)
+        {
+            _playing = true;
+            _startedAt = Time.time;
+        }
+
+        public void Stop()
+        {
+            Stop(true);
+        }
+
+        public void Stop(bool withChildren)
+        {
+            _playing = false;
+        }
+
+        public void Pause()
+        {
+            _playing = false;
+        }
+
+        public void Clear()
+        {
+        }
+
+        public void Simulate(float t)
+        {
+        }
+
+        public void Emit(int count)
+        {
+        }
+
+        private float _startedAt;
+
+        /// <summary>A system is alive while it plays: looping, or within its duration.</summary>
+        public bool IsAlive()
+        {
+            return IsAlive(true);
+        }
+
+        public bool IsAlive(bool withChildren)
+        {
+            return _playing && (loop || Time.time - _startedAt < startDelay + duration);
+        }
+    }
+}

@@ -1,0 +1,342 @@
+// Stands in for the Unity engine: Input (touches, mouse, keys and gyro as the host feeds them), Screen and SystemInfo.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum TouchPhase
+    {
+        Began,
+        Moved,
+        Stationary,
+        Ended,
+        Canceled
+    }
+
+    public enum KeyCode
+    {
+        None = 0,
+        Backspace = 8,
+        Tab = 9,
+        Return = 13,
+        Escape = 27,
+        Space = 32,
+        Alpha0 = 48,
+        Alpha1 = 49,
+        Alpha2 = 50,
+        Alpha3 = 51,
+        A = 97,
+        D = 100,
+        R = 114,
+        S = 115,
+        W = 119,
+        UpArrow = 273,
+        DownArrow = 274,
+        RightArrow = 275,
+        LeftArrow = 276,
+        F1 = 282,
+        LeftShift = 304,
+        LeftControl = 306,
+        Mouse0 = 323,
+        Mouse1 = 324,
+        Mouse2 = 325,
+        Menu = 319
+    }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+
+        public Vector2 position { get; set; }
+
+        public Vector2 rawPosition { get; set; }
+
+        public Vector2 deltaPosition { get; set; }
+
+        public float deltaTime { get; set; }
+
+        public int tapCount { get; set; }
+
+        public TouchPhase phase { get; set; }
+    }
+
+    public partial class Gyroscope
+    {
+        public bool enabled { get; set; }
+
+        public Quaternion attitude { get; set; } = Quaternion.identity;
+
+        public Vector3 gravity { get; set; } = new Vector3(0f, 0f, -1f);
+
+        public Vector3 rotationRate { get; set; }
+
+        public Vector3 rotationRateUnbiased { get; set; }
+
+        public Vector3 userAcceleration { get; set; }
+
+        public float updateInterval { get; set; } = 1f / 60f;
+    }
+
+    public static partial class Input
+    {
+        private static readonly Dictionary<int, Touch> Next = new Dictionary<int, Touch>();
+        private static readonly Dictionary<int, Touch> Current = new Dictionary<int, Touch>();
+        private static readonly HashSet<KeyCode> KeysNext = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> KeysNow = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> KeysBefore = new HashSet<KeyCode>();
+        private static Vector2 _mouseNext;
+        private static Vector3 _mouse;
+        private static Vector3 _lastMouse;
+
+        public static Gyroscope gyro { get; private set; } = new Gyroscope();
+
+        public static bool multiTouchEnabled { get; set; } = true;
+
+        public static bool simulateMouseWithTouches { get; set; } = true;
+
+        public static bool touchSupported
+        {
+            get { return true; }
+        }
+
+        public static Vector3 acceleration { get; set; } = new Vector3(0f, 0f, -1f);
+
+        public static Touch[] touches
+        {
+            get { return Current.Values.OrderBy(t => t.fingerId).ToArray(); }
+        }
+
+        public static int touchCount
+        {
+            get { return Current.Count; }
+        }
+
+        public static Touch GetTouch(int index)
+        {
+            return touches[index];
+        }
+
+        public static Vector3 mousePosition
+        {
+            get { return _mouse; }
+        }
+
+        public static Vector2 mouseScrollDelta { get; set; }
+
+        public static bool anyKey
+        {
+            get { return KeysNow.Count > 0 || touchCount > 0; }
+        }
+
+        public static bool anyKeyDown
+        {
+            get { return KeysNow.Except(KeysBefore).Any(); }
+        }
+
+        public static bool GetKey(KeyCode key)
+        {
+            return KeysNow.Contains(key);
+        }
+
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return KeysNow.Contains(key) && !KeysBefore.Contains(key);
+        }
+
+        public static bool GetKeyUp(KeyCode key)
+        {
+            return !KeysNow.Contains(key) && KeysBefore.Contains(key);
+        }
+
+        public static bool GetMouseButton(int button)
+        {
+            return GetKey(KeyCode.Mouse0 + button);
+        }
+
+        public static bool GetMouseButtonDown(int button)
+        {
+            return GetKeyDown(KeyCode.Mouse0 + button);
+        }
+
+        public static bool GetMouseButtonUp(int button)
+        {
+            return GetKeyUp(KeyCode.Mouse0 + button);
+        }
+
+        public static float GetAxis(string axisName)
+        {
+            if (axisName == "Mouse X") return _mouse.x - _lastMouse.x;
+            if (axisName == "Mouse Y") return _mouse.y - _lastMouse.y;
+            return 0f;
+        }
+
+        #region Host feed
+
+        internal static void Reset()
+        {
+            Next.Clear();
+            Current.Clear();
+            KeysNext.Clear();
+            KeysNow.Clear();
+            KeysBefore.Clear();
+            _mouseNext = Vector2.zero;
+            _mouse = _lastMouse = Vector3.zero;
+            gyro = new Gyroscope();
+        }
+
+        internal static void SetTouch(TouchPhase phase, Vector2 position, int fingerId)
+        {
+            Touch previous;
+            var known = Current.TryGetValue(fingerId, out previous);
+            Next[fingerId] = new Touch
+            {
+                fingerId = fingerId,
+                phase = phase,
+                position = position,
+                rawPosition = position,
+                deltaPosition = known && phase != TouchPhase.Began ? position - previous.position : Vector2.zero,
+                deltaTime = Time.Step,
+                tapCount = 1
+            };
+        }
+
+        internal static void ClearTouches()
+        {
+            Next.Clear();
+            Current.Clear();
+        }
+
+        internal static void SetKey(KeyCode key, bool down)
+        {
+            if (down) KeysNext.Add(key);
+            else KeysNext.Remove(key);
+        }
+
+        internal static void SetMouse(Vector2 position, bool button0)
+        {
+            _mouseNext = position;
+            SetKey(KeyCode.Mouse0, button0);
+        }
+
+        internal static void BeginFrame()
+        {
+            foreach (var pair in Next) Current[pair.Key] = pair.Value;
+            Next.Clear();
+            KeysBefore.Clear();
+            KeysBefore.UnionWith(KeysNow);
+            KeysNow.Clear();
+            KeysNow.UnionWith(KeysNext);
+            _lastMouse = _mouse;
+            _mouse = _mouseNext;
+        }
+
+        /// <summary>An ended touch leaves; one that was not fed again stays where it is.</summary>
+        internal static void EndFrame()
+        {
+            foreach (var touch in Current.Values.ToArray())
+            {
+                if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
+                {
+                    Current.Remove(touch.fingerId);
+                }
+                else
+                {
+                    var stationary = touch;
+                    stationary.phase = TouchPhase.Stationary;
+                    stationary.deltaPosition = Vector2.zero;
+                    Current[touch.fingerId] = stationary;
+                }
+            }
+        }
+
+        #endregion
+    }
+
+    public enum ScreenOrientation
+    {
+        Unknown,
+        Portrait,
+        PortraitUpsideDown,
+        LandscapeLeft,
+        LandscapeRight,
+        AutoRotation,
+        Landscape = 3
+    }
+
+    public struct Resolution
+    {
+        public int width { get; set; }
+
+        public int height { get; set; }
+
+        public int refreshRate { get; set; }
+    }
+
+    public static partial class Screen
+    {
+        public static int width { get; private set; } = 1280;
+
+        public static int height { get; private set; } = 720;
+
+        public static float dpi { get; internal set; } = 160f;
+
+        public static bool fullScreen { get; set; } = true;
+
+        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
+
+        public static int sleepTimeout { get; set; }
+
+        public static bool autorotateToPortrait { get; set; }
+
+        public static bool autorotateToPortraitUpsideDown { get; set; }
+
+        public static bool autorotateToLandscapeLeft { get; set; } = true;
+
+        public static bool autorotateToLandscapeRight { get; set; } = true;
+
+        public static Resolution currentResolution
+        {
+            get { return new Resolution { width = width, height = height, refreshRate = 60 }; }
+        }
+
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            Screen.width = width;
+            Screen.height = height;
+            fullScreen = fullscreen;
+        }
+    }
+
+    public static partial class SystemInfo
+    {
+        public static int systemMemorySize
+        {
+            get { return 2048; }
+        }
+
+        public static int graphicsMemorySize
+        {
+            get { return 512; }
+        }
+
+        public static string deviceUniqueIdentifier
+        {
+            get { return "0000000000000000"; }
+        }
+
+        public static string deviceModel
+        {
+            get { return "Stand-in device"; }
+        }
+
+        public static string operatingSystem
+        {
+            get { return "Android OS"; }
+        }
+
+        public static int maxTextureSize
+        {
+            get { return 4096; }
+        }
+    }
+}

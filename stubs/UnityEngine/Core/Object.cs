@@ -1,0 +1,208 @@
+// Stands in for the Unity engine: the base of every engine object, with Unity's null for destroyed ones.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    [Flags]
+    public enum HideFlags
+    {
+        None = 0,
+        HideInHierarchy = 1,
+        HideInInspector = 2,
+        DontSaveInEditor = 4,
+        NotEditable = 8,
+        DontSaveInBuild = 16,
+        DontUnloadUnusedAsset = 32,
+        DontSave = 52,
+        HideAndDontSave = 61
+    }
+
+    public partial class Object
+    {
+        private static int _nextId;
+        internal int _instanceId = ++_nextId;
+        private string _name = "";
+        internal bool _destroyed;
+
+        public string name
+        {
+            get { return _name; }
+            set { _name = value ?? ""; }
+        }
+
+        public HideFlags hideFlags { get; set; }
+
+        public int GetInstanceID()
+        {
+            return _instanceId;
+        }
+
+        public override int GetHashCode()
+        {
+            return _instanceId;
+        }
+
+        public override bool Equals(object other)
+        {
+            var o = other as Object;
+            if (o == null && other != null) return false;
+            return this == o;
+        }
+
+        public override string ToString()
+        {
+            return name + " (" + GetType().FullName + ")";
+        }
+
+        public static implicit operator bool(Object exists)
+        {
+            return !ReferenceEquals(exists, null) && !exists._destroyed;
+        }
+
+        public static bool operator ==(Object x, Object y)
+        {
+            var xNull = ReferenceEquals(x, null) || x._destroyed;
+            var yNull = ReferenceEquals(y, null) || y._destroyed;
+            if (xNull || yNull) return xNull && yNull;
+            return ReferenceEquals(x, y);
+        }
+
+        public static bool operator !=(Object x, Object y)
+        {
+            return !(x == y);
+        }
+
+        public static void Destroy(Object obj)
+        {
+            Destroy(obj, 0f);
+        }
+
+        public static void Destroy(Object obj, float t)
+        {
+            if (obj == null) return;
+            Engine.ScheduleDestroy(obj, t);
+        }
+
+        public static void DestroyObject(Object obj)
+        {
+            Destroy(obj);
+        }
+
+        public static void DestroyObject(Object obj, float t)
+        {
+            Destroy(obj, t);
+        }
+
+        public static void DestroyImmediate(Object obj)
+        {
+            DestroyImmediate(obj, false);
+        }
+
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        {
+            if (obj == null) return;
+            Engine.DestroyNow(obj);
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            var go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go != null) go.transform.root.gameObject._dontDestroyOnLoad = true;
+        }
+
+        internal virtual void OnDestroyed()
+        {
+            _destroyed = true;
+        }
+
+        #region Instantiate
+
+        public static Object Instantiate(Object original)
+        {
+            return Cloner.Clone(original, null, null, null, false);
+        }
+
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            return Cloner.Clone(original, position, rotation, null, false);
+        }
+
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
+        {
+            return Cloner.Clone(original, position, rotation, parent, true);
+        }
+
+        public static Object Instantiate(Object original, Transform parent)
+        {
+            return Cloner.Clone(original, null, null, parent, false);
+        }
+
+        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
+        {
+            return Cloner.Clone(original, null, null, parent, instantiateInWorldSpace);
+        }
+
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return (T)Instantiate((Object)original);
+        }
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            return (T)Instantiate((Object)original, position, rotation);
+        }
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+        {
+            return (T)Instantiate((Object)original, position, rotation, parent);
+        }
+
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            return (T)Instantiate((Object)original, parent);
+        }
+
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
+        {
+            return (T)Instantiate((Object)original, parent, worldPositionStays);
+        }
+
+        #endregion
+
+        #region Find
+
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            return (T)FindObjectOfType(typeof(T));
+        }
+
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
+        }
+
+        public static Object FindObjectOfType(Type type)
+        {
+            return FindObjectsOfType(type).FirstOrDefault();
+        }
+
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            var result = new List<Object>();
+            foreach (var go in Engine.AllGameObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                if (type.IsInstanceOfType(go)) result.Add(go);
+                foreach (var c in go._components)
+                {
+                    if (!c._destroyed && type.IsInstanceOfType(c)) result.Add(c);
+                }
+            }
+            return result.ToArray();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,320 @@
+// Stands in for the Unity engine: renderers, materials, shaders, GL and Gizmos, which keep their values and draw nothing.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public partial class Shader : Object
+    {
+        public static Shader Find(string name)
+        {
+            return new Shader { name = name };
+        }
+
+        public int renderQueue { get; set; } = 2000;
+
+        public static int PropertyToID(string name)
+        {
+            return Animator.StringToHash(name);
+        }
+    }
+
+    public partial class Material : Object
+    {
+        private readonly Dictionary<string, object> _properties = new Dictionary<string, object>();
+
+        public Material(Shader shader)
+        {
+            this.shader = shader;
+        }
+
+        public Material(Material source)
+        {
+            shader = source.shader;
+            renderQueue = source.renderQueue;
+            foreach (var pair in source._properties) _properties[pair.Key] = pair.Value;
+            name = source.name;
+        }
+
+        public Shader shader { get; set; }
+
+        public int renderQueue { get; set; } = -1;
+
+        public Color color
+        {
+            get { return GetColor("_Color"); }
+            set { SetColor("_Color", value); }
+        }
+
+        public Texture mainTexture
+        {
+            get { return GetTexture("_MainTex"); }
+            set { SetTexture("_MainTex", value); }
+        }
+
+        public Vector2 mainTextureOffset
+        {
+            get { return GetTextureOffset("_MainTex"); }
+            set { SetTextureOffset("_MainTex", value); }
+        }
+
+        public Vector2 mainTextureScale
+        {
+            get { return GetTextureScale("_MainTex"); }
+            set { SetTextureScale("_MainTex", value); }
+        }
+
+        private T Get<T>(string key, T fallback)
+        {
+            object value;
+            return _properties.TryGetValue(key, out value) && value is T ? (T)value : fallback;
+        }
+
+        public bool HasProperty(string propertyName)
+        {
+            return true;
+        }
+
+        public Color GetColor(string propertyName)
+        {
+            return Get(propertyName, Color.white);
+        }
+
+        public void SetColor(string propertyName, Color value)
+        {
+            _properties[propertyName] = value;
+        }
+
+        public float GetFloat(string propertyName)
+        {
+            return Get(propertyName, 0f);
+        }
+
+        public void SetFloat(string propertyName, float value)
+        {
+            _properties[propertyName] = value;
+        }
+
+        public int GetInt(string propertyName)
+        {
+            return (int)GetFloat(propertyName);
+        }
+
+        public void SetInt(string propertyName, int value)
+        {
+            SetFloat(propertyName, value);
+        }
+
+        public Texture GetTexture(string propertyName)
+        {
+            return Get<Texture>(propertyName, null);
+        }
+
+        public void SetTexture(string propertyName, Texture value)
+        {
+            _properties[propertyName] = value;
+        }
+
+        public Vector2 GetTextureOffset(string propertyName)
+        {
+            return Get(propertyName + "_ST_Offset", Vector2.zero);
+        }
+
+        public void SetTextureOffset(string propertyName, Vector2 offset)
+        {
+            _properties[propertyName + "_ST_Offset"] = offset;
+        }
+
+        public Vector2 GetTextureScale(string propertyName)
+        {
+            return Get(propertyName + "_ST_Scale", Vector2.one);
+        }
+
+        public void SetTextureScale(string propertyName, Vector2 scale)
+        {
+            _properties[propertyName + "_ST_Scale"] = scale;
+        }
+
+        public void SetVector(string propertyName, Vector4 vector)
+        {
+            _properties[propertyName] = vector;
+        }
+
+        public Vector4 GetVector(string propertyName)
+        {
+            return Get(propertyName, Vector4.zero);
+        }
+
+        public void CopyPropertiesFromMaterial(Material mat)
+        {
+            foreach (var pair in mat._properties) _properties[pair.Key] = pair.Value;
+        }
+    }
+
+    /// <summary>A renderer keeps its materials; its own material is copied from the shared one on first use, as the engine does.</summary>
+    public partial class Renderer : Component
+    {
+        private Material[] _sharedMaterials = new Material[0];
+        private bool _instanced;
+
+        public bool enabled { get; set; } = true;
+
+        public bool isVisible
+        {
+            get { return enabled && gameObject.activeInHierarchy; }
+        }
+
+        public int sortingOrder { get; set; }
+
+        public string sortingLayerName { get; set; } = "Default";
+
+        public int sortingLayerID { get; set; }
+
+        public bool receiveShadows { get; set; } = true;
+
+        public Bounds bounds
+        {
+            get { return new Bounds(transform.position, transform.lossyScale); }
+        }
+
+        public Material sharedMaterial
+        {
+            get { return _sharedMaterials.Length > 0 ? _sharedMaterials[0] : null; }
+            set { sharedMaterials = new[] { value }; }
+        }
+
+        public Material[] sharedMaterials
+        {
+            get { return (Material[])_sharedMaterials.Clone(); }
+            set
+            {
+                _sharedMaterials = (Material[])value.Clone();
+                _instanced = false;
+            }
+        }
+
+        public Material material
+        {
+            get
+            {
+                var m = materials;
+                return m.Length > 0 ? m[0] : null;
+            }
+            set { materials = new[] { value }; }
+        }
+
+        public Material[] materials
+        {
+            get
+            {
+                if (!_instanced)
+                {
+                    for (var i = 0; i < _sharedMaterials.Length; i++)
+                    {
+                        if (_sharedMaterials[i] != null) _sharedMaterials[i] = new Material(_sharedMaterials[i]) { name = _sharedMaterials[i].name + " (Instance)" };
+                    }
+                    _instanced = true;
+                }
+                return (Material[])_sharedMaterials.Clone();
+            }
+            set
+            {
+                _sharedMaterials = (Material[])value.Clone();
+                _instanced = true;
+            }
+        }
+    }
+
+    public partial class MeshRenderer : Renderer
+    {
+    }
+
+    public partial class SkinnedMeshRenderer : Renderer
+    {
+    }
+
+    public partial class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+
+        public Color color { get; set; } = Color.white;
+    }
+
+    public static partial class GL
+    {
+        public const int TRIANGLES = 4;
+        public const int TRIANGLE_STRIP = 5;
+        public const int QUADS = 7;
+        public const int LINES = 1;
+
+        public static void PushMatrix()
+        {
+        }
+
+        public static void PopMatrix()
+        {
+        }
+
+        public static void LoadPixelMatrix()
+        {
+        }
+
+        public static void LoadOrtho()
+        {
+        }
+
+        public static void Begin(int mode)
+        {
+        }
+
+        public static void End()
+        {
+        }
+
+        public static void Vertex(Vector3 v)
+        {
+        }
+
+        public static void Vertex3(float x, float y, float z)
+        {
+        }
+
+        public static void Color(Color c)
+        {
+        }
+
+        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor)
+        {
+        }
+    }
+
+    public static partial class Gizmos
+    {
+        public static Color color { get; set; }
+
+        public static Matrix4x4 matrix { get; set; }
+
+        public static void DrawLine(Vector3 from, Vector3 to)
+        {
+        }
+
+        public static void DrawWireCube(Vector3 center, Vector3 size)
+        {
+        }
+
+        public static void DrawCube(Vector3 center, Vector3 size)
+        {
+        }
+
+        public static void DrawSphere(Vector3 center, float radius)
+        {
+        }
+
+        public static void DrawWireSphere(Vector3 center, float radius)
+        {
+        }
+
+        public static void DrawRay(Vector3 from, Vector3 direction)
+        {
+        }
+    }
+}

@@ -1,0 +1,417 @@
+// Stands in for the Unity engine: textures with real pixels (PNG through StbImageSharp and StbImageWriteSharp); render targets and the camera feed are plain.
+using System;
+using System.IO;
+using StbImageSharp;
+using StbImageWriteSharp;
+
+namespace UnityEngine
+{
+    public enum TextureFormat
+    {
+        Alpha8 = 1,
+        ARGB4444 = 2,
+        RGB24 = 3,
+        RGBA32 = 4,
+        ARGB32 = 5,
+        RGB565 = 7
+    }
+
+    public enum FilterMode
+    {
+        Point,
+        Bilinear,
+        Trilinear
+    }
+
+    public enum TextureWrapMode
+    {
+        Repeat,
+        Clamp,
+        Mirror
+    }
+
+    public enum RenderTextureFormat
+    {
+        ARGB32 = 0,
+        Depth = 1,
+        Default = 7
+    }
+
+    public enum RenderTextureReadWrite
+    {
+        Default,
+        Linear,
+        sRGB
+    }
+
+    public partial class Texture : Object
+    {
+        public virtual int width { get; set; }
+
+        public virtual int height { get; set; }
+
+        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+
+        public TextureWrapMode wrapMode { get; set; }
+
+        public int anisoLevel { get; set; } = 1;
+
+        public float mipMapBias { get; set; }
+    }
+
+    public partial class Texture2D : Texture
+    {
+        private Color32[] _pixels;
+
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
+        {
+        }
+
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap)
+        {
+            Allocate(width, height);
+            this.format = format;
+        }
+
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height, format, mipmap)
+        {
+        }
+
+        public TextureFormat format { get; private set; }
+
+        public int mipmapCount
+        {
+            get { return 1; }
+        }
+
+        private void Allocate(int w, int h)
+        {
+            base.width = w;
+            base.height = h;
+            _pixels = new Color32[w * h];
+        }
+
+        public override int width
+        {
+            get { return base.width; }
+            set { }
+        }
+
+        public override int height
+        {
+            get { return base.height; }
+            set { }
+        }
+
+        public Color GetPixel(int x, int y)
+        {
+            x = Mathf.Clamp(x, 0, width - 1);
+            y = Mathf.Clamp(y, 0, height - 1);
+            return _pixels[y * width + x];
+        }
+
+        public Color GetPixelBilinear(float u, float v)
+        {
+            return GetPixel(Mathf.FloorToInt(u * width), Mathf.FloorToInt(v * height));
+        }
+
+        public void SetPixel(int x, int y, Color color)
+        {
+            if (x < 0 || y < 0 || x >= width || y >= height) return;
+            _pixels[y * width + x] = color;
+        }
+
+        public Color[] GetPixels()
+        {
+            return GetPixels(0, 0, width, height);
+        }
+
+        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+        {
+            var result = new Color[blockWidth * blockHeight];
+            for (var j = 0; j < blockHeight; j++)
+            {
+                for (var i = 0; i < blockWidth; i++) result[j * blockWidth + i] = _pixels[(y + j) * width + x + i];
+            }
+            return result;
+        }
+
+        public void SetPixels(Color[] colors)
+        {
+            SetPixels(0, 0, width, height, colors);
+        }
+
+        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
+        {
+            for (var j = 0; j < blockHeight; j++)
+            {
+                for (var i = 0; i < blockWidth; i++) _pixels[(y + j) * width + x + i] = colors[j * blockWidth + i];
+            }
+        }
+
+        public Color32[] GetPixels32()
+        {
+            return (Color32[])_pixels.Clone();
+        }
+
+        public void SetPixels32(Color32[] colors)
+        {
+            Array.Copy(colors, _pixels, Math.Min(colors.Length, _pixels.Length));
+        }
+
+        public void Apply()
+        {
+        }
+
+        public void Apply(bool updateMipmaps)
+        {
+        }
+
+        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
+        {
+        }
+
+        public bool Resize(int width, int height)
+        {
+            Allocate(width, height);
+            return true;
+        }
+
+        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
+        {
+            this.format = format;
+            return Resize(width, height);
+        }
+
+        /// <summary>Copies from the active render target, which the engine leaves blank.</summary>
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            ReadPixels(source, destX, destY, true);
+        }
+
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
+        {
+            var target = RenderTexture.active;
+            for (var y = 0; y < (int)source.height; y++)
+            {
+                for (var x = 0; x < (int)source.width; x++)
+                {
+                    var color = target != null ? target.GetPixel((int)source.x + x, (int)source.y + y) : new Color32(0, 0, 0, 255);
+                    SetPixel(destX + x, destY + y, color);
+                }
+            }
+        }
+
+        /// <summary>Loads a PNG or JPG; the texture takes the image's size. Rows are stored bottom-up, as the engine does.</summary>
+        public bool LoadImage(byte[] data)
+        {
+            ImageResult image;
+            try
+            {
+                image = ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha);
+            }
+            catch (Exception)
+            {
+                Allocate(8, 8);
+                for (var i = 0; i < _pixels.Length; i++) _pixels[i] = new Color32(255, 0, 255, 255);
+                return false;
+            }
+            Allocate(image.Width, image.Height);
+            for (var y = 0; y < image.Height; y++)
+            {
+                for (var x = 0; x < image.Width; x++)
+                {
+                    var src = ((image.Height - 1 - y) * image.Width + x) * 4;
+                    _pixels[y * image.Width + x] = new Color32(image.Data[src], image.Data[src + 1], image.Data[src + 2], image.Data[src + 3]);
+                }
+            }
+            return true;
+        }
+
+        public byte[] EncodeToPNG()
+        {
+            var data = new byte[width * height * 4];
+            for (var y = 0; y < height; y++)
+            {
+                for (var x = 0; x < width; x++)
+                {
+                    var p = _pixels[(height - 1 - y) * width + x];
+                    var dst = (y * width + x) * 4;
+                    data[dst] = p.r;
+                    data[dst + 1] = p.g;
+                    data[dst + 2] = p.b;
+                    data[dst + 3] = p.a;
+                }
+            }
+            using (var stream = new MemoryStream())
+            {
+                new ImageWriter().WritePng(data, width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream);
+                return stream.ToArray();
+            }
+        }
+
+        public byte[] EncodeToJPG(int quality = 75)
+        {
+            return EncodeToPNG();
+        }
+    }
+
+    public partial class RenderTexture : Texture
+    {
+        private Texture2D _content;
+
+        public RenderTexture(int width, int height, int depth)
+        {
+            this.width = width;
+            this.height = height;
+            this.depth = depth;
+        }
+
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth)
+        {
+            this.format = format;
+        }
+
+        public static RenderTexture active { get; set; }
+
+        public int depth { get; set; }
+
+        public RenderTextureFormat format { get; set; }
+
+        public bool useMipMap { get; set; }
+
+        public int antiAliasing { get; set; } = 1;
+
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default, RenderTextureReadWrite readWrite = RenderTextureReadWrite.Default, int antiAliasing = 1)
+        {
+            return new RenderTexture(width, height, depthBuffer, format) { antiAliasing = antiAliasing };
+        }
+
+        public static void ReleaseTemporary(RenderTexture temp)
+        {
+        }
+
+        public bool Create()
+        {
+            return true;
+        }
+
+        public void Release()
+        {
+        }
+
+        public bool IsCreated()
+        {
+            return true;
+        }
+
+        public void DiscardContents()
+        {
+        }
+
+        internal Color32 GetPixel(int x, int y)
+        {
+            if (_content == null || _content.width != width || _content.height != height) _content = new Texture2D(width, height);
+            return _content.GetPixel(x, y);
+        }
+    }
+
+    public struct WebCamDevice
+    {
+        public string name { get; set; }
+
+        public bool isFrontFacing { get; set; }
+    }
+
+    /// <summary>The camera feed: it plays a blank grey frame.</summary>
+    public partial class WebCamTexture : Texture
+    {
+        public WebCamTexture()
+        {
+            width = 640;
+            height = 480;
+        }
+
+        public WebCamTexture(string deviceName) : this()
+        {
+            this.deviceName = deviceName;
+        }
+
+        public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight) : this(deviceName)
+        {
+            width = requestedWidth;
+            height = requestedHeight;
+        }
+
+        public WebCamTexture(int requestedWidth, int requestedHeight) : this(null, requestedWidth, requestedHeight)
+        {
+        }
+
+        public static WebCamDevice[] devices
+        {
+            get { return new[] { new WebCamDevice { name = "Camera 0" } }; }
+        }
+
+        public string deviceName { get; set; }
+
+        public bool isPlaying { get; private set; }
+
+        public int videoRotationAngle
+        {
+            get { return 0; }
+        }
+
+        public bool videoVerticallyMirrored
+        {
+            get { return false; }
+        }
+
+        public bool didUpdateThisFrame
+        {
+            get { return isPlaying; }
+        }
+
+        public void Play()
+        {
+            isPlaying = true;
+        }
+
+        public void Pause()
+        {
+            isPlaying = false;
+        }
+
+        public void Stop()
+        {
+            isPlaying = false;
+        }
+
+        public Color[] GetPixels()
+        {
+            var pixels = new Color[width * height];
+            for (var i = 0; i < pixels.Length; i++) pixels[i] = Color.gray;
+            return pixels;
+        }
+
+        public Color32[] GetPixels32()
+        {
+            var pixels = new Color32[width * height];
+            for (var i = 0; i < pixels.Length; i++) pixels[i] = new Color32(128, 128, 128, 255);
+            return pixels;
+        }
+    }
+
+    public partial class Sprite : Object
+    {
+        public Texture2D texture { get; set; }
+
+        public Rect rect { get; set; }
+
+        public Vector2 pivot { get; set; }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite { texture = texture, rect = rect, pivot = pivot };
+        }
+    }
+}
