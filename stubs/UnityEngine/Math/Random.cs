@@ -1,0 +1,90 @@
+// Stands in for the Unity engine: Random, a seedable xorshift128 generator so runs repeat.
+using System;
+
+namespace UnityEngine
+{
+    public static partial class Random
+    {
+        private const int DefaultSeed = 1;
+
+        private static uint s0, s1, s2, s3;
+        private static int _seed;
+
+        static Random()
+        {
+            InitState(DefaultSeed);
+        }
+
+        public static void InitState(int seed)
+        {
+            _seed = seed;
+            s0 = (uint)seed;
+            s1 = s0 * 1812433253u + 1u;
+            s2 = s1 * 1812433253u + 1u;
+            s3 = s2 * 1812433253u + 1u;
+        }
+
+        public static int seed
+        {
+            get { return _seed; }
+            set { InitState(value); }
+        }
+
+        private static uint NextUInt()
+        {
+            uint t = s0 ^ (s0 << 11);
+            s0 = s1;
+            s1 = s2;
+            s2 = s3;
+            s3 = s3 ^ (s3 >> 19) ^ t ^ (t >> 8);
+            return s3;
+        }
+
+        public static float value { get { return (NextUInt() & 0x7FFFFFu) / 8388607f; } }
+
+        public static float Range(float min, float max) { return min + (max - min) * value; }
+
+        public static int Range(int min, int max)
+        {
+            if (min == max) return min;
+            if (min < max) return (int)(min + NextUInt() % (uint)((long)max - min));
+            return (int)(min - NextUInt() % (uint)((long)min - max));
+        }
+
+        public static Vector2 insideUnitCircle
+        {
+            get
+            {
+                float angle = value * Mathf.PI * 2f;
+                float r = Mathf.Sqrt(value);
+                return new Vector2(r * Mathf.Cos(angle), r * Mathf.Sin(angle));
+            }
+        }
+
+        public static Vector3 onUnitSphere
+        {
+            get
+            {
+                float z = value * 2f - 1f;
+                float angle = value * Mathf.PI * 2f;
+                float r = Mathf.Sqrt(1f - z * z);
+                return new Vector3(r * Mathf.Cos(angle), r * Mathf.Sin(angle), z);
+            }
+        }
+
+        public static Vector3 insideUnitSphere
+        {
+            get { return onUnitSphere * (float)Math.Pow(value, 1.0 / 3.0); }
+        }
+
+        public static Quaternion rotation
+        {
+            get
+            {
+                float u1 = value, u2 = value * Mathf.PI * 2f, u3 = value * Mathf.PI * 2f;
+                float a = Mathf.Sqrt(1f - u1), b = Mathf.Sqrt(u1);
+                return new Quaternion(a * Mathf.Sin(u2), a * Mathf.Cos(u2), b * Mathf.Sin(u3), b * Mathf.Cos(u3));
+            }
+        }
+    }
+}
