@@ -20,6 +20,7 @@ namespace UnityEngine
         {
             Engine.Reset();
             Time.Reset();
+            Random.InitState(1);
             Input.Reset();
             Resources.Reset();
             SceneLoader.Reset();
