@@ -1,6 +1,28 @@
 namespace DRARITEC.Generic
 {
     // it has the same functionality as System.Tuple
+    public class Tuple<T1, T2>
+    {
+        public Tuple(T1 item1, T2 item2)
+        {
+            this.First  = item1;
+            this.Second = item2;
+        }
+
+        public T1 First
+        {
+            get;
+            private set;
+        }
+
+        public T2 Second
+        {
+            get;
+            private set;
+        }
+    }
+
+    // it has the same functionality as System.Tuple
     public class Tuple<T1, T2, T3>
     {
         /// <summary>

@@ -38,20 +38,20 @@ namespace DRARITEC.Unity.ObjectPool
         /// </summary>
         /// <param name="gameObject">GameObject</param>
         /// <param name="moveToHeap"> if true the object will be moved to the pool heap object</param>
-        void Push(GameObject gameObject, bool moveToHeap, bool moveToScrapyardLocation = false);
+        void Push(GameObject gameObject, bool moveToHeap = true, bool moveToScrapyardLocation = false);
 		
 		/// <summary>
 		/// same as Push(GameObject). Only useful if you need to use a derived PoolObject (PoolBehaviour or PoolComponent).
 		/// </summary>
 		/// <param name="poolObject">PoollObject instance</param>
 		/// <param name="moveToHeap"> if true the object will be moved to the pool heap object</param>
-		void Push(PoolObject poolObject, bool moveToHeap, bool moveToScrapyardLocation = false);
+		void Push(PoolObject poolObject, bool moveToHeap = true, bool moveToScrapyardLocation = false);
 
         /// <summary>
         /// Clears all entries from the stacks.
         /// </summary>
         /// <param name="destroyObjectsInHeap"> Whether the surviving objects in the heap shall be destroyed</param>
-        void Clear(bool destroyObjectsInHeap);
+        void Clear(bool destroyObjectsInHeap = false);
 
         /// <summary>
         /// Returns true if the given object is registered, meaning it can be recycled with this pool.
