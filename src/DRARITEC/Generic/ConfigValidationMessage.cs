@@ -18,7 +18,7 @@ namespace DRARITEC.Generic
       if (row >= 0 && column >= 0)
         result.Append(" cell [").Colorify(Row(row)).Append(", ").Colorify(Column(column)).Append("]");
       else if (row >= 0)
-        result.Append("row ").Colorify(Row(row));
+        result.Append(" row ").Colorify(Row(row));
 
       // The value is quoted only for a cell inside the table.
       if (table.CheckCell(row, column))
@@ -44,8 +44,8 @@ namespace DRARITEC.Generic
 
         result = Alphabet[n] + result;
 
-        column = column / Alphabet.Length;
-      } while (column > 0);
+        column = column / Alphabet.Length - 1;
+      } while (column >= 0);
 
       return result;
     }
