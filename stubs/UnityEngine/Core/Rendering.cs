@@ -27,6 +27,11 @@ namespace UnityEngine
             this.shader = shader;
         }
 
+        public Material(string contents)
+        {
+            shader = new Shader();
+        }
+
         public Material(Material source)
         {
             shader = source.shader;
@@ -102,6 +107,11 @@ namespace UnityEngine
         public void SetInt(string propertyName, int value)
         {
             SetFloat(propertyName, value);
+        }
+
+        public bool SetPass(int pass)
+        {
+            return true;
         }
 
         public Texture GetTexture(string propertyName)

@@ -367,5 +367,11 @@ namespace UnityEngine
         public Vector2 anchorMax { get; set; }
 
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
+
+        public Vector2 offsetMin { get; set; }
+
+        public Vector2 offsetMax { get; set; }
+
+        public Vector3 anchoredPosition3D { get; set; }
     }
 }
