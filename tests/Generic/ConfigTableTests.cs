@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using DRARITEC.Generic;
 using DRARITEC.Generic.Config;
 using Xunit;
+using Assert = Xunit.Assert;
 
 namespace Tests.Generic
 {

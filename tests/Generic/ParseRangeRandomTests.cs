@@ -3,6 +3,7 @@ using System.Linq;
 using DRARITEC.Generic;
 using DRARITEC.Generic.Extensions;
 using Xunit;
+using Assert = Xunit.Assert;
 using Range = DRARITEC.Generic.Range;
 using Weighted = DRARITEC.Generic.Tuple<string, int>;
 

@@ -4,6 +4,7 @@ using System.IO;
 using DRARITEC.Generic;
 using DRARITEC.Generic.Monads;
 using Xunit;
+using Assert = Xunit.Assert;
 
 namespace Tests.Generic
 {

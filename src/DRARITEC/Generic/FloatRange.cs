@@ -250,7 +250,7 @@ namespace DRARITEC.Generic
 		{
 			// Reads the same text WriteXml writes. Going through Parse and the constructor puts
 			// the bounds back in order.
-			FloatRange r = FloatRange.Parse(reader.ReadString());
+			FloatRange r = FloatRange.Parse(reader.ReadElementContentAsString());
 			_lower = r.Lower;
 			_upper = r.Upper;
 		}
