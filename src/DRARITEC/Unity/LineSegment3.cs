@@ -98,7 +98,7 @@ namespace DRARITEC.Unity
 		/// Gets the normalized vector direction for the segment.
 		/// </summary>
 		/// <value>The direction unit vector.</value>
-		public Vector2 Direction
+		public Vector3 Direction
 		{
 			get { return _direction; }
 		}
@@ -107,7 +107,7 @@ namespace DRARITEC.Unity
 		/// Gets the vector of this segment.
 		/// </summary>
 		/// <value>The vector.</value>
-		public Vector2 Vector
+		public Vector3 Vector
 		{
 			get { return _vector; }
 		}
