@@ -47,7 +47,7 @@ namespace UnityEngine
         public override bool Equals(object other)
         {
             var o = other as Object;
-            if (o == null && other != null) return false;
+            if (ReferenceEquals(o, null) && other != null) return false;
             return this == o;
         }
 
