@@ -16,7 +16,7 @@ namespace DRARITEC.Unity.ObjectPool
         /// <summary>
         /// Where returned objects are moved to be out of sight, as far as the pool heap.
         /// </summary>
-        public static readonly Vector3 ScrapyardLocation = new Vector3(0.0f, 0.0f, -1000.0f);
+        private static readonly Vector3 ScrapyardLocation = new Vector3(0.0f, 0.0f, -1000.0f);
 
         /// <summary>
         /// Raised for every instance this stack creates.
