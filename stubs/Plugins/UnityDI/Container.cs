@@ -22,7 +22,7 @@ namespace UnityDI
 
         public void RegisterSingleton<TI, TImpl>(string name = null) where TI : class where TImpl : class, TI, new()
         {
-            Register<TI>(name, new SingletonProvider<TImpl>());
+            Register<TI>(name, new SingletonProvider<TI, TImpl>());
         }
 
         public void RegisterType<T>() where T : class, new()
@@ -32,7 +32,7 @@ namespace UnityDI
 
         public void RegisterType<TI, TImpl>(string name = null) where TI : class where TImpl : class, TI, new()
         {
-            Register<TI>(name, new FactoryProvider<TImpl>());
+            Register<TI>(name, new FactoryProvider<TI, TImpl>());
         }
 
         protected void Register<T>(string name, IObjectProvider<T> provider) where T : class

@@ -25,15 +25,15 @@ namespace UnityDI.Providers
     }
 
     // One object, made and built up on the first Resolve.
-    internal class SingletonProvider<T> : IObjectProvider<T> where T : class, new()
+    internal class SingletonProvider<TI, TImpl> : IObjectProvider<TI> where TI : class where TImpl : class, TI, new()
     {
-        private T _instance;
+        private TI _instance;
 
-        public T GetObject(Container container)
+        public TI GetObject(Container container)
         {
             if (_instance == null)
             {
-                _instance = new T();
+                _instance = new TImpl();
                 container.BuildUp(_instance);
             }
             return _instance;
@@ -46,11 +46,11 @@ namespace UnityDI.Providers
     }
 
     // A new object, built up, on each Resolve.
-    internal class FactoryProvider<T> : IObjectProvider<T> where T : class, new()
+    internal class FactoryProvider<TI, TImpl> : IObjectProvider<TI> where TI : class where TImpl : class, TI, new()
     {
-        public T GetObject(Container container)
+        public TI GetObject(Container container)
         {
-            var obj = new T();
+            var obj = new TImpl();
             container.BuildUp(obj);
             return obj;
         }
