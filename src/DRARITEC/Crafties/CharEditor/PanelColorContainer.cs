@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using DRARITEC.Crafties.Audio;
-using MonoBehaviourBinding;
 using Object = UnityEngine.Object;
 
 namespace DRARITEC.Crafties.CharEditor

@@ -1,4 +1,3 @@
-using MonoBehaviourBinding;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

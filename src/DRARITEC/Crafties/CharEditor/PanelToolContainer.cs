@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using DRARITEC.Crafties.Audio;
-using MonoBehaviourBinding;
 using DRARITEC.Unity.Extensions;
 using Object = UnityEngine.Object;
 

@@ -1,4 +1,3 @@
-using Assets.Scripts.Manipulation.Utils;
 using UnityEngine;
 
 namespace DRARITEC.Crafties.Manipulation

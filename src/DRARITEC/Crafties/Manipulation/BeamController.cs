@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
-using DRARITEC.Crafties.FreeSpace;
 using DRARITEC.Crafties.Manipulation.Controllers;
 using DRARITEC.Crafties.Manipulation.Drop;
 using DRARITEC.Crafties.Manipulation.FreeSpace;

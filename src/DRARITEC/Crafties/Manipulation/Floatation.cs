@@ -6,7 +6,6 @@ using DRARITEC.Crafties.State;
 using UnityDI.SceneObjectBinding;
 using UnityDI;
 using UnityEngine;
-using DRARITEC.Crafties.Loading;
 
 namespace DRARITEC.Crafties.Manipulation {
     public class Floatation : SceneObject {

@@ -6,7 +6,6 @@ using DRARITEC.Crafties.Spawn;
 using UnityDI;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
-using DRARITEC.Crafties.Loading;
 
 namespace DRARITEC.Crafties.Manipulation {
     public class FloatingSlotAnimator : SceneObject, IDropDetector {

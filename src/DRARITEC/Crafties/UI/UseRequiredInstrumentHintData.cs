@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DRARITEC.Crafties.Manipulation.Controllers;
-using DRARITEC.Crafties.Quests;
 using UnityDI;
 
 namespace DRARITEC.Crafties.UI

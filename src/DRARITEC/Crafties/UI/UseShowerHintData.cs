@@ -1,6 +1,5 @@
 using DRARITEC.Crafties.Manipulation;
 using DRARITEC.Crafties.Manipulation.Controllers;
-using DRARITEC.Crafties.Quests;
 using UnityDI;
 
 namespace DRARITEC.Crafties.UI

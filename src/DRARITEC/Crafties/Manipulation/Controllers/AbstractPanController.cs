@@ -1,8 +1,5 @@
-using DRARITEC.Crafties.Analytics.Md;
 using DRARITEC.Crafties.Animation;
 using DRARITEC.Crafties.Manipulation.Interfaces;
-using DRARITEC.Crafties.Services.Analytics.Md;
-using DRARITEC.Unity.Threading;
 using UnityEngine;
 using Application = UnityEngine.Device.Application;
 

@@ -1,4 +1,3 @@
-using DRARITEC.Crafties.Analytics.Md;
 using DRARITEC.Crafties.Animation;
 using DRARITEC.Crafties.Manipulation.Interfaces;
 using UnityEngine;

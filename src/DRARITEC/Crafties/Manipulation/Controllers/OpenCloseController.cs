@@ -3,7 +3,6 @@ using DRARITEC.Crafties.Manipulation.Drop;
 using DRARITEC.Crafties.Manipulation.Switch;
 using DRARITEC.Crafties.Manipulation.Tap;
 using DRARITEC.Crafties.State;
-using DRARITEC.Crafties.Tutorials;
 using UnityDI;
 using UnityEngine;
 

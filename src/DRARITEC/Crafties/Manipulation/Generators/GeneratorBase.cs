@@ -11,7 +11,6 @@ using DRARITEC.Generic.Extensions;
 using UnityDI;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
-using DRARITEC.Crafties.Loading;
 
 namespace DRARITEC.Crafties.Manipulation.Generators {
 
