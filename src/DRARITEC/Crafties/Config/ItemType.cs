@@ -34,6 +34,7 @@ namespace DRARITEC.Crafties.Config
 		WashBody = 1 << 22,
 		InteractiveInSlot = 1 << 23,
 		Сoloring = 1 << 24,
-		Wallpaper = 1 << 25
+		Wallpaper = 1 << 25,
+		MoneyCat = 1 << 26
 	}
 }

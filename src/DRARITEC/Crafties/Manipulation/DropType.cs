@@ -15,6 +15,9 @@ namespace DRARITEC.Crafties.Manipulation
 		Drop,
 		Surface,
 		DontDrop,
-		DestroyAfterTouchFinished
+		DestroyAfterTouchFinished,
+		Consume,
+		Incorrect,
+		OutOfBorder
 	}
 }

@@ -258,7 +258,7 @@ namespace DRARITEC.Crafties.State
 				}
                 IncrementCount(mobject.name);
 
-	            if (reason == SpawnReason.StartUp)
+	            if (reason == SpawnReason.StateLoaderCurrentScene)
 	            {
 					IncrementCountCurrentSceneOnStart(mobject.name);
 				}

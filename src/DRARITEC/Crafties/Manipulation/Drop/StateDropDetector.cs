@@ -58,7 +58,7 @@ namespace DRARITEC.Crafties.Manipulation.Drop {
                     container.ChangeState(stateChange.To);
                     stateChange.Sound.Play(_movableObject.transform);
                     MovableObjectSpawner.CreateEffects(MovableObjectSpawner.InteractionEffectPrefab, _otherObject.transform.position);
-                    if (stateChange.KeepStatus == StateChangeKeepStatus.NotKeepThis)
+                    if (stateChange.KeepStatus == StateChangeKeepStatus.DestroyObject)
                         MovableObjectSpawner.Despawn(_toDespawn);
                 }
         }
@@ -101,7 +101,7 @@ namespace DRARITEC.Crafties.Manipulation.Drop {
                     _toDespawn = _movableObject;
                     ApplyState(_currentContainers, stateChange);
                 }
-                if (stateChange.ChangeSide == StateChangeSide.MovableObjectStateChange)
+                if (stateChange.ChangeSide == StateChangeSide.ThisObjectStateChange)
                     ApplyState(_currentContainers, stateChange);
                 if (stateChange.ChangeSide == StateChangeSide.MoveState)
                     MoveState(_otherObject);

@@ -87,7 +87,7 @@ namespace DRARITEC.Crafties.Manipulation.Generators {
                     movableObject.IsAttached = true;
 
                     movableObject.OnDragStartedCallback += OnMovableObjectDragStartedPlaySound;
-                    if (_dragStartType == DragStartType.Started)
+                    if (_dragStartType == DragStartType.Start)
                         movableObject.OnDragStartedCallback += OnMovableObjectDragStarted;
                     else if (_dragStartType == DragStartType.Finished)
                         movableObject.OnDragFinishedCallback += OnMovableObjectDragFinished;
