@@ -9,6 +9,7 @@ using DRARITEC.Generic.Extensions;
 using GVClient;
 using GVClient.IAP;
 using NodeCanvas.StateMachines;
+using UnityDI;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
 

@@ -1,0 +1,10 @@
+namespace DRARITEC.Crafties.Config
+{
+	public static class FloatMethodExtensions
+	{
+		public static bool IsFloatInWater(this FloatMethod floatMethod)
+		{
+			return floatMethod == FloatMethod.FloatInWater || floatMethod == FloatMethod.FloatInWaterWithoutEffect;
+		}
+	}
+}
