@@ -239,7 +239,7 @@ namespace UnityEngine
             LoadedIndex = Builders.FindIndex(b => b.Key == name);
             Time.LevelLoaded();
             var builder = Builders.FirstOrDefault(b => b.Key == name).Value;
-            if (builder != null) builder();
+            if (builder != null) Engine.BuildScene(builder);
             Engine.SendToAll("OnLevelWasLoaded", LoadedIndex);
         }
     }

@@ -180,6 +180,25 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Runs a scene's builder as the engine loads a scene: every object exists before the first Awake, then they wake in the order they were made.</summary>
+        internal static void BuildScene(Action builder)
+        {
+            var existing = new HashSet<GameObject>(Objects);
+            SuspendAwake++;
+            try
+            {
+                builder();
+            }
+            finally
+            {
+                SuspendAwake--;
+            }
+            foreach (var go in Objects.Where(go => !existing.Contains(go) && go._transform._parent == null).ToArray())
+            {
+                if (!go._destroyed) ActiveStateChanged(go, new HashSet<Behaviour>());
+            }
+        }
+
         internal static void ComponentAdded(Component c)
         {
             if (SuspendAwake > 0) return;
