@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using DRARITEC.Crafties;
@@ -49,9 +50,10 @@ namespace Tests.Crafties
         /// <summary>
         /// Registers a location: a Scroll Controller carrying the Main Camera, a MovableObjectSpawner with a prefab of
         /// each item named in prefabs, the designer's items at their places under PROPS (characters under CHARACTERS),
-        /// and SCENE_SETTINGS with their guids.
+        /// and SCENE_SETTINGS with the guids of their state-keeping objects ("guid", then "guid/1" and on for the parts).
+        /// Dress, if given, adds to each item and prefab what it holds beyond its Collision, Stand and Graphics.
         /// </summary>
-        public static void Location(string name, string[] prefabs, params (string Item, string Guid, Vector3 Position)[] items)
+        public static void Location(string name, string[] prefabs, Action<MovableObject> dress, params (string Item, string Guid, Vector3 Position)[] items)
         {
             EngineHost.RegisterScene(name, () =>
             {
@@ -68,6 +70,7 @@ namespace Tests.Crafties
                 foreach (var prefab in prefabs)
                 {
                     var item = Item(prefab);
+                    dress?.Invoke(item);
                     EngineHost.RegisterPrefab("Items/" + prefab, item.gameObject);
                     spawnable.Add(item);
                 }
@@ -80,9 +83,14 @@ namespace Tests.Crafties
                 foreach (var placed in items)
                 {
                     var item = Item(placed.Item);
+                    dress?.Invoke(item);
                     item.transform.SetParent((placed.Item.StartsWith("CHA_") ? characters : props).transform, false);
                     item.transform.position = placed.Position;
-                    guids.Add(new SceneConfig.SceneObjectGuid { Object = item, Guid = placed.Guid });
+                    var parts = item.IterateStateSerializable().Cast<SceneObject>().ToArray();
+                    for (var i = 0; i < parts.Length; i++)
+                    {
+                        guids.Add(new SceneConfig.SceneObjectGuid { Object = parts[i], Guid = i == 0 ? placed.Guid : placed.Guid + "/" + i });
+                    }
                 }
                 TestUtils.Set(new GameObject("SCENE_SETTINGS").AddComponent<SceneConfig>(), "_guids", guids.ToArray());
             });
@@ -106,7 +114,7 @@ namespace Tests.Crafties
 
         public static T Find<T>(string name) where T : Component
         {
-            return Object.FindObjectsOfType<T>().First(c => c.name == name);
+            return UnityEngine.Object.FindObjectsOfType<T>().First(c => c.name == name);
         }
 
         private static GameObject Child(string name, GameObject parent)
