@@ -11,11 +11,11 @@ public class DictionaryFriendlyContractResolver : CamelCasePropertyNamesContract
     {
         if (objectType.IsGenericType && objectType.GetGenericTypeDefinition() == typeof (IDictionary<,>))
         {
-            return new JsonArrayContract(objectType);
+            return CreateArrayContract(objectType);
         }
 
         var iDictionaryType = objectType.GetInterfaces().Any(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof (IDictionary<,>));
 
-        return iDictionaryType ? new JsonArrayContract(objectType) : base.CreateContract(objectType);
+        return iDictionaryType ? CreateArrayContract(objectType) : base.CreateContract(objectType);
     }
 }

@@ -24,7 +24,7 @@ namespace Tests.Crafties.State
             if (keepPrefs) Scene.Restart();
             else Scene.Boot();
 
-            Scene.Location("LOC_Forest", new string[0], Dress,
+            Scene.Location("LOC_Forest", new[] { "CHA_Aglaia" }, Dress,
                 ("Egg", "egg", new Vector3(1, 0, 0)), ("Log", "log", new Vector3(3, 0, 0)),
                 ("Carrot", "carrot", new Vector3(5, 0, 0)), ("CHA_Aglaia", "aglaia", new Vector3(-3, 0, 0)));
             Scene.Location("LOC_Kitchen", new[] { "CHA_Aglaia" }, null);
