@@ -1,0 +1,81 @@
+using System.Linq;
+using DRARITEC.Crafties.InApp;
+using DRARITEC.Crafties.UI;
+using GVClient;
+using GVClient.Android;
+using GVClient.IAP;
+using NodeCanvas.StateMachines;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Crafties.InApp
+{
+    [Collection("Engine")]
+    public class InAppTests
+    {
+        private class Product : IProduct, IPurchase
+        {
+            public string Identifier { get { return "com.example.island"; } }
+            public string Title { get { return "Island"; } }
+            public decimal Price { get { return 1m; } }
+            public string Currency { get { return "EUR"; } }
+            public string ProductId { get { return Identifier; } }
+            public string OrderId { get { return "order-1"; } }
+        }
+
+        private readonly Product _island = new Product();
+        private readonly InAppPurchaseManager _manager;
+
+        public InAppTests()
+        {
+            EngineHost.Reset();
+            Scene.Boot();
+            _manager = Scene.Container.Resolve<InAppPurchaseManager>();
+            TestUtils.Set(_manager, "_inAppInfos", new[]
+            {
+                new InAppInfo { PurchaseObj = "LOC_Island", PurchaseIdendificator = _island.Identifier },
+                new InAppInfo { PurchaseObj = "CHA_Tuk", PurchaseIdendificator = "com.example.tuk" }
+            });
+            _manager.Init();
+        }
+
+        [Fact]
+        public void PurchaseEndsUnpaidAndRestoreFailsOverTheBillingStandIn()
+        {
+            bool? restored = null;
+            _manager.OnRestorePurchaseFinished += ok => restored = ok;
+
+            Assert.True(_manager.IsPurchased("LOC_Island"));
+            _manager.Purchase(_island);
+            _manager.RestorePurchases();
+
+            Assert.Empty(SdkMain.IAP.GetPurchasedNonConsumables());
+            Assert.Contains("event InApp/START_PURCHASE", Object.FindObjectOfType<GoogleAnalyticsV3>().Hits);
+            Assert.False(restored);
+            Assert.Equal("LOC_Island", _manager.RandomLockedInapp(InAppPurchaseManager.InAppObject.Location));
+            Assert.Equal("CHA_Tuk", _manager.RandomLockedInapp(InAppPurchaseManager.InAppObject.Character));
+        }
+
+        [Fact]
+        public void PaidPurchaseUnlocksWhileTheMapIsLoaded()
+        {
+            string[] unlocked = null;
+            _manager.OnPurchaseSuccess += (words, withEffect) => unlocked = words;
+            new GameObject("WorldMap").AddComponent<WorldMapPopup>();
+            var store = (InAppPurchaseManagerAndroid)SdkMain.IAP;
+            store.Purchased.Add(_island);
+            try
+            {
+                _manager.OnPurchaseSucceeded(_island, _island);
+            }
+            finally
+            {
+                store.Purchased.Clear();
+            }
+
+            Assert.Equal(new[] { "LOC_Island" }, unlocked);
+            Assert.Contains(Scene.Container.Resolve<FSMOwner>("UiFsm").SentEvents, e => e.Key == "PurchaseSuccess");
+            Assert.Equal(string.Empty, _manager.RandomLockedInapp(InAppPurchaseManager.InAppObject.Location));
+        }
+    }
+}
