@@ -1,4 +1,3 @@
-using System.Linq;
 using DRARITEC.Crafties.InApp;
 using DRARITEC.Crafties.UI;
 using GVClient;
