@@ -1,0 +1,10 @@
+namespace DRARITEC.Crafties.Manipulation.Controllers
+{
+    /// <summary>
+    /// A character: an item that has no drop detectors of its own and moves between locations
+    /// and the character panel.
+    /// </summary>
+    public class CharacterMovableObject : MovableObject
+    {
+    }
+}

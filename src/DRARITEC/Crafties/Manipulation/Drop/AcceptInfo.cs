@@ -1,0 +1,7 @@
+namespace DRARITEC.Crafties.Manipulation.Drop
+{
+    public struct AcceptInfo
+    {
+        public AcceptType AcceptType;
+    }
+}
