@@ -6,5 +6,12 @@ namespace DRARITEC.Crafties.Manipulation.Controllers
     /// </summary>
     public class CharacterMovableObject : MovableObject
     {
+        /// <summary>
+        /// Where a hint over the character points, or null for above its position.
+        /// </summary>
+        public HintTarget HintTarget
+        {
+            get { return GetComponentInChildren<HintTarget>(); }
+        }
     }
 }

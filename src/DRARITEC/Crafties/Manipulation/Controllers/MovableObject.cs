@@ -15,6 +15,7 @@ using DRARITEC.Crafties.State;
 using DRARITEC.Generic.Monads;
 using DRARITEC.Unity.Extensions;
 using UnityDI;
+using UnityDI.SceneObjectBinding;
 using UnityEngine;
 
 namespace DRARITEC.Crafties.Manipulation.Controllers

@@ -1,8 +1,9 @@
 using System;
 using DRARITEC.Crafties.Manipulation.Controllers;
+using DRARITEC.Crafties.Manipulation.Drop;
 using UnityEngine;
 
-namespace DRARITEC.Crafties.Manipulation.Drop
+namespace DRARITEC.Crafties
 {
     /// <summary>
     /// An InteractiveObject that items are dropped on. Accept refuses what CanAccept refuses;
