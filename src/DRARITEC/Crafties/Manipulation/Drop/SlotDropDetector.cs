@@ -83,15 +83,19 @@ namespace DRARITEC.Crafties.Manipulation.Drop
             }
         }
 
+        /// <summary>
+        /// Whether the item is of a kind the slot takes; Accept also wants the slot enabled and free.
+        /// </summary>
         public override bool CanAccept(MovableObject otherObject)
         {
-            return AcceptEnabled && _attachedMovableObject == null &&
-                   ItemTypeHelper.HasAnyFlag(otherObject.ItemCurrentFlags, _acceptedFlags);
+            return ItemTypeHelper.HasAnyFlag(otherObject.ItemCurrentFlags, _acceptedFlags);
         }
 
         public override SlotAcceptResult Accept(MovableObject otherObject, out Vector3 resultPos, AcceptInfo info)
         {
-            if (base.Accept(otherObject, out resultPos, info) == SlotAcceptResult.DontAccept)
+            resultPos = otherObject.transform.position;
+            if (!AcceptEnabled || _attachedMovableObject != null ||
+                base.Accept(otherObject, out resultPos, info) == SlotAcceptResult.DontAccept)
             {
                 return SlotAcceptResult.DontAccept;
             }
