@@ -42,9 +42,13 @@ namespace Tests.Crafties.Manipulation
             Application.LoadLevel("Boot");
             EngineHost.Step();
             _prefabRoot = Root("Prefabs");
-            var ground = Child("Ground", null, "Default");
-            ground.transform.position = new Vector3(0f, 0f, 2f);
-            ground.AddComponent<BoxCollider>().size = new Vector3(100f, 100f, 1f);
+            var spawner = Spawner;
+            spawner.InteractionEffectPrefab = Child("Effect", _prefabRoot);
+            spawner.FloatAnimation = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 0f));
+            spawner.ForestFloatingEffectPrefab = Child("Float", _prefabRoot);
+            Child("FloatSlot", spawner.ForestFloatingEffectPrefab).AddComponent<FloatingSlotAnimator>();
+            spawner.ForestFloatingOnlySlotEffectPrefab = spawner.ForestFloatingEffectPrefab;
+            Box("Ground", null, "Default", new Vector3(0f, 0f, 2f)).transform.localScale = new Vector3(100f, 100f, 1f);
             EngineHost.Step();
         }
 
@@ -74,7 +78,6 @@ namespace Tests.Crafties.Manipulation
 
             var spawner = Child("MovableObjectSpawner").AddComponent<MovableObjectSpawner>();
             TestUtils.Set(spawner, "_objects", Prefabs);
-            spawner.InteractionEffectPrefab = new GameObject("Effect");
 
             var sceneController = Child("SceneController");
             sceneController.AddComponent<SceneController>();
@@ -125,6 +128,15 @@ namespace Tests.Crafties.Manipulation
             var go = new GameObject(name);
             go.transform.SetParent(parent != null ? parent.transform : null, false);
             if (layer != null) go.layer = LayerMask.NameToLayer(layer);
+            return go;
+        }
+
+        /// <summary>A child with a unit box collider at the local position.</summary>
+        public static GameObject Box(string name, GameObject parent, string layer, Vector3 localPosition = default(Vector3))
+        {
+            var go = Child(name, parent, layer);
+            go.transform.localPosition = localPosition;
+            go.AddComponent<BoxCollider>();
             return go;
         }
 
