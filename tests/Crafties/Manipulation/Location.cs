@@ -14,6 +14,7 @@ using DRARITEC.Crafties.Manipulation.Drop;
 using DRARITEC.Crafties.Notification;
 using DRARITEC.Crafties.Spawn;
 using DRARITEC.Crafties.State;
+using DRARITEC.Crafties.Statistics;
 using DRARITEC.Crafties.UI;
 using NodeCanvas.StateMachines;
 using UnityEngine;
@@ -109,7 +110,7 @@ namespace Tests.Crafties.Manipulation
             TestUtils.Set(palette, "_dragDropRoot", Child("DragDropRoot", editor));
 
             Child("GAv3").AddComponent<GoogleAnalyticsV3>();
-            Child("IxroLixMain").AddComponent(typeof(GameMain).Assembly.GetType("DRARITEC.Crafties.Statistics.IxroLixInitializer"));
+            Child("IxroLixMain").AddComponent<IxroLixInitializer>();
             TestUtils.Set(Child("InAppPurchase").AddComponent<InAppPurchaseManager>(), "_inAppInfos", new InAppInfo[0]);
             Child("CloudSaveManager").AddComponent<CloudSaveManager>();
             TestUtils.Set(Child("NotificationManager").AddComponent<NotificationManager>(), "_notificationInfos", new[] { new NotificationInfo { Condition = "Reminder", Descriptions = new[] { "REMINDER_1", "REMINDER_2", "REMINDER_3" } } });
@@ -171,10 +172,11 @@ namespace Tests.Crafties.Manipulation
             return prefab;
         }
 
+        /// <summary>A slot in front of its owner, so that what it holds is touched before the owner.</summary>
         public static T Slot<T>(string name, GameObject owner, ItemType accepted) where T : SlotDropDetector
         {
-            var go = Child(name, owner, "Drop");
-            go.AddComponent<BoxCollider>().isTrigger = true;
+            var go = Box(name, owner, "Drop", new Vector3(0f, 0f, -0.5f));
+            go.GetComponent<BoxCollider>().isTrigger = true;
             var slot = go.AddComponent<T>();
             slot.AcceptedFlags = accepted;
             return slot;
