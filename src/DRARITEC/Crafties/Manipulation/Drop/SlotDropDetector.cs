@@ -24,6 +24,7 @@ namespace DRARITEC.Crafties.Manipulation.Drop
 
         private bool _acceptEnabled = true;
         private MovableObject _attachedMovableObject;
+        private bool _restorePending;
 
         public event Action<SlotDropDetector, MovableObject> OnSlotAcceptCallback;
         public event Action<SlotDropDetector, MovableObject> OnSlotRejectedCallback;
@@ -47,9 +48,17 @@ namespace DRARITEC.Crafties.Manipulation.Drop
             set { _acceptEnabled = value; }
         }
 
+        /// <summary>
+        /// After a state is loaded, the item it names is attached on first need (it may be spawned after the
+        /// slot's owner), at the latest when ManualStart is sent.
+        /// </summary>
         public MovableObject AttachedMovableObject
         {
-            get { return _attachedMovableObject; }
+            get
+            {
+                if (_restorePending) RestoreAttached();
+                return _attachedMovableObject;
+            }
         }
 
         /// <summary>
@@ -67,18 +76,19 @@ namespace DRARITEC.Crafties.Manipulation.Drop
         }
 
         /// <summary>
-        /// Sent once a location is loaded: attaches the item that the saved state names.
+        /// Sent once a location is loaded.
         /// </summary>
         public void ManualStart()
         {
-            if (AttachedUniqueId == null)
-            {
-                return;
-            }
+            if (_restorePending) RestoreAttached();
+        }
 
+        private void RestoreAttached()
+        {
             var movableObject = ObjectIndexer.GetMovableObjectById(AttachedUniqueId);
-            if (movableObject != null && movableObject.transform.parent != transform)
+            if (movableObject != null)
             {
+                _restorePending = false;
                 ForceAccept(movableObject);
             }
         }
@@ -246,7 +256,11 @@ namespace DRARITEC.Crafties.Manipulation.Drop
                     {"Attached", _attachedMovableObject != null ? _attachedMovableObject.UniqueId.Guid : null}
                 };
             }
-            set { AttachedUniqueId = (string) value["Attached"]; }
+            set
+            {
+                AttachedUniqueId = (string) value["Attached"];
+                _restorePending = AttachedUniqueId != null;
+            }
         }
     }
 }
