@@ -29,7 +29,7 @@ namespace DRARITEC.Crafties.Animation
         {
             if (slot == _leftHand) {
                 Handler["LeftHandUp"] = itemInHand;
-                if (slot.AttachedMovableObject.HandState != HandState.OneHanded) {
+                if (slot.AttachedMovableObject.HandState != Config.HandState.AnyHand) {
                     Handler["TwoHandedItem"] = itemInHand;
                 } else {
                     Handler["ItemInLeftHand"] = itemInHand;
@@ -37,7 +37,7 @@ namespace DRARITEC.Crafties.Animation
                 State["ItemInLeftHand"] = itemInHand;
             } else if (slot == _rightHand) {
                 Handler["RightHandUp"] = itemInHand;
-                if (slot.AttachedMovableObject.HandState != HandState.OneHanded) {
+                if (slot.AttachedMovableObject.HandState != Config.HandState.AnyHand) {
                     Handler["TwoHandedItem"] = itemInHand;
                 } else {
                     Handler["ItemInRightHand"] = itemInHand;

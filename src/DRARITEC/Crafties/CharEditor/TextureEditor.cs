@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using DRARITEC.Crafties.Sound;
 using TORROZO.Crafties.CharEditor;
 using DRARITEC.Unity.Extensions;
 using UnityDI;

@@ -1,4 +1,3 @@
-using DRARITEC.Crafties.Sound;
 using UnityEngine;
 using DG.Tweening;
 
