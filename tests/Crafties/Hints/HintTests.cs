@@ -1,0 +1,139 @@
+using System.Collections.Generic;
+using System.Linq;
+using DRARITEC.Crafties.Animation;
+using DRARITEC.Crafties.Config;
+using DRARITEC.Crafties.Manipulation;
+using DRARITEC.Crafties.Manipulation.Controllers;
+using DRARITEC.Crafties.Manipulation.Drop;
+using DRARITEC.Crafties.Manipulation.Switch;
+using DRARITEC.Crafties.Spawn;
+using DRARITEC.Crafties.State;
+using DRARITEC.Crafties.UI;
+using Tests.Crafties.Characters;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Crafties.Hints
+{
+    /// <summary>
+    /// LOC_Kitchen with Ari (a character of this location), the Catohare, a few items, and under STATIC a chair,
+    /// a bed, a basket and a shower; its HintManager reads Config/HintsConfig.
+    /// </summary>
+    [Collection("Engine")]
+    public class HintTests
+    {
+        private readonly MovableObject _ari;
+        private readonly GameObject _static;
+
+        public HintTests()
+        {
+            Cast.Load(("CHA_Ari", Vector3.zero), ("CHA_Catohare", new Vector3(3, 0, 0)), ("Carrot", new Vector3(5, 0, 0)),
+                ("Fish", new Vector3(6, 0, 0)), ("Egg", new Vector3(7, 0, 0)), ("Saw", new Vector3(8, 0, 0)), ("Beam", new Vector3(9, 0, 0)));
+            _ari = Cast.Find<MovableObject>("CHA_Ari");
+            _ari.Id = "Ari";
+            _ari.ItemCurrentFlags = ItemType.Character;
+            Scene.Container.Resolve<ObjectIndexer>().PanelState.Characters["CHA_Ari"] = "LOC_Kitchen";
+            GameObject.Find("UI Root").AddComponent<UIRoot>();
+            Object.FindObjectOfType<MovableObjectSpawner>().FloatAnimation = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 0));
+
+            _static = GameObject.Find("STATIC");
+            Cast.Slot<SlotDropDetector>("Chair", _static, ItemType.Character).Id = "Chair";
+            Cast.Slot<SlotDropDetector>("Bed", _static, ItemType.Character).Id = "Bed";
+            Cast.Slot<SlotDropDetector>("Basket", _static, ItemType.Food);
+            var shower = Cast.Child("Shower", _static);
+            shower.AddComponent<Animator>();
+            shower.AddComponent<AnimationOpenCloseSwitch>();
+            shower.AddComponent<OpenCloseController>();
+
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var hint = Cast.Child("Hint", prefabs).AddComponent<Hint>();
+            hint.SpriteHint = Cast.Child("Sprite", hint.gameObject);
+            hint.ActionHint = Cast.Child("Action", hint.gameObject);
+            hint.gameObject.AddComponent<TweenScale>();
+            var managerObject = new GameObject("Hints");
+            managerObject.SetActive(false);
+            managerObject.AddComponent<HintManager>().HintPrefab = hint;
+            managerObject.SetActive(true);
+            EngineHost.Step();
+        }
+
+        private static Hint[] Hints()
+        {
+            return Object.FindObjectsOfType<Hint>();
+        }
+
+        private static Hint Hint(string id)
+        {
+            return Hints().Single(h => h.Id == id);
+        }
+
+        private T Static<T>(string name) where T : Component
+        {
+            return _static.transform.Find(name).GetComponent<T>();
+        }
+
+        [Fact]
+        public void ARandomHintShowsOverACharacterOfTheLocationAtItsIntervalForItsLifetime()
+        {
+            EngineHost.StepSeconds(9f);
+            Assert.DoesNotContain(Hints(), h => h.IsVisible);
+
+            EngineHost.StepSeconds(1.5f);
+            var shown = Hints().Single(h => h.IsVisible);
+            Assert.Equal("GUI_Hints_Eat", shown.Id);
+            Assert.Same(_ari, shown.Owner);
+
+            EngineHost.StepSeconds(4.1f);
+            Assert.DoesNotContain(Hints(), h => h.IsVisible);
+        }
+
+        [Fact]
+        public void EachHintKindIsSatisfiedByItsAction()
+        {
+            var satisfied = new List<string>();
+            foreach (var hint in Hints())
+            {
+                var id = hint.Id;
+                hint.Data.Satisfied += () => satisfied.Add(id);
+            }
+            foreach (var id in new[] { "GUI_Hints_Eat", "GUI_Hints_Sit", "GUI_Hints_Basket", "GUI_Hints_Saw", "GUI_Hints_Shower" })
+            {
+                Hint(id).Owner = (CharacterMovableObject)_ari;
+            }
+            var catohare = Cast.Find<MovableObject>("CHA_Catohare");
+            var catohareMouth = catohare.GetComponentInChildren<MouthSlotDropDetector>();
+            Cast.Give(catohareMouth, Cast.Find<MovableObject>("Fish"));
+            Hint("GUI_Hints_Carrot").Owner = (CharacterMovableObject)catohare;
+
+            Cast.Give(_ari.GetComponentInChildren<MouthSlotDropDetector>(), Cast.Find<MovableObject>("Carrot"));
+            _ari.GetComponent<HandLessCharAnimationController>().SetBodyState(CharacterBodyState.Sit);
+            Cast.Give(Static<SlotDropDetector>("Basket"), Cast.Find<MovableObject>("Egg"));
+            Cast.Find<MovableObject>("Saw").OnInteractionComplete(Cast.Find<MovableObject>("Beam").InteractionDrop);
+            Static<OpenCloseController>("Shower").OnTap();
+            _ari.transform.SetParent(Cast.Child("Water", _static).AddComponent<FloatingSlotAnimator>().transform);
+            _ari.StopSwitchingToMainCamera();
+            Cast.Give(catohareMouth, Cast.Find<MovableObject>("Carrot"));
+
+            Assert.Equal(new[] { "GUI_Hints_Basket", "GUI_Hints_Carrot", "GUI_Hints_Eat", "GUI_Hints_Saw", "GUI_Hints_Shower", "GUI_Hints_Sit" },
+                satisfied.OrderBy(id => id));
+        }
+
+        [Fact]
+        public void AGameplayHintLeadsToTheNext()
+        {
+            var chair = Static<SlotDropDetector>("Chair");
+            Cast.Give(chair, _ari);
+            _ari.StopSwitchingToMainCamera();
+            var chairHint = Hint("GUI_Hints_Chair");
+            Assert.True(chairHint.IsVisible);
+            Assert.Same(_ari, chairHint.Owner);
+
+            chair.Reject();
+            Cast.Give(Static<SlotDropDetector>("Bed"), _ari);
+            _ari.StopSwitchingToMainCamera();
+            Assert.True(Hint("GUI_Hints_Bed").Data.IsSatisfied);
+            Assert.False(Hint("GUI_Hints_Bed").IsVisible);
+        }
+    }
+}
