@@ -42,10 +42,11 @@ namespace Tests.Crafties.Characters
             else
             {
                 controller = item.gameObject.AddComponent<CharacterAnimationController>();
-                foreach (var hand in new[] { "left", "right" })
+                foreach (var hand in new[] { "Left", "Right" })
                 {
-                    TestUtils.Set(controller, "_" + hand + "Hand", Slot<SlotDropDetector>(hand + "Hand", item.gameObject, ItemType.CanBePlacedToHand));
-                    TestUtils.Set(controller, "_" + hand + "HandDragDetector", Child(hand + "HandDrag", item.gameObject).AddComponent<DragDetector>());
+                    var field = "_" + hand.ToLower() + "Hand";
+                    TestUtils.Set(controller, field, Slot<SlotDropDetector>(hand + "Hand", item.gameObject, ItemType.CanBePlacedToHand));
+                    TestUtils.Set(controller, field + "DragDetector", Child(hand + "HandDrag", item.gameObject).AddComponent<DragDetector>());
                 }
             }
             TestUtils.Set(controller, "_mouth", Slot<MouthSlotDropDetector>("Mouth", item.gameObject, ItemType.Food));

@@ -33,13 +33,13 @@ namespace Tests.Crafties.Characters
             var animator = Cast.Animator("CHA_Ari");
             var carrot = Cast.Find<MovableObject>("Carrot");
 
-            Part<DragDetector>("CHA_Ari", "leftHandDrag").OnDragOver(carrot);
+            Part<DragDetector>("CHA_Ari", "LeftHandDrag").OnDragOver(carrot);
             Assert.True(animator.GetBool("LeftHandUp"));
             carrot.OnDragFinished(new DropInfo { Type = DropType.Surface, SurfaceInfo = new SurfaceInfo() });
             Assert.False(animator.GetBool("LeftHandUp"));
 
-            Cast.Give(Part<SlotDropDetector>("CHA_Ari", "leftHand"), carrot);
-            Cast.Give(Part<SlotDropDetector>("CHA_Ari", "rightHand"), Cast.Find<MovableObject>("Log"));
+            Cast.Give(Part<SlotDropDetector>("CHA_Ari", "LeftHand"), carrot);
+            Cast.Give(Part<SlotDropDetector>("CHA_Ari", "RightHand"), Cast.Find<MovableObject>("Log"));
             Assert.True(animator.GetBool("LeftHandUp") && animator.GetBool("ItemInLeftHand"));
             Assert.True(animator.GetBool("RightHandUp") && animator.GetBool("TwoHandedItem"));
             Assert.False(animator.GetBool("ItemInRightHand"));
@@ -82,7 +82,7 @@ namespace Tests.Crafties.Characters
             Assert.True(animator.GetBool("Lie") && animator.GetBool("LieLeft"));
             Assert.False(animator.GetBool("Sit"));
             Assert.False(Part<SlotDropDetector>("CHA_Ari", "Mouth").AcceptEnabled);
-            Assert.False(Part<SlotDropDetector>("CHA_Ari", "leftHand").AcceptEnabled);
+            Assert.False(Part<SlotDropDetector>("CHA_Ari", "LeftHand").AcceptEnabled);
 
             movable.OnDragStarted();
             Assert.True(ari.IsDragging);
@@ -210,7 +210,7 @@ namespace Tests.Crafties.Characters
             follower.Origin = origin;
             EngineHost.Step();
             Assert.Equal(Vector3.zero, follower.transform.localPosition);
-            Cast.Give(Part<SlotDropDetector>("CHA_Ari", "leftHand"), carrot);
+            Cast.Give(Part<SlotDropDetector>("CHA_Ari", "LeftHand"), carrot);
             EngineHost.Step();
             Assert.Equal(origin.position, follower.transform.position);
 
@@ -241,7 +241,7 @@ namespace Tests.Crafties.Characters
             Scene.SwitchTo("LOC_Kitchen");
             Object.FindObjectOfType<CharacterPanelPopup>().Show();
             Cast.Find<CharacterAnimationController>("CHA_Ari").SetBodyState(CharacterBodyState.Sit);
-            Cast.Give(Part<SlotDropDetector>("CHA_Ari", "rightHand"), Cast.Find<MovableObject>("Log"));
+            Cast.Give(Part<SlotDropDetector>("CHA_Ari", "RightHand"), Cast.Find<MovableObject>("Log"));
             Cast.Give(Part<MouthSlotDropDetector>("CHA_Catohare", "Mouth"), Cast.Find<MovableObject>("Fish"));
 
             Scene.SwitchTo("LOC_Forest");
@@ -249,7 +249,7 @@ namespace Tests.Crafties.Characters
 
             Assert.Equal(CharacterBodyState.Sit, Cast.Find<CharacterAnimationController>("CHA_Ari").BodyState);
             Assert.True(Cast.Animator("CHA_Ari").GetBool("Sit") && Cast.Animator("CHA_Ari").GetBool("ItemInRightHand"));
-            Assert.Equal("Log", Part<SlotDropDetector>("CHA_Ari", "rightHand").AttachedMovableObject.name);
+            Assert.Equal("Log", Part<SlotDropDetector>("CHA_Ari", "RightHand").AttachedMovableObject.name);
             Assert.Equal(CatoHareCharAnimationController.CatohareStates.Cat, Cast.Find<CatoHareCharAnimationController>("CHA_Catohare").CurrentCatohareState);
         }
     }

@@ -1,0 +1,157 @@
+using System.Collections.Generic;
+using System.Linq;
+using DRARITEC.Crafties.Manipulation.Controllers;
+using DRARITEC.Crafties.State;
+using DRARITEC.Crafties.UI;
+using DRARITEC.Unity.Extensions;
+using NodeCanvas.StateMachines;
+using Tests.Crafties.Characters;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Crafties.CharPanel
+{
+    /// <summary>
+    /// LOC_Kitchen holds Ari and Zed; Tuk and Pip belong to LOC_Forest. The character panel sits in front of
+    /// the UI camera, with a background to drop on; Tuk holds a carrot in his left hand.
+    /// </summary>
+    [Collection("Engine")]
+    public class CharacterPanelTests
+    {
+        private readonly CharacterPanelPopup _popup;
+        private readonly GameObject _lockedIcon;
+
+        public CharacterPanelTests()
+        {
+            Scene.Boot();
+            Scene.Location("LOC_Kitchen", new[] { "CHA_Ari", "CHA_Tuk", "CHA_Pip", "CHA_Zed", "Carrot" }, Cast.Dress,
+                ("CHA_Ari", "ari", Vector3.zero), ("CHA_Zed", "zed", new Vector3(-3, 0, 0)), ("Carrot", "carrot", new Vector3(3, 0, 0)));
+            TestUtils.Set(Scene.Container.Resolve<ObjectIndexer>(), "_charsInfo", new[]
+            {
+                new CharInfo { Name = "CHA_Ari", OriginalScene = "LOC_Kitchen" }, new CharInfo { Name = "CHA_Zed", OriginalScene = "LOC_Kitchen" },
+                new CharInfo { Name = "CHA_Tuk", OriginalScene = "LOC_Forest" }, new CharInfo { Name = "CHA_Pip", OriginalScene = "LOC_Forest" }
+            });
+            Scene.SwitchTo("LOC_Kitchen");
+            Object.FindObjectOfType<FSMOwner>().currentStateName = "Playing";
+            _popup = Object.FindObjectOfType<CharacterPanelPopup>();
+            GameObject.Find("UI Root/Camera").transform.position = new Vector3(0, 0, -5);
+            _popup.gameObject.SetLayerRecursively(LayerMask.NameToLayer("UI"));
+            Collider(Cast.Child("Background", _popup.gameObject)).transform.localPosition = new Vector3(0, 0, 1);
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            TestUtils.Set(_popup, "_characterIconPrefab", Icon("CharacterPanelIcon", prefabs));
+            TestUtils.Set(_popup, "_characterLockedIconPrefab", _lockedIcon = Icon("CharacterPanelLockedIcon", prefabs));
+            TestUtils.Set(_popup, "_unlockCharFX", Cast.Child("Sparkles", prefabs));
+            var ground = new GameObject("Ground");
+            ground.AddComponent<BoxCollider>();
+            ground.transform.position = new Vector3(0, 0, 2);
+            ground.transform.localScale = new Vector3(100, 100, 1);
+            Cast.Give(Cast.Find<MovableObject>("CHA_Tuk").transform.Find("LeftHand").GetComponent<DRARITEC.Crafties.Manipulation.Drop.SlotDropDetector>(),
+                Cast.Find<MovableObject>("Carrot"));
+            _popup.Show();
+        }
+
+        private static GameObject Collider(GameObject go)
+        {
+            go.layer = LayerMask.NameToLayer("UI");
+            go.AddComponent<BoxCollider>();
+            return go;
+        }
+
+        private static GameObject Icon(string name, GameObject parent)
+        {
+            var icon = Collider(Cast.Child(name, parent)).AddComponent<CharacterPanelIcon>();
+            var character = Cast.Child("Character", icon.gameObject);
+            character.AddComponent<UISprite>();
+            TestUtils.Set(icon, "_character", character);
+            foreach (var slot in new[] { "LeftHand", "RightHand" })
+            {
+                var view = Cast.Child(slot, icon.gameObject);
+                view.AddComponent<UISprite>();
+                TestUtils.Set(icon, "_characterSlot" + slot, view.AddComponent<CharacterSlotView>());
+            }
+            return icon.gameObject;
+        }
+
+        private static CharacterPanelIcon[] Icons()
+        {
+            return Object.FindObjectsOfType<CharacterPanelIcon>();
+        }
+
+        private static Dictionary<string, string> Places
+        {
+            get { return Scene.Container.Resolve<ObjectIndexer>().PanelState.Characters; }
+        }
+
+        private static void Touch(TouchPhase phase, Vector2 screen, int frames = 1)
+        {
+            EngineHost.Touch(phase, screen);
+            EngineHost.Step(frames);
+        }
+
+        private static void Drag(Vector2 from, Vector2 to)
+        {
+            Touch(TouchPhase.Began, from);
+            for (var i = 1; i <= 4; i++)
+            {
+                Touch(TouchPhase.Moved, Vector2.Lerp(from, to, i / 4f));
+            }
+            Touch(TouchPhase.Ended, to);
+            EngineHost.ClearTouches();
+            EngineHost.Step(20);
+        }
+
+        private static Vector2 UiScreen(GameObject go)
+        {
+            return GameObject.Find("UI Root/Camera").GetComponent<Camera>().WorldToScreenPoint(go.transform.position);
+        }
+
+        [Fact]
+        public void ShowListsTheCharactersOfOtherLocationsWithWhatTheyHold()
+        {
+            var icons = Icons().OrderBy(i => i.MovableObject.name).ToArray();
+
+            Assert.Equal(new[] { "CHA_Pip", "CHA_Tuk" }, icons.Select(i => i.MovableObject.name));
+            Assert.All(icons, i => Assert.StartsWith("CharacterPanelIcon(", i.name));
+            Assert.Equal("GUI_CharPortraits_Tuk", icons[1].transform.Find("Character").GetComponent<UISprite>().spriteName);
+            Assert.Equal("Carrot", icons[1].transform.Find("LeftHand").GetComponent<UISprite>().spriteName);
+            Assert.False(icons[1].transform.Find("RightHand").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void DraggingACharacterInPutsItIntoTheLocationAndDroppingItOnThePanelReturnsIt()
+        {
+            var tuk = Cast.Find<MovableObject>("CHA_Tuk");
+            var icon = Icons().Single(i => i.MovableObject == tuk).gameObject;
+
+            Drag(UiScreen(icon), Camera.main.WorldToScreenPoint(new Vector3(2, 1, 0)));
+            Assert.Equal("LOC_Kitchen", Places["CHA_Tuk"]);
+            Assert.True(icon == null);
+            Assert.InRange(tuk.transform.position.x, 1.5f, 2.5f);
+
+            Drag(Camera.main.WorldToScreenPoint(tuk.transform.position), UiScreen(GameObject.Find("Background")));
+            Assert.Equal("LOC_Panel", Places["CHA_Tuk"]);
+            Assert.Contains(Icons(), i => i.MovableObject == tuk);
+        }
+
+        [Fact]
+        public void ALockedCharacterAsksForItsPurchaseAndUnlockingSwapsItsIcon()
+        {
+            var zed = Cast.Find<MovableObject>("CHA_Zed");
+            var grid = _popup.GetComponentInChildren<UIGrid>();
+            var locked = NGUITools.AddChild(grid.gameObject, _lockedIcon).GetComponent<CharacterPanelIcon>();
+            locked.Init(zed, new GameObject("Helper"), -9000f, _popup);
+            grid.Reposition();
+
+            Drag(UiScreen(locked.gameObject), UiScreen(locked.gameObject) + new Vector2(300, 0));
+            var sent = Object.FindObjectOfType<FSMOwner>().SentEvents;
+            Assert.Contains(new KeyValuePair<string, object>("OnLaunchPurchaseCharacter", "CHA_Zed"), sent);
+            Assert.True(locked != null);
+
+            _popup.StartCoroutine(_popup.UnlockCharacter(new[] { "CHA_Zed" }, false));
+            EngineHost.Step();
+            Assert.True(locked == null);
+            Assert.StartsWith("CharacterPanelIcon(", Icons().Single(i => i.MovableObject == zed).name);
+        }
+    }
+}
