@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using DRARITEC.Crafties.Manipulation.Controllers;
+using DRARITEC.Crafties.Manipulation.Drop;
 using DRARITEC.Crafties.State;
 using DRARITEC.Crafties.UI;
 using DRARITEC.Unity.Extensions;
@@ -46,8 +47,7 @@ namespace Tests.Crafties.CharPanel
             ground.AddComponent<BoxCollider>();
             ground.transform.position = new Vector3(0, 0, 2);
             ground.transform.localScale = new Vector3(100, 100, 1);
-            Cast.Give(Cast.Find<MovableObject>("CHA_Tuk").transform.Find("LeftHand").GetComponent<DRARITEC.Crafties.Manipulation.Drop.SlotDropDetector>(),
-                Cast.Find<MovableObject>("Carrot"));
+            Cast.Give(Cast.Find<MovableObject>("CHA_Tuk").transform.Find("LeftHand").GetComponent<SlotDropDetector>(), Cast.Find<MovableObject>("Carrot"));
             _popup.Show();
         }
 

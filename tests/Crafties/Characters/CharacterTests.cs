@@ -1,4 +1,3 @@
-using System.Linq;
 using DarkTonic.MasterAudio;
 using DRARITEC.Crafties;
 using DRARITEC.Crafties.Animation;
