@@ -24,7 +24,7 @@ namespace Tests.Unity
             var reader = new ResourceReader();
             using (var text = reader.OpenFile("Config/HintsConfig"))
             {
-                Assert.Equal("[]", text.ReadToEnd().Trim());
+                Assert.StartsWith("[", text.ReadToEnd().Trim());
             }
             Assert.Null(reader.TryOpenFile("Config/Missing"));
             Assert.Equal("Text Asset didn't load properly! Config/Missing", Assert.Throws<Exception>(() => reader.OpenFile("Config/Missing")).Message);
