@@ -44,7 +44,8 @@ namespace Tests.Crafties.InApp
             bool? restored = null;
             _manager.OnRestorePurchaseFinished += ok => restored = ok;
 
-            Assert.True(_manager.IsPurchased("LOC_Island"));
+            Assert.False(_manager.IsPurchased("LOC_Island"));
+            Assert.True(_manager.IsPurchased("LOC_Kitchen"));
             _manager.Purchase(_island);
             _manager.RestorePurchases();
 
@@ -66,6 +67,7 @@ namespace Tests.Crafties.InApp
             try
             {
                 _manager.OnPurchaseSucceeded(_island, _island);
+                Assert.True(_manager.IsPurchased("LOC_Island"));
             }
             finally
             {

@@ -187,7 +187,7 @@ namespace DRARITEC.Crafties.InApp
 
         public bool IsEverythingUnlocked()
         {
-            return true;
+            return !CraftiesConfig.FreeVersion;
         }
 
         public void GetFullVersion()
