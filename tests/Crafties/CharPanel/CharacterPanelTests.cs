@@ -1,10 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
+using DRARITEC.Crafties.InApp;
 using DRARITEC.Crafties.Manipulation.Controllers;
 using DRARITEC.Crafties.Manipulation.Drop;
 using DRARITEC.Crafties.State;
 using DRARITEC.Crafties.UI;
 using DRARITEC.Unity.Extensions;
+using GVClient;
+using GVClient.Android;
 using NodeCanvas.StateMachines;
 using Tests.Crafties.Characters;
 using UnityEngine;
@@ -20,7 +23,6 @@ namespace Tests.Crafties.CharPanel
     public class CharacterPanelTests
     {
         private readonly CharacterPanelPopup _popup;
-        private readonly GameObject _lockedIcon;
 
         public CharacterPanelTests()
         {
@@ -41,13 +43,16 @@ namespace Tests.Crafties.CharPanel
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             TestUtils.Set(_popup, "_characterIconPrefab", Icon("CharacterPanelIcon", prefabs));
-            TestUtils.Set(_popup, "_characterLockedIconPrefab", _lockedIcon = Icon("CharacterPanelLockedIcon", prefabs));
+            TestUtils.Set(_popup, "_characterLockedIconPrefab", Icon("CharacterPanelLockedIcon", prefabs));
             TestUtils.Set(_popup, "_unlockCharFX", Cast.Child("Sparkles", prefabs));
             var ground = new GameObject("Ground");
             ground.AddComponent<BoxCollider>();
             ground.transform.position = new Vector3(0, 0, 2);
             ground.transform.localScale = new Vector3(100, 100, 1);
             Cast.Give(Cast.Find<MovableObject>("CHA_Tuk").transform.Find("LeftHand").GetComponent<SlotDropDetector>(), Cast.Find<MovableObject>("Carrot"));
+            var inApp = Scene.Container.Resolve<InAppPurchaseManager>();
+            TestUtils.Set(inApp, "_inAppInfos", new[] { new InAppInfo { PurchaseObj = "CHA_Pip", PurchaseIdendificator = "com.example.pip" } });
+            inApp.Init();
             _popup.Show();
         }
 
@@ -112,7 +117,8 @@ namespace Tests.Crafties.CharPanel
             var icons = Icons().OrderBy(i => i.MovableObject.name).ToArray();
 
             Assert.Equal(new[] { "CHA_Pip", "CHA_Tuk" }, icons.Select(i => i.MovableObject.name));
-            Assert.All(icons, i => Assert.StartsWith("CharacterPanelIcon(", i.name));
+            Assert.StartsWith("CharacterPanelLockedIcon(", icons[0].name);
+            Assert.StartsWith("CharacterPanelIcon(", icons[1].name);
             Assert.Equal("GUI_CharPortraits_Tuk", icons[1].transform.Find("Character").GetComponent<UISprite>().spriteName);
             Assert.Equal("Carrot", icons[1].transform.Find("LeftHand").GetComponent<UISprite>().spriteName);
             Assert.False(icons[1].transform.Find("RightHand").gameObject.activeSelf);
@@ -137,21 +143,29 @@ namespace Tests.Crafties.CharPanel
         [Fact]
         public void ALockedCharacterAsksForItsPurchaseAndUnlockingSwapsItsIcon()
         {
-            var zed = Cast.Find<MovableObject>("CHA_Zed");
-            var grid = _popup.GetComponentInChildren<UIGrid>();
-            var locked = NGUITools.AddChild(grid.gameObject, _lockedIcon).GetComponent<CharacterPanelIcon>();
-            locked.Init(zed, new GameObject("Helper"), -9000f, _popup);
-            grid.Reposition();
+            var pip = Cast.Find<MovableObject>("CHA_Pip");
+            var locked = Icons().Single(i => i.MovableObject == pip);
 
             Drag(UiScreen(locked.gameObject), UiScreen(locked.gameObject) + new Vector2(300, 0));
             var sent = Object.FindObjectOfType<FSMOwner>().SentEvents;
-            Assert.Contains(new KeyValuePair<string, object>("OnLaunchPurchaseCharacter", "CHA_Zed"), sent);
+            Assert.Contains(new KeyValuePair<string, object>("OnLaunchPurchaseCharacter", "CHA_Pip"), sent);
             Assert.True(locked != null);
 
-            _popup.StartCoroutine(_popup.UnlockCharacter(new[] { "CHA_Zed" }, false));
-            EngineHost.Step();
+            new GameObject("WorldMap").AddComponent<WorldMapPopup>();
+            var store = (InAppPurchaseManagerAndroid)SdkMain.IAP;
+            var product = new InApp.InAppTests.Product("com.example.pip");
+            store.Purchased.Add(product);
+            try
+            {
+                Scene.Container.Resolve<InAppPurchaseManager>().OnPurchaseSucceeded(product, product);
+                EngineHost.Step(20);
+            }
+            finally
+            {
+                store.Purchased.Clear();
+            }
             Assert.True(locked == null);
-            Assert.StartsWith("CharacterPanelIcon(", Icons().Single(i => i.MovableObject == zed).name);
+            Assert.StartsWith("CharacterPanelIcon(", Icons().Single(i => i.MovableObject == pip).name);
         }
     }
 }

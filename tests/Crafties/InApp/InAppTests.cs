@@ -12,17 +12,22 @@ namespace Tests.Crafties.InApp
     [Collection("Engine")]
     public class InAppTests
     {
-        private class Product : IProduct, IPurchase
+        internal class Product : IProduct, IPurchase
         {
-            public string Identifier { get { return "com.example.island"; } }
-            public string Title { get { return "Island"; } }
+            public Product(string identifier)
+            {
+                Identifier = identifier;
+            }
+
+            public string Identifier { get; private set; }
+            public string Title { get { return Identifier; } }
             public decimal Price { get { return 1m; } }
             public string Currency { get { return "EUR"; } }
             public string ProductId { get { return Identifier; } }
             public string OrderId { get { return "order-1"; } }
         }
 
-        private readonly Product _island = new Product();
+        private readonly Product _island = new Product("com.example.island");
         private readonly InAppPurchaseManager _manager;
 
         public InAppTests()

@@ -37,6 +37,7 @@ namespace DRARITEC.Crafties.UI
 			_tweener = GetComponent<CharacterPanelTweener>();
 			_grid = _scrollView.GetComponentInChildren<UIGrid>();
 			_helper = new GameObject("CharacterPanelPopup_Helper");
+			InAppManager.OnPurchaseSuccess += OnPurchaseSuccess;
 		}
 
 		public override void Show()
@@ -85,7 +86,7 @@ namespace DRARITEC.Crafties.UI
 
 		public void OnDestroy()
 		{
-			
+			InAppManager.OnPurchaseSuccess -= OnPurchaseSuccess;
 		}
 
 		public void Close()
