@@ -1,4 +1,4 @@
-// The start: builds the boot scene, runs a frame for each line of standard input with the touch it gives, and prints the game's log.
+// Stands in for the Unity player (the start): builds the boot scene, runs a frame for each line of standard input with the touch it gives, and prints the game's log.
 using System;
 using System.Globalization;
 using UnityEngine;

@@ -83,6 +83,7 @@ namespace UnityEngine
         public static void Quit()
         {
             Engine.SendToAll("OnApplicationQuit", null);
+            PlayerPrefs.Save();
         }
     }
 }
