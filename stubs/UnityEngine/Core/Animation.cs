@@ -37,11 +37,6 @@ namespace UnityEngine
             get { return Animator.StringToHash(_fullPath ?? ""); }
         }
 
-        public int shortNameHash
-        {
-            get { return Animator.StringToHash(_shortName ?? ""); }
-        }
-
         public int nameHash
         {
             get { return fullPathHash; }
@@ -59,16 +54,6 @@ namespace UnityEngine
         {
             return name == _fullPath || name == _shortName;
         }
-
-        public bool IsTag(string tag)
-        {
-            return false;
-        }
-    }
-
-    public partial class RuntimeAnimatorController : Object
-    {
-        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
     }
 
     public partial class AnimationClip : Object
@@ -84,11 +69,7 @@ namespace UnityEngine
         private string _state = "";
         private float _stateTime;
 
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-
         public float speed { get; set; } = 1f;
-
-        public bool applyRootMotion { get; set; }
 
         /// <summary>The length of every state, in seconds: there are no clips to measure.</summary>
         public float stateLength { get; set; } = 1f;
@@ -147,35 +128,10 @@ namespace UnityEngine
             return Get<float>(name);
         }
 
-        public void SetInteger(string name, int value)
-        {
-            _parameters[name] = value;
-        }
-
-        public int GetInteger(string name)
-        {
-            return Get<int>(name);
-        }
-
-        public void SetTrigger(string name)
-        {
-            _parameters[name] = true;
-        }
-
-        public void ResetTrigger(string name)
-        {
-            _parameters[name] = false;
-        }
-
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
         {
             _state = stateName.Contains(".") ? stateName : "Base Layer." + stateName;
             _stateTime = normalizedTime * stateLength;
-        }
-
-        public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = 0f)
-        {
-            Play(stateName, layer, normalizedTime);
         }
 
         public bool IsInTransition(int layerIndex)
@@ -193,11 +149,6 @@ namespace UnityEngine
                 length = stateLength,
                 speed = speed
             };
-        }
-
-        public void Rebind()
-        {
-            _parameters.Clear();
         }
 
         public void Update(float deltaTime)
@@ -248,8 +199,6 @@ namespace UnityEngine
 
         public AnimationClip clip { get; set; }
 
-        public bool playAutomatically { get; set; } = true;
-
         public WrapMode wrapMode { get; set; }
 
         public bool isPlaying
@@ -260,12 +209,6 @@ namespace UnityEngine
         public AnimationState this[string name]
         {
             get { return _states.FirstOrDefault(s => s.name == name); }
-        }
-
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            _states.RemoveAll(s => s.name == newName);
-            _states.Add(new AnimationState { name = newName, clip = clip, length = clip != null ? clip.length : 1f });
         }
 
         public bool Play()

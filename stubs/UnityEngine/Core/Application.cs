@@ -30,8 +30,6 @@ namespace UnityEngine
             get { return isDone ? 1f : 0f; }
         }
 
-        public bool allowSceneActivation { get; set; } = true;
-
         public int priority { get; set; }
     }
 
@@ -49,11 +47,6 @@ namespace UnityEngine
             get { return false; }
         }
 
-        public static bool isMobilePlatform
-        {
-            get { return true; }
-        }
-
         public static RuntimePlatform platform
         {
             get { return RuntimePlatform.Android; }
@@ -69,12 +62,6 @@ namespace UnityEngine
         {
             get { return bundleIdentifier; }
         }
-
-        public static int targetFrameRate { get; set; } = 60;
-
-        public static bool runInBackground { get; set; }
-
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
         public static NetworkReachability internetReachability
         {
@@ -106,29 +93,9 @@ namespace UnityEngine
             }
         }
 
-        public static string dataPath
-        {
-            get { return AppContext.BaseDirectory; }
-        }
-
-        public static string streamingAssetsPath
-        {
-            get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
-        }
-
         public static string loadedLevelName
         {
             get { return SceneLoader.LoadedName; }
-        }
-
-        public static int loadedLevel
-        {
-            get { return SceneLoader.LoadedIndex; }
-        }
-
-        public static int levelCount
-        {
-            get { return SceneLoader.Count; }
         }
 
         public static void LoadLevel(string name)
@@ -160,20 +127,6 @@ namespace UnityEngine
         {
             EngineHost.Quit();
         }
-    }
-
-    public enum SystemLanguage
-    {
-        English = 10,
-        French = 14,
-        German = 15,
-        Italian = 21,
-        Japanese = 22,
-        Portuguese = 28,
-        Russian = 30,
-        Spanish = 34,
-        Chinese = 6,
-        Unknown = 42
     }
 
     internal static class SceneLoader

@@ -6,51 +6,6 @@ namespace UnityEngine
         public float length { get; set; }
     }
 
-    public partial class AudioSource : Behaviour
-    {
-        public AudioClip clip { get; set; }
-
-        public float volume { get; set; } = 1f;
-
-        public float pitch { get; set; } = 1f;
-
-        public bool loop { get; set; }
-
-        public bool mute { get; set; }
-
-        public bool playOnAwake { get; set; } = true;
-
-        public bool isPlaying { get; private set; }
-
-        public float time { get; set; }
-
-        public void Play()
-        {
-            isPlaying = true;
-        }
-
-        public void Stop()
-        {
-            isPlaying = false;
-        }
-
-        public void Pause()
-        {
-            isPlaying = false;
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-        }
-    }
-
-    public partial class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-
-        public static bool pause { get; set; }
-    }
-
     public partial class ParticleSystem : Component
     {
         private bool _playing;
@@ -60,27 +15,13 @@ namespace UnityEngine
             get { return _playing; }
         }
 
-        public bool isStopped
-        {
-            get { return !_playing; }
-        }
-
         public bool loop { get; set; }
 
         public float duration { get; set; } = 1f;
 
-        public bool playOnAwake { get; set; } = true;
-
         public float startDelay { get; set; }
 
         public float time { get; set; }
-
-        public int particleCount
-        {
-            get { return 0; }
-        }
-
-        public bool enableEmission { get; set; } = true;
 
         public void Play()
         {
@@ -109,14 +50,6 @@ namespace UnityEngine
         }
 
         public void Clear()
-        {
-        }
-
-        public void Simulate(float t)
-        {
-        }
-
-        public void Emit(int count)
         {
         }
 

@@ -28,8 +28,6 @@ namespace UnityEngine
 
         public int cullingMask { get; set; } = -1;
 
-        public int eventMask { get; set; } = -1;
-
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
@@ -37,8 +35,6 @@ namespace UnityEngine
         public RenderTexture targetTexture { get; set; }
 
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-
-        public bool useOcclusionCulling { get; set; } = true;
 
         private float? _aspect;
 
@@ -52,11 +48,6 @@ namespace UnityEngine
         public static Camera[] allCameras
         {
             get { return FindObjectsOfType<Camera>().Where(c => c.isActiveAndEnabled).OrderBy(c => c.depth).ToArray(); }
-        }
-
-        public static int allCamerasCount
-        {
-            get { return allCameras.Length; }
         }
 
         public Rect pixelRect
@@ -83,31 +74,6 @@ namespace UnityEngine
         {
             get { return _aspect ?? (pixelRect.height > 0f ? pixelRect.width / pixelRect.height : 1f); }
             set { _aspect = value; }
-        }
-
-        public void ResetAspect()
-        {
-            _aspect = null;
-        }
-
-        public Matrix4x4 projectionMatrix
-        {
-            get
-            {
-                if (!orthographic) return Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane);
-                var h = orthographicSize;
-                return Matrix4x4.Ortho(-h * aspect, h * aspect, -h, h, nearClipPlane, farClipPlane);
-            }
-        }
-
-        public Matrix4x4 worldToCameraMatrix
-        {
-            get { return Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse; }
-        }
-
-        public Matrix4x4 cameraToWorldMatrix
-        {
-            get { return worldToCameraMatrix.inverse; }
         }
 
         /// <summary>Half the height of the view at the given distance in front of the camera.</summary>
@@ -168,22 +134,6 @@ namespace UnityEngine
 
         public void Render()
         {
-        }
-
-        public void CopyFrom(Camera other)
-        {
-            fieldOfView = other.fieldOfView;
-            orthographic = other.orthographic;
-            orthographicSize = other.orthographicSize;
-            nearClipPlane = other.nearClipPlane;
-            farClipPlane = other.farClipPlane;
-            cullingMask = other.cullingMask;
-            clearFlags = other.clearFlags;
-            backgroundColor = other.backgroundColor;
-            rect = other.rect;
-            depth = other.depth;
-            transform.position = other.transform.position;
-            transform.rotation = other.transform.rotation;
         }
     }
 }

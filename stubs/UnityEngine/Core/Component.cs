@@ -285,8 +285,6 @@ namespace UnityEngine
         internal bool _awoken;
         internal bool _started;
 
-        public bool useGUILayout { get; set; }
-
         public static void print(object message)
         {
             Debug.Log(message);
@@ -338,11 +336,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time)
         {
             _invokes.Add(new Engine.Invocation(methodName, Time.time + time, -1f));
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            _invokes.Add(new Engine.Invocation(methodName, Time.time + time, repeatRate));
         }
 
         public void CancelInvoke()

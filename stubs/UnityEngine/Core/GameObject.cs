@@ -44,7 +44,6 @@ namespace UnityEngine
         internal Transform _transform;
         internal bool _activeSelf = true;
         internal bool _dontDestroyOnLoad;
-        internal int _sceneIndex;
         private int _layer;
 
         public GameObject() : this("New Game Object")
@@ -95,8 +94,6 @@ namespace UnityEngine
         }
 
         public string tag { get; set; } = "Untagged";
-
-        public bool isStatic { get; set; }
 
         public bool activeSelf
         {
@@ -412,21 +409,6 @@ namespace UnityEngine
                 if (match && (!name.StartsWith("/") || t == null)) return go;
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindGameObjectsWithTag(tag).FirstOrDefault();
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.AllGameObjects().Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
         }
 
         #endregion

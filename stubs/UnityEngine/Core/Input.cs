@@ -67,14 +67,6 @@ namespace UnityEngine
         public Quaternion attitude { get; set; } = Quaternion.identity;
 
         public Vector3 gravity { get; set; } = new Vector3(0f, 0f, -1f);
-
-        public Vector3 rotationRate { get; set; }
-
-        public Vector3 rotationRateUnbiased { get; set; }
-
-        public Vector3 userAcceleration { get; set; }
-
-        public float updateInterval { get; set; } = 1f / 60f;
     }
 
     public static partial class Input
@@ -86,51 +78,17 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> KeysBefore = new HashSet<KeyCode>();
         private static Vector2 _mouseNext;
         private static Vector3 _mouse;
-        private static Vector3 _lastMouse;
 
         public static Gyroscope gyro { get; private set; } = new Gyroscope();
-
-        public static bool multiTouchEnabled { get; set; } = true;
-
-        public static bool simulateMouseWithTouches { get; set; } = true;
-
-        public static bool touchSupported
-        {
-            get { return true; }
-        }
-
-        public static Vector3 acceleration { get; set; } = new Vector3(0f, 0f, -1f);
 
         public static Touch[] touches
         {
             get { return Current.Values.OrderBy(t => t.fingerId).ToArray(); }
         }
 
-        public static int touchCount
-        {
-            get { return Current.Count; }
-        }
-
-        public static Touch GetTouch(int index)
-        {
-            return touches[index];
-        }
-
         public static Vector3 mousePosition
         {
             get { return _mouse; }
-        }
-
-        public static Vector2 mouseScrollDelta { get; set; }
-
-        public static bool anyKey
-        {
-            get { return KeysNow.Count > 0 || touchCount > 0; }
-        }
-
-        public static bool anyKeyDown
-        {
-            get { return KeysNow.Except(KeysBefore).Any(); }
         }
 
         public static bool GetKey(KeyCode key)
@@ -143,11 +101,6 @@ namespace UnityEngine
             return KeysNow.Contains(key) && !KeysBefore.Contains(key);
         }
 
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return !KeysNow.Contains(key) && KeysBefore.Contains(key);
-        }
-
         public static bool GetMouseButton(int button)
         {
             return GetKey(KeyCode.Mouse0 + button);
@@ -156,18 +109,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button)
         {
             return GetKeyDown(KeyCode.Mouse0 + button);
-        }
-
-        public static bool GetMouseButtonUp(int button)
-        {
-            return GetKeyUp(KeyCode.Mouse0 + button);
-        }
-
-        public static float GetAxis(string axisName)
-        {
-            if (axisName == "Mouse X") return _mouse.x - _lastMouse.x;
-            if (axisName == "Mouse Y") return _mouse.y - _lastMouse.y;
-            return 0f;
         }
 
         #region Host feed
@@ -180,7 +121,7 @@ namespace UnityEngine
             KeysNow.Clear();
             KeysBefore.Clear();
             _mouseNext = Vector2.zero;
-            _mouse = _lastMouse = Vector3.zero;
+            _mouse = Vector3.zero;
             gyro = new Gyroscope();
         }
 
@@ -226,7 +167,6 @@ namespace UnityEngine
             KeysBefore.UnionWith(KeysNow);
             KeysNow.Clear();
             KeysNow.UnionWith(KeysNext);
-            _lastMouse = _mouse;
             _mouse = _mouseNext;
         }
 
@@ -263,15 +203,6 @@ namespace UnityEngine
         Landscape = 3
     }
 
-    public struct Resolution
-    {
-        public int width { get; set; }
-
-        public int height { get; set; }
-
-        public int refreshRate { get; set; }
-    }
-
     public static partial class Screen
     {
         public static int width { get; private set; } = 1280;
@@ -283,21 +214,6 @@ namespace UnityEngine
         public static bool fullScreen { get; set; } = true;
 
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-
-        public static int sleepTimeout { get; set; }
-
-        public static bool autorotateToPortrait { get; set; }
-
-        public static bool autorotateToPortraitUpsideDown { get; set; }
-
-        public static bool autorotateToLandscapeLeft { get; set; } = true;
-
-        public static bool autorotateToLandscapeRight { get; set; } = true;
-
-        public static Resolution currentResolution
-        {
-            get { return new Resolution { width = width, height = height, refreshRate = 60 }; }
-        }
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
@@ -312,31 +228,6 @@ namespace UnityEngine
         public static int systemMemorySize
         {
             get { return 2048; }
-        }
-
-        public static int graphicsMemorySize
-        {
-            get { return 512; }
-        }
-
-        public static string deviceUniqueIdentifier
-        {
-            get { return "0000000000000000"; }
-        }
-
-        public static string deviceModel
-        {
-            get { return "Stand-in device"; }
-        }
-
-        public static string operatingSystem
-        {
-            get { return "Android OS"; }
-        }
-
-        public static int maxTextureSize
-        {
-            get { return 4096; }
         }
     }
 }

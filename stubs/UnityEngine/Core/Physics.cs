@@ -27,11 +27,6 @@ namespace UnityEngine
         {
             get { return collider != null ? collider.transform : null; }
         }
-
-        public Rigidbody rigidbody
-        {
-            get { return collider != null ? collider.attachedRigidbody : null; }
-        }
     }
 
     public abstract partial class Collider : Component
@@ -296,55 +291,13 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A mesh collider answers for its bounds box, the engine having no meshes.</summary>
-    public partial class MeshCollider : BoxCollider
-    {
-        public bool convex { get; set; }
-    }
-
-    public enum RigidbodyConstraints
-    {
-        None = 0,
-        FreezePositionX = 2,
-        FreezePositionY = 4,
-        FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126
-    }
-
-    public enum ForceMode
-    {
-        Force = 0,
-        Acceleration = 5,
-        Impulse = 1,
-        VelocityChange = 2
-    }
-
     public partial class Rigidbody : Component
     {
         public bool isKinematic { get; set; }
 
-        public bool useGravity { get; set; } = true;
-
         public float mass { get; set; } = 1f;
 
         public float drag { get; set; }
-
-        public float angularDrag { get; set; } = 0.05f;
-
-        public Vector3 velocity { get; set; }
-
-        public Vector3 angularVelocity { get; set; }
-
-        public bool detectCollisions { get; set; } = true;
-
-        public bool freezeRotation { get; set; }
-
-        public RigidbodyConstraints constraints { get; set; }
 
         public Vector3 position
         {
@@ -356,37 +309,6 @@ namespace UnityEngine
         {
             get { return transform.rotation; }
             set { transform.rotation = value; }
-        }
-
-        public void MovePosition(Vector3 position)
-        {
-            transform.position = position;
-        }
-
-        public void MoveRotation(Quaternion rot)
-        {
-            transform.rotation = rot;
-        }
-
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-        }
-
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
-        {
-        }
-
-        public void Sleep()
-        {
-        }
-
-        public void WakeUp()
-        {
-        }
-
-        public bool IsSleeping()
-        {
-            return false;
         }
 
         /// <summary>Sweeps the bounds of this body's colliders along the direction, against the other colliders that its layer collides with.</summary>
@@ -520,11 +442,6 @@ namespace UnityEngine
         public static int NameToLayer(string layerName)
         {
             return Array.IndexOf(Names, layerName);
-        }
-
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < Names.Length ? Names[layer] : "";
         }
 
         public static int GetMask(params string[] layerNames)

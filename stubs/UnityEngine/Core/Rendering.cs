@@ -11,11 +11,6 @@ namespace UnityEngine
         }
 
         public int renderQueue { get; set; } = 2000;
-
-        public static int PropertyToID(string name)
-        {
-            return Animator.StringToHash(name);
-        }
     }
 
     public partial class Material : Object
@@ -62,21 +57,10 @@ namespace UnityEngine
             set { SetTextureOffset("_MainTex", value); }
         }
 
-        public Vector2 mainTextureScale
-        {
-            get { return GetTextureScale("_MainTex"); }
-            set { SetTextureScale("_MainTex", value); }
-        }
-
         private T Get<T>(string key, T fallback)
         {
             object value;
             return _properties.TryGetValue(key, out value) && value is T ? (T)value : fallback;
-        }
-
-        public bool HasProperty(string propertyName)
-        {
-            return true;
         }
 
         public Color GetColor(string propertyName)
@@ -143,21 +127,6 @@ namespace UnityEngine
         {
             _properties[propertyName + "_ST_Scale"] = scale;
         }
-
-        public void SetVector(string propertyName, Vector4 vector)
-        {
-            _properties[propertyName] = vector;
-        }
-
-        public Vector4 GetVector(string propertyName)
-        {
-            return Get(propertyName, Vector4.zero);
-        }
-
-        public void CopyPropertiesFromMaterial(Material mat)
-        {
-            foreach (var pair in mat._properties) _properties[pair.Key] = pair.Value;
-        }
     }
 
     /// <summary>A renderer keeps its materials; its own material is copied from the shared one on first use, as the engine does.</summary>
@@ -167,19 +136,6 @@ namespace UnityEngine
         private bool _instanced;
 
         public bool enabled { get; set; } = true;
-
-        public bool isVisible
-        {
-            get { return enabled && gameObject.activeInHierarchy; }
-        }
-
-        public int sortingOrder { get; set; }
-
-        public string sortingLayerName { get; set; } = "Default";
-
-        public int sortingLayerID { get; set; }
-
-        public bool receiveShadows { get; set; } = true;
 
         public Bounds bounds
         {
@@ -238,22 +194,9 @@ namespace UnityEngine
     {
     }
 
-    public partial class SkinnedMeshRenderer : Renderer
-    {
-    }
-
-    public partial class SpriteRenderer : Renderer
-    {
-        public Sprite sprite { get; set; }
-
-        public Color color { get; set; } = Color.white;
-    }
-
     public static partial class GL
     {
         public const int TRIANGLES = 4;
-        public const int TRIANGLE_STRIP = 5;
-        public const int QUADS = 7;
         public const int LINES = 1;
 
         public static void PushMatrix()
@@ -268,10 +211,6 @@ namespace UnityEngine
         {
         }
 
-        public static void LoadOrtho()
-        {
-        }
-
         public static void Begin(int mode)
         {
         }
@@ -281,10 +220,6 @@ namespace UnityEngine
         }
 
         public static void Vertex(Vector3 v)
-        {
-        }
-
-        public static void Vertex3(float x, float y, float z)
         {
         }
 
@@ -311,15 +246,7 @@ namespace UnityEngine
         {
         }
 
-        public static void DrawCube(Vector3 center, Vector3 size)
-        {
-        }
-
         public static void DrawSphere(Vector3 center, float radius)
-        {
-        }
-
-        public static void DrawWireSphere(Vector3 center, float radius)
         {
         }
 

@@ -158,15 +158,6 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public static void UnloadAsset(Object assetToUnload)
-        {
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            return new AsyncOperation { isDone = true };
-        }
-
         private static string FindFile(string path)
         {
             var full = Path.Combine(Root, path);

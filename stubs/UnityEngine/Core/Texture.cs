@@ -55,8 +55,6 @@ namespace UnityEngine
         public TextureWrapMode wrapMode { get; set; }
 
         public int anisoLevel { get; set; } = 1;
-
-        public float mipMapBias { get; set; }
     }
 
     public partial class Texture2D : Texture
@@ -78,11 +76,6 @@ namespace UnityEngine
         }
 
         public TextureFormat format { get; private set; }
-
-        public int mipmapCount
-        {
-            get { return 1; }
-        }
 
         private void Allocate(int w, int h)
         {
@@ -108,11 +101,6 @@ namespace UnityEngine
             x = Mathf.Clamp(x, 0, width - 1);
             y = Mathf.Clamp(y, 0, height - 1);
             return _pixels[y * width + x];
-        }
-
-        public Color GetPixelBilinear(float u, float v)
-        {
-            return GetPixel(Mathf.FloorToInt(u * width), Mathf.FloorToInt(v * height));
         }
 
         public void SetPixel(int x, int y, Color color)
@@ -249,11 +237,6 @@ namespace UnityEngine
                 return stream.ToArray();
             }
         }
-
-        public byte[] EncodeToJPG(int quality = 75)
-        {
-            return EncodeToPNG();
-        }
     }
 
     public partial class RenderTexture : Texture
@@ -278,8 +261,6 @@ namespace UnityEngine
 
         public RenderTextureFormat format { get; set; }
 
-        public bool useMipMap { get; set; }
-
         public int antiAliasing { get; set; } = 1;
 
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default, RenderTextureReadWrite readWrite = RenderTextureReadWrite.Default, int antiAliasing = 1)
@@ -297,15 +278,6 @@ namespace UnityEngine
         }
 
         public void Release()
-        {
-        }
-
-        public bool IsCreated()
-        {
-            return true;
-        }
-
-        public void DiscardContents()
         {
         }
 
@@ -364,11 +336,6 @@ namespace UnityEngine
         public bool videoVerticallyMirrored
         {
             get { return false; }
-        }
-
-        public bool didUpdateThisFrame
-        {
-            get { return isPlaying; }
         }
 
         public void Play()

@@ -17,21 +17,11 @@ namespace UnityEngine
 
         public static float fixedDeltaTime { get; set; } = Step;
 
-        public static float smoothDeltaTime
-        {
-            get { return deltaTime; }
-        }
-
         public static float timeScale { get; set; } = 1f;
 
         public static int frameCount { get; private set; }
 
         public static float realtimeSinceStartup { get; private set; }
-
-        public static float timeSinceLevelLoad
-        {
-            get { return time - _levelLoadTime; }
-        }
 
         private static float _levelLoadTime;
 

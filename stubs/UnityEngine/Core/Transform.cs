@@ -123,12 +123,6 @@ namespace UnityEngine
             set { rotation = Quaternion.LookRotation(value); }
         }
 
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-        {
-            this.position = position;
-            this.rotation = rotation;
-        }
-
         public Vector3 TransformPoint(Vector3 position)
         {
             return localToWorldMatrix.MultiplyPoint3x4(position);
@@ -157,16 +151,6 @@ namespace UnityEngine
         public Vector3 InverseTransformDirection(Vector3 direction)
         {
             return Quaternion.Inverse(rotation) * direction;
-        }
-
-        public Vector3 TransformVector(Vector3 vector)
-        {
-            return localToWorldMatrix.MultiplyVector(vector);
-        }
-
-        public Vector3 InverseTransformVector(Vector3 vector)
-        {
-            return worldToLocalMatrix.MultiplyVector(vector);
         }
 
         public void Translate(Vector3 translation)
@@ -205,13 +189,6 @@ namespace UnityEngine
         {
             if (relativeTo == Space.Self) localRotation = _localRotation * Quaternion.AngleAxis(angle, axis);
             else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            var q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
         }
 
         public void LookAt(Transform target)
@@ -285,42 +262,6 @@ namespace UnityEngine
             return _children[index];
         }
 
-        public int GetSiblingIndex()
-        {
-            return _parent == null ? Engine.RootIndex(this) : _parent._children.IndexOf(this);
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (_parent == null) return;
-            _parent._children.Remove(this);
-            _parent._children.Insert(Mathf.Clamp(index, 0, _parent._children.Count), this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (var t = this; t != null; t = t._parent)
-            {
-                if (t == parent) return true;
-            }
-            return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (var child in _children.ToArray()) child.SetParent(null, true);
-        }
-
         public Transform Find(string n)
         {
             var t = this;
@@ -357,8 +298,6 @@ namespace UnityEngine
     public partial class RectTransform : Transform
     {
         public Rect rect { get; set; }
-
-        public Vector2 sizeDelta { get; set; }
 
         public Vector2 anchoredPosition { get; set; }
 

@@ -82,15 +82,6 @@ namespace UnityEngine
             return i;
         }
 
-        public int MoveKey(int index, Keyframe key)
-        {
-            _keys.RemoveAt(index);
-            int i = AddKey(key);
-            return i;
-        }
-
-        public void RemoveKey(int index) { _keys.RemoveAt(index); }
-
         public void SmoothTangents(int index, float weight)
         {
             // Interior keys get the slope through their neighbours, end keys the slope to their one neighbour.
@@ -128,12 +119,6 @@ namespace UnityEngine
             if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
             float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
         }
     }
 }

@@ -51,32 +51,6 @@ namespace UnityEngine
             return (int)(min - NextUInt() % (uint)((long)min - max));
         }
 
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = value * Mathf.PI * 2f;
-                float r = Mathf.Sqrt(value);
-                return new Vector2(r * Mathf.Cos(angle), r * Mathf.Sin(angle));
-            }
-        }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                float z = value * 2f - 1f;
-                float angle = value * Mathf.PI * 2f;
-                float r = Mathf.Sqrt(1f - z * z);
-                return new Vector3(r * Mathf.Cos(angle), r * Mathf.Sin(angle), z);
-            }
-        }
-
-        public static Vector3 insideUnitSphere
-        {
-            get { return onUnitSphere * (float)Math.Pow(value, 1.0 / 3.0); }
-        }
-
         public static Quaternion rotation
         {
             get
