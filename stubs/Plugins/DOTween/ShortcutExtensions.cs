@@ -40,20 +40,9 @@ namespace DG.Tweening
             return new Tweener(target, () => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration, true);
         }
 
-        // Kills the target's tweens; with complete they first jump to their end and call back.
         public static int DOKill(this Transform target, bool complete = false)
         {
-            return DOTweenComponent.ForTarget(target, t =>
-            {
-                if (complete)
-                {
-                    t.Complete();
-                }
-                else
-                {
-                    t.Kill();
-                }
-            });
+            return DOTweenComponent.ForTarget(target, t => t.Kill());
         }
 
         public static int DOComplete(this Transform target)

@@ -162,8 +162,7 @@ namespace DG.Tweening
 
         private void Apply(float t)
         {
-            var e = Evaluate(t);
-            _setter(_from + (_to - _from) * e);
+            _setter(Vector3.LerpUnclamped(_from, _to, Evaluate(t)));
         }
 
         private float Evaluate(float t)

@@ -66,9 +66,6 @@ namespace GVClient.Android
         /// <summary>What the store says was bought. The game never adds to it; only a test may.</summary>
         public readonly List<IProduct> Purchased = new List<IProduct>();
 
-        /// <summary>Given at the SDK's setup, which this game does not call; a test may set it.</summary>
-        public IPurchaseListener PurchaseListener { get; set; }
-
         public IProduct[] GetProducts()
         {
             // The catalogue comes from the store, which is unreachable.
@@ -83,10 +80,6 @@ namespace GVClient.Android
         public void LaunchPurchaseFlow(IProduct product)
         {
             Debug.Log("GVClient purchase flow: " + product + ": " + StoreUnreachable);
-            if (PurchaseListener != null)
-            {
-                PurchaseListener.OnPurchaseFailed(product, StoreUnreachable);
-            }
         }
 
         public void RestorePurchases(IRestorePurchaseListener listener)

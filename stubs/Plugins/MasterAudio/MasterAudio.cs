@@ -18,9 +18,18 @@ namespace DarkTonic.MasterAudio
         /// <summary>The sound groups playing, with the transform each follows (null for none), until stopped.</summary>
         public readonly List<KeyValuePair<string, Transform>> PlayingSounds = new List<KeyValuePair<string, Transform>>();
 
+        private static MasterAudio _instance;
+
         public static MasterAudio SafeInstance
         {
-            get { return FindObjectOfType<MasterAudio>(); }
+            get
+            {
+                if (_instance == null)
+                {
+                    _instance = FindObjectOfType<MasterAudio>();
+                }
+                return _instance;
+            }
         }
 
         public static bool PlaySoundAndForget(string sType, float volumePercentage = 1f, float? pitch = null, float delaySoundTime = 0f)
