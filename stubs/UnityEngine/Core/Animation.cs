@@ -1,6 +1,5 @@
-// Stands in for the Unity engine: Animator and Animation keep their parameters and the state last played, and play nothing.
+// Stands in for the Unity engine: Animator keeps its parameters and the state last played; Animation has no clips; neither plays anything.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -54,13 +53,6 @@ namespace UnityEngine
         {
             return name == _fullPath || name == _shortName;
         }
-    }
-
-    public partial class AnimationClip : Object
-    {
-        public float length { get; set; } = 1f;
-
-        public WrapMode wrapMode { get; set; }
     }
 
     public partial class Animator : Behaviour
@@ -176,10 +168,6 @@ namespace UnityEngine
 
         public float length { get; set; } = 1f;
 
-        public WrapMode wrapMode { get; set; }
-
-        public AnimationClip clip { get; set; }
-
         public float normalizedTime
         {
             get { return length > 0f ? time / length : 0f; }
@@ -187,90 +175,21 @@ namespace UnityEngine
         }
     }
 
-    public enum PlayMode
+    /// <summary>The legacy Animation: the engine has no clips, so it holds no states and plays nothing.</summary>
+    public partial class Animation : Behaviour
     {
-        StopSameLayer = 0,
-        StopAll = 4
-    }
-
-    public partial class Animation : Behaviour, IEnumerable
-    {
-        private readonly List<AnimationState> _states = new List<AnimationState>();
-
-        public AnimationClip clip { get; set; }
-
-        public WrapMode wrapMode { get; set; }
-
-        public bool isPlaying
-        {
-            get { return _states.Any(s => s.enabled); }
-        }
-
         public AnimationState this[string name]
         {
-            get { return _states.FirstOrDefault(s => s.name == name); }
-        }
-
-        public bool Play()
-        {
-            return clip != null && Play(clip.name);
+            get { return null; }
         }
 
         public bool Play(string animation)
         {
-            return Play(animation, PlayMode.StopSameLayer);
-        }
-
-        public bool Play(string animation, PlayMode mode)
-        {
-            var state = this[animation];
-            if (state == null) return false;
-            foreach (var s in _states) s.enabled = false;
-            state.enabled = true;
-            state.weight = 1f;
-            state.time = 0f;
-            return true;
-        }
-
-        public bool IsPlaying(string name)
-        {
-            var state = this[name];
-            return state != null && state.enabled;
-        }
-
-        public void Stop()
-        {
-            foreach (var s in _states)
-            {
-                s.enabled = false;
-                s.time = 0f;
-            }
-        }
-
-        public void Stop(string name)
-        {
-            var state = this[name];
-            if (state == null) return;
-            state.enabled = false;
-            state.time = 0f;
+            return false;
         }
 
         public void Sample()
         {
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return _states.ToArray().GetEnumerator();
-        }
-
-        internal override void EngineUpdate()
-        {
-            foreach (var s in _states.Where(s => s.enabled))
-            {
-                s.time += Time.deltaTime * s.speed;
-                if (s.wrapMode != WrapMode.Loop && s.time >= s.length) s.enabled = false;
-            }
         }
     }
 }

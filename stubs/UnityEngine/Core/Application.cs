@@ -138,11 +138,6 @@ namespace UnityEngine
         internal static string LoadedName = "";
         internal static int LoadedIndex;
 
-        internal static int Count
-        {
-            get { return Builders.Count; }
-        }
-
         internal static void Reset()
         {
             Builders.Clear();
@@ -190,7 +185,6 @@ namespace UnityEngine
             }
             LoadedName = name;
             LoadedIndex = Builders.FindIndex(b => b.Key == name);
-            Time.LevelLoaded();
             var builder = Builders.FirstOrDefault(b => b.Key == name).Value;
             if (builder != null) Engine.BuildScene(builder);
             Engine.SendToAll("OnLevelWasLoaded", LoadedIndex);

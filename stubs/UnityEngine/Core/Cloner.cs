@@ -37,19 +37,14 @@ namespace UnityEngine
             var t = clone._transform;
             if (parent != null)
             {
+                var pos = t.localPosition;
+                var rot = t.localRotation;
+                t._parent = parent;
+                parent._children.Add(t);
                 if (worldPositionStays)
                 {
-                    var pos = t.localPosition;
-                    var rot = t.localRotation;
-                    t._parent = parent;
-                    parent._children.Add(t);
                     t.position = pos;
                     t.rotation = rot;
-                }
-                else
-                {
-                    t._parent = parent;
-                    parent._children.Add(t);
                 }
             }
             if (position.HasValue) t.position = position.Value;

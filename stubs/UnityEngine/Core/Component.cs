@@ -303,7 +303,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName, object value)
         {
             var method = Engine.FindMethod(GetType(), methodName);
-            var routine = (IEnumerator)Engine.Invoke(this, method, method.GetParameters().Length == 0 ? null : new[] { value });
+            var routine = (IEnumerator)Engine.Invoke(this, method, value);
             return Engine.StartCoroutine(this, routine, methodName);
         }
 
@@ -335,7 +335,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            _invokes.Add(new Engine.Invocation(methodName, Time.time + time, -1f));
+            _invokes.Add(new Engine.Invocation(methodName, Time.time + time));
         }
 
         public void CancelInvoke()

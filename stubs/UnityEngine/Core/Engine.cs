@@ -12,20 +12,18 @@ namespace UnityEngine
         internal sealed class Invocation
         {
             public readonly string MethodName;
-            public float At;
-            public readonly float Repeat;
+            public readonly float At;
 
-            public Invocation(string methodName, float at, float repeat)
+            public Invocation(string methodName, float at)
             {
                 MethodName = methodName;
                 At = at;
-                Repeat = repeat;
             }
         }
 
         private static readonly List<GameObject> Objects = new List<GameObject>();
         private static readonly List<KeyValuePair<Object, float>> PendingDestroy = new List<KeyValuePair<Object, float>>();
-        private static readonly Dictionary<Tuple<Type, string>, MethodInfo> Methods = new Dictionary<Tuple<Type, string>, MethodInfo>();
+        private static readonly Dictionary<(Type, string), MethodInfo> Methods = new Dictionary<(Type, string), MethodInfo>();
         private static readonly List<Coroutine> Coroutines = new List<Coroutine>();
         internal static int SuspendAwake;
 
@@ -57,11 +55,6 @@ namespace UnityEngine
             return Objects.Where(go => !go._destroyed).ToArray();
         }
 
-        internal static int RootIndex(Transform t)
-        {
-            return Objects.Where(go => go._transform._parent == null).ToList().IndexOf(t._gameObject);
-        }
-
         internal static IEnumerable<MonoBehaviour> Behaviours()
         {
             return AllGameObjects().SelectMany(go => go._components.OfType<MonoBehaviour>()).ToArray();
@@ -73,7 +66,7 @@ namespace UnityEngine
 
         internal static MethodInfo FindMethod(Type type, string name)
         {
-            var key = Tuple.Create(type, name);
+            var key = (type, name);
             MethodInfo method;
             if (Methods.TryGetValue(key, out method)) return method;
             for (var t = type; t != null && method == null; t = t.BaseType)
@@ -87,15 +80,17 @@ namespace UnityEngine
             return method;
         }
 
-        internal static object Invoke(object target, MethodInfo method, object[] args)
+        /// <summary>Calls a message's receiver, fitting the one argument to what it takes: dropped, or defaulted when missing.</summary>
+        internal static object Invoke(object target, MethodInfo method, object arg)
         {
             try
             {
                 var parameters = method.GetParameters();
-                if (parameters.Length == 1 && args == null) args = new object[] { null };
-                if (parameters.Length == 1 && args[0] == null && parameters[0].ParameterType.IsValueType)
+                object[] args = null;
+                if (parameters.Length == 1)
                 {
-                    args = new[] { Activator.CreateInstance(parameters[0].ParameterType) };
+                    var type = parameters[0].ParameterType;
+                    args = new[] { arg ?? (type.IsValueType ? Activator.CreateInstance(type) : null) };
                 }
                 return method.Invoke(target, args);
             }
@@ -116,7 +111,7 @@ namespace UnityEngine
         {
             var method = FindMethod(mb.GetType(), name);
             if (method == null) return;
-            var result = Invoke(mb, method, arg == null ? null : new[] { arg });
+            var result = Invoke(mb, method, arg);
             var routine = result as IEnumerator;
             if (routine != null && !mb._destroyed) StartCoroutine(mb, routine, name);
         }
@@ -132,6 +127,21 @@ namespace UnityEngine
         #endregion
 
         #region Activation
+
+        private static void Wake(MonoBehaviour mb)
+        {
+            if (mb._awoken) return;
+            mb._awoken = true;
+            Call(mb, "Awake");
+        }
+
+        private static void SetEnabled(Behaviour b, bool on)
+        {
+            var mb = b as MonoBehaviour;
+            if (mb != null) Call(mb, on ? "OnEnable" : "OnDisable");
+            else if (on) b.OnEngineEnable();
+            else b.OnEngineDisable();
+        }
 
         private static IEnumerable<Component> Hierarchy(GameObject go)
         {
@@ -154,29 +164,12 @@ namespace UnityEngine
             {
                 var mb = c as MonoBehaviour;
                 if (c._destroyed) continue;
-                if (mb != null && !mb._awoken && c._gameObject.activeInHierarchy)
-                {
-                    mb._awoken = true;
-                    Call(mb, "Awake");
-                }
+                if (mb != null && c._gameObject.activeInHierarchy) Wake(mb);
                 var b = c as Behaviour;
                 if (b == null || c._destroyed) continue;
                 var now = b.isActiveAndEnabled;
-                var was = before.Contains(b);
-                if (now && !was)
-                {
-                    if (mb != null) Call(mb, "OnEnable");
-                    else b.OnEngineEnable();
-                }
-                else if (!now && was)
-                {
-                    if (mb != null) Call(mb, "OnDisable");
-                    else b.OnEngineDisable();
-                }
-                if (mb != null && !c._gameObject.activeInHierarchy)
-                {
-                    foreach (var routine in mb._coroutines.ToArray()) StopCoroutine(routine);
-                }
+                if (now != before.Contains(b)) SetEnabled(b, now);
+                if (mb != null && !c._gameObject.activeInHierarchy) mb.StopAllCoroutines();
             }
         }
 
@@ -205,16 +198,8 @@ namespace UnityEngine
             var b = c as Behaviour;
             if (b == null || !c._gameObject.activeInHierarchy) return;
             var mb = c as MonoBehaviour;
-            if (mb != null)
-            {
-                mb._awoken = true;
-                Call(mb, "Awake");
-                if (!mb._destroyed && mb.isActiveAndEnabled) Call(mb, "OnEnable");
-            }
-            else if (b.enabled)
-            {
-                b.OnEngineEnable();
-            }
+            if (mb != null) Wake(mb);
+            if (!b._destroyed && b.isActiveAndEnabled) SetEnabled(b, true);
         }
 
         internal static void EnabledChanged(Behaviour b, bool wasActive)
@@ -222,18 +207,8 @@ namespace UnityEngine
             var mb = b as MonoBehaviour;
             var now = b.isActiveAndEnabled;
             if (now == wasActive) return;
-            if (mb == null)
-            {
-                if (now) b.OnEngineEnable();
-                else b.OnEngineDisable();
-                return;
-            }
-            if (now && !mb._awoken)
-            {
-                mb._awoken = true;
-                Call(mb, "Awake");
-            }
-            Call(mb, now ? "OnEnable" : "OnDisable");
+            if (now && mb != null) Wake(mb);
+            SetEnabled(b, now);
         }
 
         #endregion
@@ -251,60 +226,42 @@ namespace UnityEngine
             if (obj._destroyed) return;
             var go = obj as GameObject;
             var component = obj as Component;
-            if (go != null)
-            {
-                var all = Hierarchy(go).ToArray();
-                foreach (var b in all.OfType<Behaviour>().Where(b => b.isActiveAndEnabled).ToArray())
-                {
-                    var mb = b as MonoBehaviour;
-                    if (mb != null) Call(mb, "OnDisable");
-                    else b.OnEngineDisable();
-                }
-                foreach (var mb in all.OfType<MonoBehaviour>().Where(m => m._awoken)) Call(mb, "OnDestroy");
-                foreach (var c in all)
-                {
-                    StopAll(c);
-                    c.OnDestroyed();
-                }
-                if (go._transform._parent != null) go._transform._parent._children.Remove(go._transform);
-                DestroyTree(go);
-            }
-            else if (component is Transform)
+            if (component is Transform)
             {
                 Debug.LogError("Destroying the transform component is not permitted.");
+                return;
             }
-            else if (component != null)
-            {
-                var b = component as Behaviour;
-                var mb = component as MonoBehaviour;
-                if (b != null && b.isActiveAndEnabled)
-                {
-                    if (mb != null) Call(mb, "OnDisable");
-                    else b.OnEngineDisable();
-                }
-                if (mb != null && mb._awoken) Call(mb, "OnDestroy");
-                StopAll(component);
-                component.OnDestroyed();
-                component._gameObject._components.Remove(component);
-            }
-            else
+            if (go == null && component == null)
             {
                 obj.OnDestroyed();
+                return;
             }
+            var all = go != null ? Hierarchy(go).ToArray() : new[] { component };
+            foreach (var b in all.OfType<Behaviour>().Where(b => b.isActiveAndEnabled).ToArray()) SetEnabled(b, false);
+            foreach (var mb in all.OfType<MonoBehaviour>().Where(m => m._awoken)) Call(mb, "OnDestroy");
+            foreach (var c in all)
+            {
+                var mb = c as MonoBehaviour;
+                if (mb != null)
+                {
+                    mb.StopAllCoroutines();
+                    mb.CancelInvoke();
+                }
+                c.OnDestroyed();
+            }
+            if (go == null)
+            {
+                component._gameObject._components.Remove(component);
+                return;
+            }
+            if (go._transform._parent != null) go._transform._parent._children.Remove(go._transform);
+            DestroyTree(go);
         }
 
         private static void DestroyTree(GameObject go)
         {
             foreach (var child in go._transform._children.ToArray()) DestroyTree(child._gameObject);
             go.OnDestroyed();
-        }
-
-        private static void StopAll(Component c)
-        {
-            var mb = c as MonoBehaviour;
-            if (mb == null) return;
-            foreach (var routine in mb._coroutines.ToArray()) StopCoroutine(routine);
-            mb._invokes.Clear();
         }
 
         #endregion
@@ -417,7 +374,8 @@ namespace UnityEngine
         {
             Time.Advance();
             Input.BeginFrame();
-            foreach (var mb in Behaviours())
+            var behaviours = Behaviours();
+            foreach (var mb in behaviours)
             {
                 if (!mb._started && !mb._destroyed && mb.isActiveAndEnabled)
                 {
@@ -425,25 +383,25 @@ namespace UnityEngine
                     Call(mb, "Start");
                 }
             }
-            RunStage("FixedUpdate");
+            RunStage(behaviours, "FixedUpdate");
             ResumeCoroutines(w => w is WaitForFixedUpdate);
-            RunStage("Update");
+            RunStage(behaviours, "Update");
             foreach (var b in AllGameObjects().SelectMany(go => go._components.OfType<Behaviour>()).Where(b => !(b is MonoBehaviour)).ToArray())
             {
                 if (b.isActiveAndEnabled) b.EngineUpdate();
             }
             ResumeCoroutines(w => !(w is WaitForFixedUpdate) && !(w is WaitForEndOfFrame) && !Waiting(w));
             RunInvokes();
-            RunStage("LateUpdate");
+            RunStage(behaviours, "LateUpdate");
             SceneLoader.ProcessPending();
             ResumeCoroutines(w => w is WaitForEndOfFrame);
             ProcessDestroys();
             Input.EndFrame();
         }
 
-        private static void RunStage(string name)
+        private static void RunStage(IEnumerable<MonoBehaviour> behaviours, string name)
         {
-            foreach (var mb in Behaviours())
+            foreach (var mb in behaviours)
             {
                 if (mb._started && !mb._destroyed && mb.isActiveAndEnabled) Call(mb, name);
             }
@@ -457,8 +415,7 @@ namespace UnityEngine
                 foreach (var invocation in mb._invokes.ToArray())
                 {
                     if (Time.time < invocation.At - 1e-5f) continue;
-                    if (invocation.Repeat < 0f) mb._invokes.Remove(invocation);
-                    else invocation.At += Mathf.Max(invocation.Repeat, Time.deltaTime);
+                    mb._invokes.Remove(invocation);
                     var method = FindMethod(mb.GetType(), invocation.MethodName);
                     if (method != null) Invoke(mb, method, null);
                 }

@@ -24,8 +24,7 @@ namespace UnityEngine
             Input.Reset();
             Resources.Reset();
             SceneLoader.Reset();
-            Screen.SetResolution(1280, 720, true);
-            Screen.dpi = 160f;
+            SetScreen(1280, 720);
             LogLines.Clear();
         }
 

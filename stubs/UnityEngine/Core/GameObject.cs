@@ -54,13 +54,8 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name, params Type[] components) : this(name, false)
         {
-            this.name = name;
-            _transform = new Transform();
-            _transform._gameObject = this;
-            _components.Add(_transform);
-            Engine.Register(this);
             foreach (var type in components) AddComponent(type);
         }
 
@@ -305,7 +300,7 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
-            var received = Send(methodName, value, true);
+            var received = Send(methodName, value);
             if (!received && options == SendMessageOptions.RequireReceiver)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
@@ -317,7 +312,7 @@ namespace UnityEngine
             var received = false;
             for (var t = _transform; t != null; t = t._parent)
             {
-                received |= t._gameObject.Send(methodName, value, true);
+                received |= t._gameObject.Send(methodName, value);
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
             {
@@ -352,7 +347,7 @@ namespace UnityEngine
         private bool Broadcast(string methodName, object parameter)
         {
             if (!activeInHierarchy) return false;
-            var received = Send(methodName, parameter, true);
+            var received = Send(methodName, parameter);
             foreach (var child in _transform._children.ToArray())
             {
                 received |= child._gameObject.Broadcast(methodName, parameter);
@@ -360,18 +355,17 @@ namespace UnityEngine
             return received;
         }
 
-        internal bool Send(string methodName, object value, bool activeOnly)
+        private bool Send(string methodName, object value)
         {
-            if (activeOnly && !activeInHierarchy) return false;
+            if (!activeInHierarchy) return false;
             var received = false;
             foreach (var component in _components.ToArray())
             {
                 if (component._destroyed || !(component is MonoBehaviour)) continue;
                 var method = Engine.FindMethod(component.GetType(), methodName);
                 if (method == null) continue;
-                var parameters = method.GetParameters();
                 received = true;
-                Engine.Invoke(component, method, parameters.Length == 0 ? null : new[] { value });
+                Engine.Invoke(component, method, value);
             }
             return received;
         }

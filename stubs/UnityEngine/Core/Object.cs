@@ -195,10 +195,7 @@ namespace UnityEngine
             {
                 if (!go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) result.Add(go);
-                foreach (var c in go._components)
-                {
-                    if (!c._destroyed && type.IsInstanceOfType(c)) result.Add(c);
-                }
+                result.AddRange(go.LiveComponents.Where(type.IsInstanceOfType));
             }
             return result.ToArray();
         }

@@ -433,7 +433,7 @@ namespace UnityEngine
                 if (_names == null)
                 {
                     var file = Path.Combine(AppContext.BaseDirectory, "ProjectSettings", "Layers.txt");
-                    _names = File.Exists(file) ? File.ReadAllLines(file).Select(l => l.Trim()).ToArray() : new[] { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+                    _names = File.ReadAllLines(file).Select(l => l.Trim()).ToArray();
                 }
                 return _names;
             }

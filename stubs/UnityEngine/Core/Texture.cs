@@ -46,9 +46,9 @@ namespace UnityEngine
 
     public partial class Texture : Object
     {
-        public virtual int width { get; set; }
+        public int width { get; internal set; }
 
-        public virtual int height { get; set; }
+        public int height { get; internal set; }
 
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 
@@ -79,21 +79,9 @@ namespace UnityEngine
 
         private void Allocate(int w, int h)
         {
-            base.width = w;
-            base.height = h;
+            width = w;
+            height = h;
             _pixels = new Color32[w * h];
-        }
-
-        public override int width
-        {
-            get { return base.width; }
-            set { }
-        }
-
-        public override int height
-        {
-            get { return base.height; }
-            set { }
         }
 
         public Color GetPixel(int x, int y)
@@ -171,7 +159,7 @@ namespace UnityEngine
             return Resize(width, height);
         }
 
-        /// <summary>Copies from the active render target, which the engine leaves blank.</summary>
+        /// <summary>Copies from the active render target, which the engine leaves blank (clear), or from the screen (black).</summary>
         public void ReadPixels(Rect source, int destX, int destY)
         {
             ReadPixels(source, destX, destY, true);
@@ -179,14 +167,10 @@ namespace UnityEngine
 
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
         {
-            var target = RenderTexture.active;
+            var color = RenderTexture.active != null ? new Color32(0, 0, 0, 0) : new Color32(0, 0, 0, 255);
             for (var y = 0; y < (int)source.height; y++)
             {
-                for (var x = 0; x < (int)source.width; x++)
-                {
-                    var color = target != null ? target.GetPixel((int)source.x + x, (int)source.y + y) : new Color32(0, 0, 0, 255);
-                    SetPixel(destX + x, destY + y, color);
-                }
+                for (var x = 0; x < (int)source.width; x++) SetPixel(destX + x, destY + y, color);
             }
         }
 
@@ -241,8 +225,6 @@ namespace UnityEngine
 
     public partial class RenderTexture : Texture
     {
-        private Texture2D _content;
-
         public RenderTexture(int width, int height, int depth)
         {
             this.width = width;
@@ -279,12 +261,6 @@ namespace UnityEngine
 
         public void Release()
         {
-        }
-
-        internal Color32 GetPixel(int x, int y)
-        {
-            if (_content == null || _content.width != width || _content.height != height) _content = new Texture2D(width, height);
-            return _content.GetPixel(x, y);
         }
     }
 

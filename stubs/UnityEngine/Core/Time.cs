@@ -23,8 +23,6 @@ namespace UnityEngine
 
         public static float realtimeSinceStartup { get; private set; }
 
-        private static float _levelLoadTime;
-
         internal static void Advance()
         {
             frameCount++;
@@ -36,14 +34,9 @@ namespace UnityEngine
             fixedTime = time;
         }
 
-        internal static void LevelLoaded()
-        {
-            _levelLoadTime = time;
-        }
-
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = realtimeSinceStartup = _levelLoadTime = 0f;
+            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = realtimeSinceStartup = 0f;
             frameCount = 0;
             timeScale = 1f;
             fixedDeltaTime = Step;
