@@ -17,12 +17,7 @@ namespace DRARITEC.Crafties
 
         private static JsonSerializerSettings GetSettings(TypeNameHandling typeNameHandling, IContractResolver contractResolver)
         {
-            var settings = new JsonSerializerSettings { TypeNameHandling = typeNameHandling };
-            if (contractResolver != null)
-            {
-                settings.ContractResolver = contractResolver;
-            }
-            return settings;
+            return new JsonSerializerSettings { TypeNameHandling = typeNameHandling, ContractResolver = contractResolver };
         }
     }
 }

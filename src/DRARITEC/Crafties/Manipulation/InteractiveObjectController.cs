@@ -11,11 +11,6 @@ namespace DRARITEC.Crafties.Manipulation
     {
         private bool _interactiveObjectsEnabled = true;
 
-        public override void Awake()
-        {
-            base.Awake();
-        }
-
         public virtual void Start()
         {
         }

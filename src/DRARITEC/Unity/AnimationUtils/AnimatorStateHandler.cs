@@ -111,16 +111,18 @@ namespace DRARITEC.Unity.AnimationUtils
         private static void Add(Dictionary<int, Action> handlers, string state, Action handler)
         {
             Action existing;
-            handlers.TryGetValue(Animator.StringToHash(state), out existing);
-            handlers[Animator.StringToHash(state)] = existing + handler;
+            var key = Animator.StringToHash(state);
+            handlers.TryGetValue(key, out existing);
+            handlers[key] = existing + handler;
         }
 
         private static void Remove(Dictionary<int, Action> handlers, string state, Action handler)
         {
             Action existing;
-            if (handlers.TryGetValue(Animator.StringToHash(state), out existing))
+            var key = Animator.StringToHash(state);
+            if (handlers.TryGetValue(key, out existing))
             {
-                handlers[Animator.StringToHash(state)] = existing - handler;
+                handlers[key] = existing - handler;
             }
         }
 

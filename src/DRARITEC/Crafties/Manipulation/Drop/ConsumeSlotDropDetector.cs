@@ -26,10 +26,15 @@ namespace DRARITEC.Crafties.Manipulation.Drop
             controlConsume = false;
             if (ConsumeAcсept != null) ConsumeAcсept(otherObject);
 
-            if (GetComponentInParent<IConsumeDecision>() != null)
+            if (ConsumesOnAttach)
             {
                 Consume();
             }
+        }
+
+        protected virtual bool ConsumesOnAttach
+        {
+            get { return GetComponentInParent<IConsumeDecision>() != null; }
         }
 
         public void Consume()

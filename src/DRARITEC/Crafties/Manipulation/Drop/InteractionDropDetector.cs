@@ -33,12 +33,13 @@ namespace DRARITEC.Crafties.Manipulation.Drop
 
         public override SlotAcceptResult Accept(MovableObject otherObject, out Vector3 resultPos, AcceptInfo info)
         {
-            if (base.Accept(otherObject, out resultPos, info) == SlotAcceptResult.DontAccept)
+            resultPos = otherObject.transform.position;
+            var interaction = _movableObject.GetInteractionWith(otherObject.name);
+            if (interaction == InteractionResult.NoInteraction)
             {
                 return SlotAcceptResult.DontAccept;
             }
 
-            var interaction = _movableObject.GetInteractionWith(otherObject.name);
             var position = _movableObject.transform.position;
 
             Spawner.CreateEffects(Spawner.InteractionEffectPrefab, position);

@@ -21,10 +21,9 @@ namespace DRARITEC.Crafties.Manipulation.Drop
             return result;
         }
 
-        protected override void OnAttached(MovableObject otherObject)
+        protected override bool ConsumesOnAttach
         {
-            base.OnAttached(otherObject);
-            Consume();
+            get { return true; }
         }
     }
 }

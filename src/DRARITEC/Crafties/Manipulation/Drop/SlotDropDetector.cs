@@ -104,8 +104,7 @@ namespace DRARITEC.Crafties.Manipulation.Drop
         public override SlotAcceptResult Accept(MovableObject otherObject, out Vector3 resultPos, AcceptInfo info)
         {
             resultPos = otherObject.transform.position;
-            if (!AcceptEnabled || _attachedMovableObject != null ||
-                base.Accept(otherObject, out resultPos, info) == SlotAcceptResult.DontAccept)
+            if (!AcceptEnabled || _attachedMovableObject != null || !CanAccept(otherObject))
             {
                 return SlotAcceptResult.DontAccept;
             }
