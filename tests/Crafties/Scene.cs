@@ -6,6 +6,7 @@ using DRARITEC.Crafties.CameraControllers;
 using DRARITEC.Crafties.Config;
 using DRARITEC.Crafties.Manipulation;
 using DRARITEC.Crafties.Manipulation.Controllers;
+using DRARITEC.Crafties.Manipulation.Switch;
 using DRARITEC.Crafties.Spawn;
 using Player;
 using UnityDI;
@@ -117,10 +118,27 @@ namespace Tests.Crafties
             return UnityEngine.Object.FindObjectsOfType<T>().First(c => c.name == name);
         }
 
-        private static GameObject Child(string name, GameObject parent)
+        /// <summary>An inactive root: what is built under it wakes when it is activated, as a loaded scene does.</summary>
+        public static GameObject Root(string name)
+        {
+            var root = new GameObject(name);
+            root.SetActive(false);
+            return root;
+        }
+
+        /// <summary>An open/close prop: its animator, switch and controller.</summary>
+        public static OpenCloseController Doors(GameObject prop)
+        {
+            prop.AddComponent<Animator>();
+            prop.AddComponent<AnimationOpenCloseSwitch>();
+            return prop.AddComponent<OpenCloseController>();
+        }
+
+        public static GameObject Child(string name, GameObject parent = null, string layer = null)
         {
             var go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
+            go.transform.SetParent(parent != null ? parent.transform : null, false);
+            if (layer != null) go.layer = LayerMask.NameToLayer(layer);
             return go;
         }
     }

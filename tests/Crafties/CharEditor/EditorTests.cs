@@ -32,7 +32,7 @@ namespace Tests.Crafties.CharEditor
             foreach (var prefab in new[] { "Wrap", "Unwrap", "Print" })
             {
                 var model = new GameObject(prefab);
-                Cast.Child(prefab == "Wrap" ? "Body" : "Back", model).AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit"));
+                Scene.Child(prefab == "Wrap" ? "Body" : "Back", model).AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit"));
                 EngineHost.RegisterPrefab("CharacterEditor/" + prefab + "/CHA_Aglaia", model);
             }
             EngineHost.RegisterScene(BootScene.Name, () =>
@@ -59,11 +59,11 @@ namespace Tests.Crafties.CharEditor
 
         private static void Dress(GameObject editor)
         {
-            var prefabs = Cast.Child("Prefabs", editor);
+            var prefabs = Scene.Child("Prefabs", editor);
             prefabs.SetActive(false);
             GameObject Widget<T>(string name, GameObject parent, Color color) where T : UIWidget
             {
-                var go = Cast.Child(name, parent);
+                var go = Scene.Child(name, parent);
                 go.AddComponent<T>().color = color;
                 return go;
             }
@@ -74,8 +74,8 @@ namespace Tests.Crafties.CharEditor
             TestUtils.Set(textureEditor, "_bigBrushPrefab", Widget<UISprite>("ThickStroke", prefabs, Color.white));
             TestUtils.Set(textureEditor, "_eraserPrefab", Widget<UISprite>("EraserStroke", prefabs, Color.white));
             TestUtils.Set(textureEditor, "_tiles", new[] { Widget<UITexture>("Flower", prefabs, Color.white) });
-            TestUtils.Set(textureEditor, "_albumTex", Cast.Child("Frame", Widget<UITexture>("Picture", prefabs, Color.white)).transform.parent.gameObject);
-            var camera = Cast.Child("PhotoCamera", prefabs);
+            TestUtils.Set(textureEditor, "_albumTex", Scene.Child("Frame", Widget<UITexture>("Picture", prefabs, Color.white)).transform.parent.gameObject);
+            var camera = Scene.Child("PhotoCamera", prefabs);
             camera.AddComponent<PhotoCameraView>();
             Widget<UITexture>("Photo", camera, Color.white).AddComponent<PhotoTexture>();
             TestUtils.Set(textureEditor, "_photoCamera", camera);
@@ -102,7 +102,7 @@ namespace Tests.Crafties.CharEditor
             var palette = editor.GetComponent<PanelPalette>();
             foreach (var side in new[] { "L", "R" })
             {
-                var bath = Cast.Child("Bath" + side, editor).AddComponent<PanelColorBath>();
+                var bath = Scene.Child("Bath" + side, editor).AddComponent<PanelColorBath>();
                 bath._colorInBathGO = Colour("InBath" + side, bath.gameObject, side == "L" ? ColorType.Mix1 : ColorType.Mix2, Color.white);
                 bath._colorInBathGO.SetActive(false);
                 colours.Add(bath._colorInBathGO);
@@ -110,22 +110,22 @@ namespace Tests.Crafties.CharEditor
             }
             TestUtils.Set(palette, "_colorsGoList", colours);
 
-            var tile = Cast.Child("Tile01", editor);
+            var tile = Scene.Child("Tile01", editor);
             tile.AddComponent<PanelTileContainer>();
             tile.transform.position = new Vector3(-2, 0, 0);
             TestUtils.Set(editor.GetComponent<PanelTiles>(), "_tilesGoList", new List<GameObject> { tile });
 
             var popup = editor.transform.Find("CharacterEditorPopup").gameObject;
-            var main = Cast.Child("EditorMain", popup).AddComponent<EditorMain>();
+            var main = Scene.Child("EditorMain", popup).AddComponent<EditorMain>();
             TestUtils.Set(main, "_leftPanelList", new List<GameObject>());
             TestUtils.Set(main, "_rightPanelList", new List<GameObject>());
             TestUtils.Set(main, "_buttons", new GameObject[0]);
-            var drawArea = Cast.Child("DrawArea", Cast.Child("DrawAreaPanel", popup)).AddComponent<UITexture>();
+            var drawArea = Scene.Child("DrawArea", Scene.Child("DrawAreaPanel", popup)).AddComponent<UITexture>();
             drawArea.bottomAnchor.absolute = 100;
-            Cast.Child("AttachRoot", drawArea.gameObject);
+            Scene.Child("AttachRoot", drawArea.gameObject);
             foreach (var name in new[] { "Back_Home", "Unwrap", "Print" })
             {
-                Cast.Child(name, popup);
+                Scene.Child(name, popup);
             }
         }
 

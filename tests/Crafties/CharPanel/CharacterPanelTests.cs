@@ -39,17 +39,16 @@ namespace Tests.Crafties.CharPanel
             _popup = Object.FindObjectOfType<CharacterPanelPopup>();
             GameObject.Find("UI Root/Camera").transform.position = new Vector3(0, 0, -5);
             _popup.gameObject.SetLayerRecursively(LayerMask.NameToLayer("UI"));
-            Collider(Cast.Child("Background", _popup.gameObject)).transform.localPosition = new Vector3(0, 0, 1);
-            var prefabs = new GameObject("Prefabs");
-            prefabs.SetActive(false);
+            Collider(Scene.Child("Background", _popup.gameObject)).transform.localPosition = new Vector3(0, 0, 1);
+            var prefabs = Scene.Root("Prefabs");
             TestUtils.Set(_popup, "_characterIconPrefab", Icon("CharacterPanelIcon", prefabs));
             TestUtils.Set(_popup, "_characterLockedIconPrefab", Icon("CharacterPanelLockedIcon", prefabs));
-            TestUtils.Set(_popup, "_unlockCharFX", Cast.Child("Sparkles", prefabs));
+            TestUtils.Set(_popup, "_unlockCharFX", Scene.Child("Sparkles", prefabs));
             var ground = new GameObject("Ground");
             ground.AddComponent<BoxCollider>();
             ground.transform.position = new Vector3(0, 0, 2);
             ground.transform.localScale = new Vector3(100, 100, 1);
-            Cast.Give(Cast.Find<MovableObject>("CHA_Tuk").transform.Find("LeftHand").GetComponent<SlotDropDetector>(), Cast.Find<MovableObject>("Carrot"));
+            Cast.Give(Scene.Find<MovableObject>("CHA_Tuk").transform.Find("LeftHand").GetComponent<SlotDropDetector>(), Scene.Find<MovableObject>("Carrot"));
             var inApp = Scene.Container.Resolve<InAppPurchaseManager>();
             TestUtils.Set(inApp, "_inAppInfos", new[] { new InAppInfo { PurchaseObj = "CHA_Pip", PurchaseIdendificator = "com.example.pip" } });
             inApp.Init();
@@ -65,13 +64,13 @@ namespace Tests.Crafties.CharPanel
 
         private static GameObject Icon(string name, GameObject parent)
         {
-            var icon = Collider(Cast.Child(name, parent)).AddComponent<CharacterPanelIcon>();
-            var character = Cast.Child("Character", icon.gameObject);
+            var icon = Collider(Scene.Child(name, parent)).AddComponent<CharacterPanelIcon>();
+            var character = Scene.Child("Character", icon.gameObject);
             character.AddComponent<UISprite>();
             TestUtils.Set(icon, "_character", character);
             foreach (var slot in new[] { "LeftHand", "RightHand" })
             {
-                var view = Cast.Child(slot, icon.gameObject);
+                var view = Scene.Child(slot, icon.gameObject);
                 view.AddComponent<UISprite>();
                 TestUtils.Set(icon, "_characterSlot" + slot, view.AddComponent<CharacterSlotView>());
             }
@@ -127,7 +126,7 @@ namespace Tests.Crafties.CharPanel
         [Fact]
         public void DraggingACharacterInPutsItIntoTheLocationAndDroppingItOnThePanelReturnsIt()
         {
-            var tuk = Cast.Find<MovableObject>("CHA_Tuk");
+            var tuk = Scene.Find<MovableObject>("CHA_Tuk");
             var icon = Icons().Single(i => i.MovableObject == tuk).gameObject;
 
             Drag(UiScreen(icon), Camera.main.WorldToScreenPoint(new Vector3(2, 1, 0)));
@@ -143,7 +142,7 @@ namespace Tests.Crafties.CharPanel
         [Fact]
         public void ALockedCharacterAsksForItsPurchaseAndUnlockingSwapsItsIcon()
         {
-            var pip = Cast.Find<MovableObject>("CHA_Pip");
+            var pip = Scene.Find<MovableObject>("CHA_Pip");
             var locked = Icons().Single(i => i.MovableObject == pip);
 
             Drag(UiScreen(locked.gameObject), UiScreen(locked.gameObject) + new Vector2(300, 0));

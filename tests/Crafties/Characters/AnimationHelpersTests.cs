@@ -53,8 +53,7 @@ namespace Tests.Crafties.Characters
         {
             Material Run<T>(Transform node, params (string, object)[] fields) where T : UVAnimation
             {
-                var go = new GameObject("UV");
-                go.SetActive(false);
+                var go = Scene.Root("UV");
                 go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
                 var uv = go.AddComponent<T>();
                 TestUtils.Set(uv, "_animatedNode", node);

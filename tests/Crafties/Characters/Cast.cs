@@ -25,7 +25,7 @@ namespace Tests.Crafties.Characters
 
         public static void Dress(MovableObject item)
         {
-            Child("Model", item.gameObject).AddComponent<Animator>();
+            Scene.Child("Model", item.gameObject).AddComponent<Animator>();
             if (!(item is CharacterMovableObject))
             {
                 return;
@@ -46,32 +46,20 @@ namespace Tests.Crafties.Characters
                 {
                     var field = "_" + hand.ToLower() + "Hand";
                     TestUtils.Set(controller, field, Slot<SlotDropDetector>(hand + "Hand", item.gameObject, ItemType.CanBePlacedToHand));
-                    TestUtils.Set(controller, field + "DragDetector", Child(hand + "HandDrag", item.gameObject).AddComponent<DragDetector>());
+                    TestUtils.Set(controller, field + "DragDetector", Scene.Child(hand + "HandDrag", item.gameObject).AddComponent<DragDetector>());
                 }
             }
             TestUtils.Set(controller, "_mouth", Slot<MouthSlotDropDetector>("Mouth", item.gameObject, ItemType.Food));
         }
 
-        public static T Find<T>(string name) where T : Component
-        {
-            return Scene.Find<T>(name);
-        }
-
         public static Animator Animator(string name)
         {
-            return Find<MovableObject>(name).GetComponentInChildren<Animator>();
-        }
-
-        public static GameObject Child(string name, GameObject parent)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
-            return go;
+            return Scene.Find<MovableObject>(name).GetComponentInChildren<Animator>();
         }
 
         public static T Slot<T>(string name, GameObject owner, ItemType accepted) where T : SlotDropDetector
         {
-            var slot = Child(name, owner).AddComponent<T>();
+            var slot = Scene.Child(name, owner).AddComponent<T>();
             slot.AcceptedFlags = accepted;
             return slot;
         }

@@ -21,7 +21,7 @@ namespace Tests.Crafties.Characters
     {
         private static T Part<T>(string character, string part) where T : Component
         {
-            return Cast.Find<MovableObject>(character).transform.Find(part).GetComponent<T>();
+            return Scene.Find<MovableObject>(character).transform.Find(part).GetComponent<T>();
         }
 
         [Fact]
@@ -30,7 +30,7 @@ namespace Tests.Crafties.Characters
             Cast.Load(("CHA_Ari", Vector3.zero), ("Carrot", new Vector3(3, 0, 0)), ("Log", new Vector3(5, 0, 0)));
             Scene.Container.Resolve<IItemsConfig>().GetItemInfo("Log").HandState = HandState.RightHand;
             var animator = Cast.Animator("CHA_Ari");
-            var carrot = Cast.Find<MovableObject>("Carrot");
+            var carrot = Scene.Find<MovableObject>("Carrot");
 
             Part<DragDetector>("CHA_Ari", "LeftHandDrag").OnDragOver(carrot);
             Assert.True(animator.GetBool("LeftHandUp"));
@@ -38,7 +38,7 @@ namespace Tests.Crafties.Characters
             Assert.False(animator.GetBool("LeftHandUp"));
 
             Cast.Give(Part<SlotDropDetector>("CHA_Ari", "LeftHand"), carrot);
-            Cast.Give(Part<SlotDropDetector>("CHA_Ari", "RightHand"), Cast.Find<MovableObject>("Log"));
+            Cast.Give(Part<SlotDropDetector>("CHA_Ari", "RightHand"), Scene.Find<MovableObject>("Log"));
             Assert.True(animator.GetBool("LeftHandUp") && animator.GetBool("ItemInLeftHand"));
             Assert.True(animator.GetBool("RightHandUp") && animator.GetBool("TwoHandedItem"));
             Assert.False(animator.GetBool("ItemInRightHand"));
@@ -50,20 +50,20 @@ namespace Tests.Crafties.Characters
             Cast.Load(("CHA_Ari", Vector3.zero), ("Carrot", new Vector3(3, 0, 0)), ("Bowl", new Vector3(5, 0, 0)), ("Log", new Vector3(7, 0, 0)));
             var animator = Cast.Animator("CHA_Ari");
             var mouth = Part<MouthSlotDropDetector>("CHA_Ari", "Mouth");
-            var carrot = Cast.Find<MovableObject>("Carrot");
+            var carrot = Scene.Find<MovableObject>("Carrot");
 
             Cast.Give(mouth, carrot);
             Assert.True(animator.GetBool("Eat") && animator.GetBool("GoodEat"));
             Assert.True(carrot.IsDestroying);
 
-            var bowl = Cast.Find<MovableObject>("Bowl");
+            var bowl = Scene.Find<MovableObject>("Bowl");
             bowl.ItemCurrentFlags = ItemType.Food;
             bowl.gameObject.AddComponent<StatesContainer>().ChangeState("Soup_Wash");
             Cast.Give(mouth, bowl);
             Assert.True(animator.GetBool("BadEat"));
             Assert.False(animator.GetBool("GoodEat"));
 
-            Assert.Equal(SlotAcceptResult.DontAccept, Cast.Give(mouth, Cast.Find<MovableObject>("Log")));
+            Assert.Equal(SlotAcceptResult.DontAccept, Cast.Give(mouth, Scene.Find<MovableObject>("Log")));
             Assert.True(animator.GetBool("Refuse"));
         }
 
@@ -71,7 +71,7 @@ namespace Tests.Crafties.Characters
         public void BodyStatesAreSetAndComeBackAfterADrag()
         {
             Cast.Load(("CHA_Ari", Vector3.zero));
-            var ari = Cast.Find<CharacterAnimationController>("CHA_Ari");
+            var ari = Scene.Find<CharacterAnimationController>("CHA_Ari");
             var movable = ari.GetComponent<MovableObject>();
             var animator = Cast.Animator("CHA_Ari");
 
@@ -98,13 +98,13 @@ namespace Tests.Crafties.Characters
         public void CatoHareIsACatAfterFishAndAHareAfterACarrot()
         {
             Cast.Load(("CHA_Catohare", Vector3.zero), ("Fish", new Vector3(3, 0, 0)), ("Carrot", new Vector3(5, 0, 0)));
-            var catohare = Cast.Find<CatoHareCharAnimationController>("CHA_Catohare");
+            var catohare = Scene.Find<CatoHareCharAnimationController>("CHA_Catohare");
             var mouth = Part<MouthSlotDropDetector>("CHA_Catohare", "Mouth");
             Assert.Equal(CatoHareCharAnimationController.CatohareStates.Hare, catohare.CurrentCatohareState);
 
-            Cast.Give(mouth, Cast.Find<MovableObject>("Fish"));
+            Cast.Give(mouth, Scene.Find<MovableObject>("Fish"));
             Assert.Equal(CatoHareCharAnimationController.CatohareStates.Cat, catohare.CurrentCatohareState);
-            Cast.Give(mouth, Cast.Find<MovableObject>("Carrot"));
+            Cast.Give(mouth, Scene.Find<MovableObject>("Carrot"));
             Assert.Equal(CatoHareCharAnimationController.CatohareStates.Hare, catohare.CurrentCatohareState);
         }
 
@@ -112,15 +112,14 @@ namespace Tests.Crafties.Characters
         public void AglaiaBroodsInHerNestAndLaysAnEgg()
         {
             Cast.Load(("CHA_Aglaia", Vector3.zero), ("Egg", new Vector3(9, 0, 0)));
-            var root = new GameObject("Nests");
-            root.SetActive(false);
-            var nest = Cast.Child("Nest", root).AddComponent<AglaiaNestController>();
+            var root = Scene.Root("Nests");
+            var nest = Scene.Child("Nest", root).AddComponent<AglaiaNestController>();
             var nestSlot = Cast.Slot<SlotDropDetector>("NestSlot", nest.gameObject, ItemType.Character);
             var eggSlot = Cast.Slot<EggSlotDropDetector>("EggSlot", nest.gameObject, ItemType.Food);
             TestUtils.Set(nest, "_nestSlot", nestSlot);
             TestUtils.Set(nest, "_eggSlot", eggSlot);
             root.SetActive(true);
-            var aglaia = Cast.Find<AglaiaAnimationController>("CHA_Aglaia");
+            var aglaia = Scene.Find<AglaiaAnimationController>("CHA_Aglaia");
             var animator = Cast.Animator("CHA_Aglaia");
 
             Cast.Give(nestSlot, aglaia.GetComponent<MovableObject>());
@@ -142,15 +141,14 @@ namespace Tests.Crafties.Characters
             var audio = Object.FindObjectOfType<MasterAudio>();
             foreach (var sound in new[] { "FishingRodPush", "FishingRodPop" })
             {
-                Cast.Child(sound, audio.gameObject).AddComponent<MasterAudioGroup>();
+                Scene.Child(sound, audio.gameObject).AddComponent<MasterAudioGroup>();
             }
             var effect = new GameObject("Float");
-            Cast.Child("FloatSlot", effect).transform.localPosition = new Vector3(1, 0, 0);
+            Scene.Child("FloatSlot", effect).transform.localPosition = new Vector3(1, 0, 0);
             Object.FindObjectOfType<MovableObjectSpawner>().ForestFloatingEffectPrefab = effect;
-            var rodObject = new GameObject("FishingRod");
-            rodObject.SetActive(false);
-            Cast.Child("Model", rodObject).AddComponent<Animator>();
-            var rodFloat = Cast.Child("RodFloat", rodObject).transform;
+            var rodObject = Scene.Root("FishingRod");
+            Scene.Child("Model", rodObject).AddComponent<Animator>();
+            var rodFloat = Scene.Child("RodFloat", rodObject).transform;
             var rod = rodObject.AddComponent<FishingRodAnimationController>();
             TestUtils.Set(rod, "_float", rodFloat);
             TestUtils.Set(rod, "_waterLevel", -1f);
@@ -201,11 +199,11 @@ namespace Tests.Crafties.Characters
         public void AttachedHelpersFollowTheCharacter()
         {
             Cast.Load(("CHA_Ari", Vector3.zero), ("Carrot", new Vector3(3, 0, 0)));
-            var ari = Cast.Find<CharacterAnimationController>("CHA_Ari");
-            var carrot = Cast.Find<MovableObject>("Carrot");
-            var origin = Cast.Child("Origin", ari.gameObject).transform;
+            var ari = Scene.Find<CharacterAnimationController>("CHA_Ari");
+            var carrot = Scene.Find<MovableObject>("Carrot");
+            var origin = Scene.Child("Origin", ari.gameObject).transform;
             origin.localPosition = new Vector3(0, 2, 0);
-            var follower = Cast.Child("Leaf", carrot.gameObject).AddComponent<ApplyTransformIfAttachedToSlot>();
+            var follower = Scene.Child("Leaf", carrot.gameObject).AddComponent<ApplyTransformIfAttachedToSlot>();
             follower.Origin = origin;
             EngineHost.Step();
             Assert.Equal(Vector3.zero, follower.transform.localPosition);
@@ -239,17 +237,17 @@ namespace Tests.Crafties.Characters
             });
             Scene.SwitchTo("LOC_Kitchen");
             Object.FindObjectOfType<CharacterPanelPopup>().Show();
-            Cast.Find<CharacterAnimationController>("CHA_Ari").SetBodyState(CharacterBodyState.Sit);
-            Cast.Give(Part<SlotDropDetector>("CHA_Ari", "RightHand"), Cast.Find<MovableObject>("Log"));
-            Cast.Give(Part<MouthSlotDropDetector>("CHA_Catohare", "Mouth"), Cast.Find<MovableObject>("Fish"));
+            Scene.Find<CharacterAnimationController>("CHA_Ari").SetBodyState(CharacterBodyState.Sit);
+            Cast.Give(Part<SlotDropDetector>("CHA_Ari", "RightHand"), Scene.Find<MovableObject>("Log"));
+            Cast.Give(Part<MouthSlotDropDetector>("CHA_Catohare", "Mouth"), Scene.Find<MovableObject>("Fish"));
 
             Scene.SwitchTo("LOC_Forest");
             Scene.SwitchTo("LOC_Kitchen");
 
-            Assert.Equal(CharacterBodyState.Sit, Cast.Find<CharacterAnimationController>("CHA_Ari").BodyState);
+            Assert.Equal(CharacterBodyState.Sit, Scene.Find<CharacterAnimationController>("CHA_Ari").BodyState);
             Assert.True(Cast.Animator("CHA_Ari").GetBool("Sit") && Cast.Animator("CHA_Ari").GetBool("ItemInRightHand"));
             Assert.Equal("Log", Part<SlotDropDetector>("CHA_Ari", "RightHand").AttachedMovableObject.name);
-            Assert.Equal(CatoHareCharAnimationController.CatohareStates.Cat, Cast.Find<CatoHareCharAnimationController>("CHA_Catohare").CurrentCatohareState);
+            Assert.Equal(CatoHareCharAnimationController.CatohareStates.Cat, Scene.Find<CatoHareCharAnimationController>("CHA_Catohare").CurrentCatohareState);
         }
     }
 }

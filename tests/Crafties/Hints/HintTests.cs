@@ -29,7 +29,7 @@ namespace Tests.Crafties.Hints
         {
             Cast.Load(("CHA_Ari", Vector3.zero), ("CHA_Catohare", new Vector3(3, 0, 0)), ("Carrot", new Vector3(5, 0, 0)),
                 ("Fish", new Vector3(6, 0, 0)), ("Egg", new Vector3(7, 0, 0)), ("Saw", new Vector3(8, 0, 0)), ("Beam", new Vector3(9, 0, 0)));
-            _ari = Cast.Find<MovableObject>("CHA_Ari");
+            _ari = Scene.Find<MovableObject>("CHA_Ari");
             _ari.Id = "Ari";
             _ari.ItemCurrentFlags = ItemType.Character;
             Scene.Container.Resolve<ObjectIndexer>().PanelState.Characters["CHA_Ari"] = "LOC_Kitchen";
@@ -40,19 +40,15 @@ namespace Tests.Crafties.Hints
             Cast.Slot<SlotDropDetector>("Chair", _static, ItemType.Character).Id = "Chair";
             Cast.Slot<SlotDropDetector>("Bed", _static, ItemType.Character).Id = "Bed";
             Cast.Slot<SlotDropDetector>("Basket", _static, ItemType.Food);
-            var shower = Cast.Child("Shower", _static);
-            shower.AddComponent<Animator>();
-            shower.AddComponent<AnimationOpenCloseSwitch>();
-            shower.AddComponent<OpenCloseController>();
+            var shower = Scene.Child("Shower", _static);
+            Scene.Doors(shower);
 
-            var prefabs = new GameObject("Prefabs");
-            prefabs.SetActive(false);
-            var hint = Cast.Child("Hint", prefabs).AddComponent<Hint>();
-            hint.SpriteHint = Cast.Child("Sprite", hint.gameObject);
-            hint.ActionHint = Cast.Child("Action", hint.gameObject);
+            var prefabs = Scene.Root("Prefabs");
+            var hint = Scene.Child("Hint", prefabs).AddComponent<Hint>();
+            hint.SpriteHint = Scene.Child("Sprite", hint.gameObject);
+            hint.ActionHint = Scene.Child("Action", hint.gameObject);
             hint.gameObject.AddComponent<TweenScale>();
-            var managerObject = new GameObject("Hints");
-            managerObject.SetActive(false);
+            var managerObject = Scene.Root("Hints");
             managerObject.AddComponent<HintManager>().HintPrefab = hint;
             managerObject.SetActive(true);
             EngineHost.Step();
@@ -101,19 +97,19 @@ namespace Tests.Crafties.Hints
             {
                 Hint(id).Owner = (CharacterMovableObject)_ari;
             }
-            var catohare = Cast.Find<MovableObject>("CHA_Catohare");
+            var catohare = Scene.Find<MovableObject>("CHA_Catohare");
             var catohareMouth = catohare.GetComponentInChildren<MouthSlotDropDetector>();
-            Cast.Give(catohareMouth, Cast.Find<MovableObject>("Fish"));
+            Cast.Give(catohareMouth, Scene.Find<MovableObject>("Fish"));
             Hint("GUI_Hints_Carrot").Owner = (CharacterMovableObject)catohare;
 
-            Cast.Give(_ari.GetComponentInChildren<MouthSlotDropDetector>(), Cast.Find<MovableObject>("Carrot"));
+            Cast.Give(_ari.GetComponentInChildren<MouthSlotDropDetector>(), Scene.Find<MovableObject>("Carrot"));
             _ari.GetComponent<HandLessCharAnimationController>().SetBodyState(CharacterBodyState.Sit);
-            Cast.Give(Static<SlotDropDetector>("Basket"), Cast.Find<MovableObject>("Egg"));
-            Cast.Find<MovableObject>("Saw").OnInteractionComplete(Cast.Find<MovableObject>("Beam").InteractionDrop);
+            Cast.Give(Static<SlotDropDetector>("Basket"), Scene.Find<MovableObject>("Egg"));
+            Scene.Find<MovableObject>("Saw").OnInteractionComplete(Scene.Find<MovableObject>("Beam").InteractionDrop);
             Static<OpenCloseController>("Shower").OnTap();
-            _ari.transform.SetParent(Cast.Child("Water", _static).AddComponent<FloatingSlotAnimator>().transform);
+            _ari.transform.SetParent(Scene.Child("Water", _static).AddComponent<FloatingSlotAnimator>().transform);
             _ari.StopSwitchingToMainCamera();
-            Cast.Give(catohareMouth, Cast.Find<MovableObject>("Carrot"));
+            Cast.Give(catohareMouth, Scene.Find<MovableObject>("Carrot"));
 
             Assert.Equal(new[] { "GUI_Hints_Basket", "GUI_Hints_Carrot", "GUI_Hints_Eat", "GUI_Hints_Saw", "GUI_Hints_Shower", "GUI_Hints_Sit" },
                 satisfied.OrderBy(id => id));

@@ -17,18 +17,18 @@ namespace Tests.Crafties.Manipulation
         public CookingTests()
         {
             Location.Boot();
-            _props = Location.Root("PROPS");
+            _props = Scene.Root("PROPS");
         }
 
         /// <summary>A burner at (3, 0) lit by a tap on its knob, with what stands on it.</summary>
         private BurnerController Burner(Component pot = null)
         {
-            var burner = Location.Child("Burner", _props);
+            var burner = Scene.Child("Burner", _props);
             burner.transform.position = new Vector3(3f, 0f, 1f);
             var controller = burner.AddComponent<BurnerController>();
             var ring = Location.Slot<ConsumeSlotDropDetector>("Ring", burner, ItemType.CanBePlacedOnFire);
             TestUtils.Set(controller, "_slot", ring);
-            var fire = Location.Child("Fire", burner);
+            var fire = Scene.Child("Fire", burner);
             fire.SetActive(false);
             TestUtils.Set(controller, "_effect", fire);
             Location.Box("Knob", burner, "Tap").transform.position = Knob;
@@ -59,7 +59,7 @@ namespace Tests.Crafties.Manipulation
         {
             Location.Prefab("Fried_Egg");
             var pan = Dish<PanController>("Pan", Vector3.zero, ItemType.Ingredient);
-            var sizzle = Location.Child("Sizzle", pan.gameObject);
+            var sizzle = Scene.Child("Sizzle", pan.gameObject);
             TestUtils.Set(pan, "_fryingEffect", sizzle);
             Burner(pan);
             var egg = Food("Egg");
@@ -89,7 +89,7 @@ namespace Tests.Crafties.Manipulation
             var liquid = saucepan.gameObject.AddComponent<LiquidContainer>();
             TestUtils.Set(liquid, "_state", "Water");
             TestUtils.Set(saucepan, "_liquidContainer", liquid);
-            TestUtils.Set(saucepan, "_boilingEffect", Location.Child("Bubbles", saucepan.gameObject));
+            TestUtils.Set(saucepan, "_boilingEffect", Scene.Child("Bubbles", saucepan.gameObject));
             Burner(saucepan);
             var fish = Food("Fish");
             var carrot = Food("Carrot");
@@ -127,13 +127,11 @@ namespace Tests.Crafties.Manipulation
         [Fact]
         public void OvenOpensForFoodAndConsumesIt()
         {
-            var oven = Location.Child("Owen", _props);
+            var oven = Scene.Child("Owen", _props);
             oven.transform.position = new Vector3(3f, 0f, 0f);
-            oven.AddComponent<Animator>();
-            oven.AddComponent<AnimationOpenCloseSwitch>();
-            var doors = oven.AddComponent<OpenCloseController>();
+            var doors = Scene.Doors(oven);
             var controller = oven.AddComponent<OwenController>();
-            var fx = Location.Child("Fx", oven);
+            var fx = Scene.Child("Fx", oven);
             TestUtils.Set(controller, "_slot", Location.Slot<ConsumeSlotDropDetector>("Inside", oven, ItemType.Food));
             TestUtils.Set(controller, "_mash", fx);
             TestUtils.Set(controller, "_internalFx", fx);
@@ -159,7 +157,7 @@ namespace Tests.Crafties.Manipulation
             TestUtils.Set(grilled, "_state", "Grilled");
             TestUtils.Set(grilled, "_cookedStates", new[] { "Grilled" });
             var burner = Burner();
-            var skewer = Location.Child("Skewer", _props);
+            var skewer = Scene.Child("Skewer", _props);
             skewer.transform.position = new Vector3(-1f, 0f, 0f);
             var controller = skewer.AddComponent<SkewerController>();
             var spit = Location.Slot<ConsumeSlotDropDetector>("Spit", skewer, ItemType.Food);
@@ -187,7 +185,7 @@ namespace Tests.Crafties.Manipulation
         {
             var plate = Dish<DishController>("Plate", Vector3.zero, ItemType.Food);
             plate.transform.Find("Collision").localScale = new Vector3(3f, 1f, 1f);
-            var cat = Location.Child("Cat", _props);
+            var cat = Scene.Child("Cat", _props);
             cat.transform.position = new Vector3(4f, 2f, 0f);
             cat.AddComponent<StaticObject>();
             var mouth = Location.Slot<MouthSlotDropDetector>("Mouth", cat, ItemType.Food);

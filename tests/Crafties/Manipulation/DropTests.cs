@@ -17,13 +17,13 @@ namespace Tests.Crafties.Manipulation
         public DropTests()
         {
             Location.Boot();
-            _props = Location.Root("PROPS");
+            _props = Scene.Root("PROPS");
             _carrot = Location.Item("Carrot", _props, new Vector3(-2f, 0f, 0f));
         }
 
         private SlotDropDetector Shelf(GameObject child = null)
         {
-            var shelf = Location.Slot<SlotDropDetector>("Shelf", Location.Child("Table", _props), ItemType.CanBePlacedToHand);
+            var shelf = Location.Slot<SlotDropDetector>("Shelf", Scene.Child("Table", _props), ItemType.CanBePlacedToHand);
             shelf.transform.position = new Vector3(2f, 0f, 0f);
             if (child != null) child.transform.SetParent(shelf.transform, false);
             return shelf;
@@ -57,7 +57,7 @@ namespace Tests.Crafties.Manipulation
         {
             var bowl = Location.Item("Bowl", _props, new Vector3(2f, 0f, 0f));
             var contents = bowl.gameObject.AddComponent<StatesContainer>();
-            var salad = Location.Child("Salad", bowl.gameObject);
+            var salad = Scene.Child("Salad", bowl.gameObject);
             TestUtils.Set(contents, "_state", "Default");
             TestUtils.Set(contents, "_states", new[] { salad });
             _props.SetActive(true);
@@ -86,7 +86,7 @@ namespace Tests.Crafties.Manipulation
         public void RefusedItemGoesBackToItsSlot()
         {
             var shelf = Shelf(_carrot.gameObject);
-            var pedestal = Location.Child("Pedestal", _props);
+            var pedestal = Scene.Child("Pedestal", _props);
             pedestal.AddComponent<AcceptedItemWithStateController>();
             Location.Slot<SlotDropDetector>("Top", pedestal, ItemType.CanBePlacedToHand);
             Location.Box("CantBePlaced", pedestal, "Static", new Vector3(0f, 0f, 1f));

@@ -19,14 +19,14 @@ namespace Tests.Crafties.Manipulation
         public GeneratorTests()
         {
             Location.Boot();
-            _props = Location.Root("STATIC");
+            _props = Scene.Root("STATIC");
         }
 
         [Fact]
         public void GeneratorGrowsItemsUpToTheLimit()
         {
             Location.Prefab("Carrot");
-            var bush = Location.Child("Bush", _props);
+            var bush = Scene.Child("Bush", _props);
             bush.transform.position = new Vector3(0f, 2f, 0f);
             var generator = bush.AddComponent<Generator>();
             TestUtils.Set(generator, "_seconds", 1f);
@@ -51,7 +51,7 @@ namespace Tests.Crafties.Manipulation
         public void ChoppingBeamGivesLog()
         {
             Location.Prefab("Log");
-            var beam = Location.Child("Beam", _props);
+            var beam = Scene.Child("Beam", _props);
             beam.transform.position = new Vector3(2f, 0f, 0f);
             var state = beam.AddComponent<StatesContainer>();
             TestUtils.Set(state, "_state", "Beam");
@@ -60,10 +60,10 @@ namespace Tests.Crafties.Manipulation
             TestUtils.Set(controller, "_beam", Location.Box("Whole", beam, "Static").GetComponent<Collider>());
             TestUtils.Set(controller, "_mediumBeam", medium);
             TestUtils.Set(controller, "_chopedBeam", Location.Box("Choped", beam, "Static").GetComponent<Collider>());
-            TestUtils.Set(controller, "_woodenExplodePrefab", Location.Child("Chips", Location.Root("Prefabs")));
+            TestUtils.Set(controller, "_woodenExplodePrefab", Scene.Child("Chips", Scene.Root("Prefabs")));
             Location.Slot<SlotDropDetector>("Notch", beam, ItemType.BeamCutter);
-            var pile = Location.Child("Pile", beam).AddComponent<MostFreeTrigger>();
-            Location.Child("Place", pile.gameObject).AddComponent<SpaceCounter>().transform.position = new Vector3(4f, 0f, 0f);
+            var pile = Scene.Child("Pile", beam).AddComponent<MostFreeTrigger>();
+            Scene.Child("Place", pile.gameObject).AddComponent<SpaceCounter>().transform.position = new Vector3(4f, 0f, 0f);
             var axe = Location.Item("Axe", _props, new Vector3(-2f, 0f, 0f));
             _props.SetActive(true);
 

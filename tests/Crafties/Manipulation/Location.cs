@@ -22,38 +22,22 @@ namespace Tests.Crafties.Manipulation
         {
             Scene.Boot();
             Prefabs.Clear();
-            _prefabRoot = Root("Prefabs");
+            _prefabRoot = Scene.Root("Prefabs");
             var spawner = Object.FindObjectOfType<MovableObjectSpawner>();
             TestUtils.Set(spawner, "_objects", Prefabs);
-            spawner.InteractionEffectPrefab = Child("Effect", _prefabRoot);
+            spawner.InteractionEffectPrefab = Scene.Child("Effect", _prefabRoot);
             spawner.FloatAnimation = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 0f));
-            spawner.ForestFloatingEffectPrefab = Child("Float", _prefabRoot);
-            Child("FloatSlot", spawner.ForestFloatingEffectPrefab).AddComponent<FloatingSlotAnimator>();
+            spawner.ForestFloatingEffectPrefab = Scene.Child("Float", _prefabRoot);
+            Scene.Child("FloatSlot", spawner.ForestFloatingEffectPrefab).AddComponent<FloatingSlotAnimator>();
             spawner.ForestFloatingOnlySlotEffectPrefab = spawner.ForestFloatingEffectPrefab;
             Box("Ground", null, "Default", new Vector3(0f, 0f, 2f)).transform.localScale = new Vector3(100f, 100f, 1f);
             EngineHost.Step();
         }
 
-        /// <summary>An inactive root: what is built under it wakes when it is activated, as a loaded scene does.</summary>
-        public static GameObject Root(string name)
-        {
-            var root = new GameObject(name);
-            root.SetActive(false);
-            return root;
-        }
-
-        public static GameObject Child(string name, GameObject parent = null, string layer = null)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent != null ? parent.transform : null, false);
-            if (layer != null) go.layer = LayerMask.NameToLayer(layer);
-            return go;
-        }
-
         /// <summary>A child with a unit box collider at the local position.</summary>
         public static GameObject Box(string name, GameObject parent, string layer, Vector3 localPosition = default(Vector3))
         {
-            var go = Child(name, parent, layer);
+            var go = Scene.Child(name, parent, layer);
             go.transform.localPosition = localPosition;
             go.AddComponent<BoxCollider>();
             return go;
@@ -62,11 +46,11 @@ namespace Tests.Crafties.Manipulation
         /// <summary>An item as a location holds it: collision, stand and graphics, on the Props layer.</summary>
         public static T Item<T>(string name, GameObject parent, Vector3 position) where T : MovableObject
         {
-            var go = Child(name, parent, "Props");
+            var go = Scene.Child(name, parent, "Props");
             go.transform.position = position;
-            Child("Collision", go, "Props").AddComponent<BoxCollider>();
-            Child("Stand", go, "Props");
-            Child("Graphics", go, "Props");
+            Scene.Child("Collision", go, "Props").AddComponent<BoxCollider>();
+            Scene.Child("Stand", go, "Props");
+            Scene.Child("Graphics", go, "Props");
             return go.AddComponent<T>();
         }
 

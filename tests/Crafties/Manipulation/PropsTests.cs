@@ -24,27 +24,20 @@ namespace Tests.Crafties.Manipulation
         public PropsTests()
         {
             Location.Boot();
-            _props = Location.Root("PROPS");
+            _props = Scene.Root("PROPS");
         }
 
         private GameObject Prop(string name, Vector3 position)
         {
-            var prop = Location.Child(name, _props);
+            var prop = Scene.Child(name, _props);
             prop.transform.position = position;
             return prop;
         }
 
         /// <summary>An open/close prop: the switch animates it, the controller opens it.</summary>
-        private OpenCloseController Doors(GameObject prop)
-        {
-            prop.AddComponent<Animator>();
-            prop.AddComponent<AnimationOpenCloseSwitch>();
-            return prop.AddComponent<OpenCloseController>();
-        }
-
         private static AnimationOpenCloseSwitch Switch(string name, GameObject parent)
         {
-            var go = Location.Child(name, parent);
+            var go = Scene.Child(name, parent);
             go.AddComponent<Animator>();
             return go.AddComponent<AnimationOpenCloseSwitch>();
         }
@@ -53,7 +46,7 @@ namespace Tests.Crafties.Manipulation
         public void LockerAndTrashCanOpenAndClose()
         {
             var locker = Prop("Locker", Left);
-            var lockerDoors = Doors(locker);
+            var lockerDoors = Scene.Doors(locker);
             var controller = locker.AddComponent<LockerController>();
             var closedDoor = Location.Box("Closed", locker, "Tap").GetComponent<Collider>();
             var openDoor = Location.Box("Open", locker, "Tap").GetComponent<Collider>();
@@ -62,7 +55,7 @@ namespace Tests.Crafties.Manipulation
             TestUtils.Set(controller, "_doorSlotDropDetectors", new SlotDropDetector[0]);
             var shelf = Location.Slot<SlotDropDetector>("Shelf", locker, ItemType.CanBePlacedToHand);
             var can = Prop("TrashCan", Right);
-            var canDoors = Doors(can);
+            var canDoors = Scene.Doors(can);
             var trash = can.AddComponent<ForestTrashCanController>();
             var slot = Location.Slot<GarbageSlotDropDetector>("Bin", can, ItemType.Garbage);
             TestUtils.Set(slot, "_acceptingContainers", StatesContainerType.CanBeClear);
@@ -101,7 +94,7 @@ namespace Tests.Crafties.Manipulation
             var turntable = Location.Slot<SlotDropDetector>("Turntable", phonograph, ItemType.CanBePlacedToHand);
             var needle = Switch("Needle", phonograph);
             var arm = Switch("Arm", phonograph);
-            var melody = Location.Child("Melody", phonograph);
+            var melody = Scene.Child("Melody", phonograph);
             TestUtils.Set(controller, "_slot", turntable);
             TestUtils.Set(controller, "_animNeedlePlay", needle);
             TestUtils.Set(controller, "_animNeedleCenter", arm);
@@ -133,13 +126,13 @@ namespace Tests.Crafties.Manipulation
             var lights = railroad.AddComponent<RailRoadSwitchController>();
             var lever = Switch("Lever", railroad);
             Location.Box("Knob", lever.gameObject, "Tap", Left).AddComponent<TapDetector>();
-            var signal = Location.Child("Signal", railroad).AddComponent<StatesContainer>();
+            var signal = Scene.Child("Signal", railroad).AddComponent<StatesContainer>();
             TestUtils.Set(signal, "_state", "Green");
-            var train = Location.Child("Train", railroad).AddComponent<SplineWalker>();
+            var train = Scene.Child("Train", railroad).AddComponent<SplineWalker>();
             var points = new Transform[4];
             for (var i = 0; i < 4; i++)
             {
-                points[i] = Location.Child("Point", railroad).transform;
+                points[i] = Scene.Child("Point", railroad).transform;
                 points[i].position = new Vector3(i % 2 * 4f, i / 2 * 2f, 0f);
             }
             TestUtils.Set(train, "_points", points);
@@ -193,7 +186,7 @@ namespace Tests.Crafties.Manipulation
             dirt.AddComponent<StaticObject>();
             var spot = Location.Slot<DirtController>("Spot", dirt, ItemType.WashItems);
             TestUtils.Set(spot, "_timeForClean", 1f);
-            TestUtils.Set(spot, "_graphicObject", Location.Child("Stain", dirt));
+            TestUtils.Set(spot, "_graphicObject", Scene.Child("Stain", dirt));
             var sponge = Location.Item("Sponge", _props, Left);
             _props.SetActive(true);
 
@@ -215,7 +208,7 @@ namespace Tests.Crafties.Manipulation
             TestUtils.Set(flower, "_animator", growth);
             TestUtils.Set(flower, "_slot", Location.Slot<AnimationSlotDropDetector>("Soil", pot, ItemType.WateringCan));
             var can = Location.Item("WateringCan", _props, Left);
-            Location.Child("Spout", can.gameObject).AddComponent<Animator>();
+            Scene.Child("Spout", can.gameObject).AddComponent<Animator>();
             can.gameObject.AddComponent<SingleActionAnimationController>();
             var water = can.gameObject.AddComponent<LiquidContainer>();
             TestUtils.Set(water, "_state", "Water");
@@ -281,8 +274,8 @@ namespace Tests.Crafties.Manipulation
 
         private static ColorContainer Paint(MovableObject item)
         {
-            var paint = Location.Child("Paint", item.gameObject).AddComponent<ColorContainer>();
-            var surface = Location.Child("Surface", item.gameObject);
+            var paint = Scene.Child("Paint", item.gameObject).AddComponent<ColorContainer>();
+            var surface = Scene.Child("Surface", item.gameObject);
             surface.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
             TestUtils.Set(paint, "_mat", surface);
             return paint;
@@ -302,7 +295,7 @@ namespace Tests.Crafties.Manipulation
             TestUtils.Set(controller, "_eggSlot", eggPlace);
             TestUtils.Set(controller, "_eggCreatingTime", 1f);
             var aglaia = Location.Item<CharacterMovableObject>("CHA_Aglaia", _props, Left);
-            var animator = Location.Child("Body", aglaia.gameObject).AddComponent<Animator>();
+            var animator = Scene.Child("Body", aglaia.gameObject).AddComponent<Animator>();
             var brooding = aglaia.gameObject.AddComponent<AglaiaAnimationController>();
             TestUtils.Set(brooding, "_mouth", Location.Slot<MouthSlotDropDetector>("Mouth", aglaia.gameObject, ItemType.Food));
             _props.SetActive(true);

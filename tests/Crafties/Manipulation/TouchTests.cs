@@ -24,7 +24,7 @@ namespace Tests.Crafties.Manipulation
         [Fact]
         public void TouchOnItemLiftsDragsAndDropsIt()
         {
-            var props = Location.Root("PROPS");
+            var props = Scene.Root("PROPS");
             var item = Location.Item("Carrot", props, new Vector3(-2f, 0f, 0f));
             var hand = Location.Box("Hand", props, "Drag", new Vector3(2f, 0f, 0f)).AddComponent<DragDetector>();
             props.SetActive(true);
@@ -51,15 +51,13 @@ namespace Tests.Crafties.Manipulation
         [Fact]
         public void TapReachesTapDetectorsAndSwitches()
         {
-            var props = Location.Root("STATIC");
-            var lamp = Location.Child("Lamp", props);
+            var props = Scene.Root("STATIC");
+            var lamp = Scene.Child("Lamp", props);
             lamp.AddComponent<Animator>();
             var lampSwitch = lamp.AddComponent<AnimationOpenCloseSwitch>();
             Location.Box("Button", lamp, "Tap", new Vector3(-2f, 0f, 0f)).AddComponent<TapDetector>();
-            var cupboard = Location.Child("Cupboard", props);
-            cupboard.AddComponent<Animator>();
-            cupboard.AddComponent<AnimationOpenCloseSwitch>();
-            var doors = cupboard.AddComponent<OpenCloseController>();
+            var cupboard = Scene.Child("Cupboard", props);
+            var doors = Scene.Doors(cupboard);
             Location.Box("Doors", cupboard, "Tap", new Vector3(2f, 0f, 0f));
             props.SetActive(true);
             bool? closed = null;
