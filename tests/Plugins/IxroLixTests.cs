@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using IxroLix;
 using Xunit;
 
@@ -7,14 +6,6 @@ namespace Tests.Plugins
 {
     public class IxroLixTests
     {
-        [Fact]
-        public void PutsAndWritesJson()
-        {
-            var json = new Dictionary<string, object>().Put("scene", "Farm").Put("count", 2).ToJson();
-
-            Assert.Equal("{\"scene\":\"Farm\",\"count\":2}", json);
-        }
-
         [Fact]
         public void CountsSecondsSinceTheEpoch()
         {

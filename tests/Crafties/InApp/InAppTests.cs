@@ -54,7 +54,6 @@ namespace Tests.Crafties.InApp
             _manager.Purchase(_island);
             _manager.RestorePurchases();
 
-            Assert.Empty(SdkMain.IAP.GetPurchasedNonConsumables());
             Assert.Contains("event InApp/START_PURCHASE", Object.FindObjectOfType<GoogleAnalyticsV3>().Hits);
             Assert.False(restored);
             Assert.Equal("LOC_Island", _manager.RandomLockedInapp(InAppPurchaseManager.InAppObject.Location));

@@ -37,7 +37,7 @@ namespace Tests.Crafties.Start
         public void PlayerBootsAndRunsTheTouchesOfItsInput()
         {
             var input = Console.In;
-            Console.SetIn(new StringReader("began 640 360\n\nended 640 360\n"));
+            Console.SetIn(new StringReader("began 800 360\nmoved 700 360\nmoved 600 360\nended 600 360\n\n\n"));
             try
             {
                 Player.Program.Main();
@@ -49,7 +49,7 @@ namespace Tests.Crafties.Start
             }
 
             Assert.DoesNotContain(EngineHost.LogLines, line => line.StartsWith("Exception") || line.StartsWith("Error"));
-            Assert.Contains("Object not found at (640.0, 360.0)", EngineHost.LogLines);
+            Assert.True(UnityEngine.Object.FindObjectOfType<ScrollController>().transform.position.x > 0.5f);
             Assert.Contains("GoogleAnalyticsV3 hit: session stop", EngineHost.LogLines);
         }
 

@@ -19,18 +19,11 @@ namespace DRARITEC.Crafties.Config
 		}
 
 		/// <summary>
-		/// The free build keeps its locations and characters behind in-app purchases; the android_full build has them all.
+		/// The free build keeps its locations and characters behind in-app purchases.
 		/// </summary>
 		public static bool FreeVersion
 		{
-			get
-			{
-#if android_full
-				return false;
-#else
-				return true;
-#endif
-			}
+			get { return true; }
 		}
 	}
 }

@@ -147,7 +147,7 @@ namespace DRARITEC.Crafties.Spawn
             }
 
             movable.EnablePhysics(false);
-            movable.Collision.Collision.SetActive(false);
+            movable.Collision.GameObject.SetActive(false);
 
 			// Mark all scene objects for destroying
             foreach (var sceneObject in movable.GetComponentsInChildren<SceneObject>())

@@ -5,6 +5,11 @@ namespace DRARITEC.Crafties.Manipulation.Controllers
 {
 	public partial class MOCollision
 	{
+		public GameObject GameObject
+		{
+			get { return _collision; }
+		}
+
 		/// <summary>
 		/// A copy of the collision beside it, with the given name, on the given layer.
 		/// </summary>
