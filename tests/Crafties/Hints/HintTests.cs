@@ -28,7 +28,8 @@ namespace Tests.Crafties.Hints
         public HintTests()
         {
             Cast.Load(("CHA_Ari", Vector3.zero), ("CHA_Catohare", new Vector3(3, 0, 0)), ("Carrot", new Vector3(5, 0, 0)),
-                ("Fish", new Vector3(6, 0, 0)), ("Egg", new Vector3(7, 0, 0)), ("Saw", new Vector3(8, 0, 0)), ("Beam", new Vector3(9, 0, 0)));
+                ("Fish", new Vector3(6, 0, 0)), ("Egg", new Vector3(7, 0, 0)), ("Saw", new Vector3(8, 0, 0)), ("Beam", new Vector3(9, 0, 0)),
+                ("Log", new Vector3(10, 0, 0)));
             _ari = Scene.Find<MovableObject>("CHA_Ari");
             _ari.Id = "Ari";
             _ari.ItemCurrentFlags = ItemType.Character;
@@ -44,6 +45,7 @@ namespace Tests.Crafties.Hints
             Scene.Doors(shower);
 
             var prefabs = Scene.Root("Prefabs");
+            Object.FindObjectOfType<MovableObjectSpawner>().InteractionEffectPrefab = Scene.Child("Effect", prefabs);
             var hint = Scene.Child("Hint", prefabs).AddComponent<Hint>();
             hint.SpriteHint = Scene.Child("Sprite", hint.gameObject);
             hint.ActionHint = Scene.Child("Action", hint.gameObject);
@@ -105,7 +107,8 @@ namespace Tests.Crafties.Hints
             Cast.Give(_ari.GetComponentInChildren<MouthSlotDropDetector>(), Scene.Find<MovableObject>("Carrot"));
             _ari.GetComponent<HandLessCharAnimationController>().SetBodyState(CharacterBodyState.Sit);
             Cast.Give(Static<SlotDropDetector>("Basket"), Scene.Find<MovableObject>("Egg"));
-            Scene.Find<MovableObject>("Saw").OnInteractionComplete(Scene.Find<MovableObject>("Beam").InteractionDrop);
+            Vector3 position;
+            Scene.Find<MovableObject>("Beam").InteractionDrop.Accept(Scene.Find<MovableObject>("Saw"), out position, new AcceptInfo());
             Static<OpenCloseController>("Shower").OnTap();
             _ari.transform.SetParent(Scene.Child("Water", _static).AddComponent<FloatingSlotAnimator>().transform);
             _ari.StopSwitchingToMainCamera();

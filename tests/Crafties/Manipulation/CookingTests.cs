@@ -73,6 +73,7 @@ namespace Tests.Crafties.Manipulation
             DropOn(egg, slot);
             Assert.True(egg.IsDestroying);
             Assert.Equal("Fried_Egg", slot.AttachedMovableObject.name);
+            Assert.True(ItemTypeHelper.HasFlag(pan.GetComponent<MovableObject>().ItemCurrentFlags, ItemType.Food));
             Assert.True(sizzle.activeSelf);
 
             EngineHost.StepSeconds(1f);
@@ -80,6 +81,12 @@ namespace Tests.Crafties.Manipulation
             DropOn(carrot, slot);
             Assert.True(carrot.IsDestroying);
             Assert.Null(slot.AttachedMovableObject);
+
+            var ring = pan.transform.parent;
+            pan.transform.Find("Collision").localScale = new Vector3(3f, 1f, 1f);
+            Location.Drag(ring.position + Vector3.right, new Vector3(-1f, 2f, 0f));
+            Location.Drag(new Vector3(-1f, 2f, 0f), ring.position);
+            Assert.Same(ring, pan.transform.parent);
         }
 
         [Fact]
@@ -132,11 +139,14 @@ namespace Tests.Crafties.Manipulation
             var doors = Scene.Doors(oven);
             var controller = oven.AddComponent<OwenController>();
             var fx = Scene.Child("Fx", oven);
-            TestUtils.Set(controller, "_slot", Location.Slot<ConsumeSlotDropDetector>("Inside", oven, ItemType.Food));
+            var inside = Location.Slot<ConsumeSlotDropDetector>("Inside", oven, ItemType.Food);
+            TestUtils.Set(controller, "_slot", inside);
             TestUtils.Set(controller, "_mash", fx);
             TestUtils.Set(controller, "_internalFx", fx);
             Location.Box("Door", oven, "Drag");
             var carrot = Food("Carrot");
+            var fish = Location.Item("Fish", _props, new Vector3(-3f, 2f, 0f));
+            Location.Prefab("Fish_Grilled");
             _props.SetActive(true);
 
             Location.Touch(TouchPhase.Began, carrot.transform.position, 10);
@@ -147,6 +157,10 @@ namespace Tests.Crafties.Manipulation
             Assert.False(doors.IsOpened);
             Assert.True(carrot.IsDestroying);
             Assert.True(fx.activeSelf);
+
+            Location.Drag(fish.transform.position, oven.transform.position);
+            EngineHost.StepSeconds(2f);
+            Assert.Equal("Fish_Grilled", inside.AttachedMovableObject.name);
         }
 
         [Fact]
@@ -174,6 +188,7 @@ namespace Tests.Crafties.Manipulation
             Assert.True(fish.IsDestroying);
             var cooked = spit.AttachedMovableObject;
             Assert.Equal("Fish_Grilled", cooked.name);
+            Assert.True(ItemTypeHelper.HasFlag(cooked.ItemCurrentFlags, ItemType.Food));
 
             Location.Tap(Knob);
             Location.Tap(Knob);

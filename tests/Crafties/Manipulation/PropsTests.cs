@@ -65,6 +65,7 @@ namespace Tests.Crafties.Manipulation
             var leftovers = bowl.gameObject.AddComponent<StatesContainer>();
             TestUtils.Set(leftovers, "_state", "Leftovers");
             TestUtils.Set(leftovers, "_containerType", StatesContainerType.CanBeClear);
+            var garbage = Location.Item("Garbage", _props, new Vector3(0f, -2f, 0f));
             _props.SetActive(true);
 
             Location.Tap(Left);
@@ -82,6 +83,8 @@ namespace Tests.Crafties.Manipulation
             Assert.False(canDoors.IsOpened);
             Assert.True(leftovers.IsEmptyOrDefault);
             Assert.False(bowl.IsDestroying);
+            Location.Drag(garbage.transform.position, Right);
+            Assert.True(garbage.IsDestroying);
         }
 
         [Fact]
@@ -146,6 +149,8 @@ namespace Tests.Crafties.Manipulation
                 TestUtils.Set(road, name, slot);
             }
             Location.Item("Engine", train.transform.Find("_trainSlot").gameObject, Vector3.zero);
+            Location.Item("Wagon", train.transform.Find("_firstWagonSlot").gameObject, Vector3.zero);
+            var second = Location.Item("Wagon", train.transform.Find("_secondWagonSlot").gameObject, Vector3.zero);
             _props.SetActive(true);
             EngineHost.Step();
 
@@ -160,6 +165,26 @@ namespace Tests.Crafties.Manipulation
             EngineHost.StepSeconds(1f);
             Assert.Equal(position, train.transform.position);
             Assert.Equal("Red", signal.CurrentState);
+
+            var first = train.transform.Find("_firstWagonSlot").GetComponent<TrainSlotDropDetector>();
+            first.Reject();
+            Assert.Same(second, first.AttachedMovableObject);
+        }
+
+        [Fact]
+        public void HeapIsDugThenPlanted()
+        {
+            var heap = Prop("Heap", Right).AddComponent<HeapController>();
+            var bed = Location.Slot<SlotDropDetector>("Bed", heap.gameObject, ItemType.CanBePlacedToHand);
+            Location.Item("Shovel", _props, Left);
+            var seed = Location.Item("Seed", _props, new Vector3(0f, 2f, 0f));
+            _props.SetActive(true);
+
+            Location.Drag(Left, Right);
+            Assert.Equal(HeapState.Digged, heap.HeapState);
+            Location.Drag(seed.transform.position, Right);
+            Assert.Equal(HeapState.Planted, heap.HeapState);
+            Assert.Same(seed, bed.AttachedMovableObject);
         }
 
         [Fact]
