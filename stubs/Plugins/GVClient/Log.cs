@@ -4,8 +4,7 @@ namespace GVClient
     public enum LogLevel
     {
         All,
-        Warning,
-        Error
+        Warning
     }
 
     public static class Log

@@ -17,12 +17,9 @@ namespace GVClient.Android
 
         public static string AppId { get; private set; }
 
-        public static string Url { get; private set; }
-
         public static void SetAppId(string appId, string url)
         {
             AppId = appId;
-            Url = url;
         }
 
         public static IInAppPurchaseManager GetInAppPurchaseManager()

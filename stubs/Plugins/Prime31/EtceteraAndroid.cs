@@ -39,14 +39,5 @@ namespace Prime31
                 albumChooserSucceededEvent(imagePath);
             }
         }
-
-        /// <summary>The user closed the picker.</summary>
-        public static void albumChooserCancelled()
-        {
-            if (albumChooserCancelledEvent != null)
-            {
-                albumChooserCancelledEvent();
-            }
-        }
     }
 }

@@ -10,8 +10,7 @@ namespace UnityEngine
     {
         Float = 1,
         Int = 3,
-        Bool = 4,
-        Trigger = 9
+        Bool = 4
     }
 
     public partial class AnimatorControllerParameter
@@ -19,11 +18,6 @@ namespace UnityEngine
         public string name { get; set; }
 
         public AnimatorControllerParameterType type { get; set; }
-
-        public int nameHash
-        {
-            get { return Animator.StringToHash(name); }
-        }
     }
 
     public partial struct AnimatorStateInfo
@@ -36,18 +30,11 @@ namespace UnityEngine
             get { return Animator.StringToHash(_fullPath ?? ""); }
         }
 
-        public int nameHash
-        {
-            get { return fullPathHash; }
-        }
-
         public float normalizedTime { get; internal set; }
 
         public float length { get; internal set; }
 
         public float speed { get; internal set; }
-
-        public bool loop { get; internal set; }
 
         public bool IsName(string name)
         {
@@ -106,11 +93,6 @@ namespace UnityEngine
         }
 
         public void SetFloat(string name, float value)
-        {
-            _parameters[name] = value;
-        }
-
-        public void SetFloat(string name, float value, float dampTime, float deltaTime)
         {
             _parameters[name] = value;
         }

@@ -6,14 +6,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13
-    }
-
     public enum NetworkReachability
     {
         NotReachable,
@@ -24,13 +16,6 @@ namespace UnityEngine
     public partial class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-
-        public float progress
-        {
-            get { return isDone ? 1f : 0f; }
-        }
-
-        public int priority { get; set; }
     }
 
     public static partial class Application
@@ -47,21 +32,7 @@ namespace UnityEngine
             get { return false; }
         }
 
-        public static RuntimePlatform platform
-        {
-            get { return RuntimePlatform.Android; }
-        }
-
         public static string version { get; set; } = "1.0";
-
-        public static string productName { get; set; } = "Game";
-
-        public static string bundleIdentifier { get; set; } = "com.example.game";
-
-        public static string identifier
-        {
-            get { return bundleIdentifier; }
-        }
 
         public static NetworkReachability internetReachability
         {
@@ -103,29 +74,14 @@ namespace UnityEngine
             SceneLoader.Request(name);
         }
 
-        public static void LoadLevel(int index)
-        {
-            SceneLoader.Request(SceneLoader.NameOf(index));
-        }
-
         public static AsyncOperation LoadLevelAsync(string name)
         {
             return SceneLoader.Request(name);
         }
 
-        public static AsyncOperation LoadLevelAsync(int index)
-        {
-            return SceneLoader.Request(SceneLoader.NameOf(index));
-        }
-
         public static void OpenURL(string url)
         {
             Console.WriteLine("OpenURL: " + url);
-        }
-
-        public static void Quit()
-        {
-            EngineHost.Quit();
         }
     }
 
@@ -151,11 +107,6 @@ namespace UnityEngine
         {
             Builders.RemoveAll(b => b.Key == name);
             Builders.Add(new KeyValuePair<string, Action>(name, builder));
-        }
-
-        internal static string NameOf(int index)
-        {
-            return index >= 0 && index < Builders.Count ? Builders[index].Key : index.ToString();
         }
 
         internal static AsyncOperation Request(string name)

@@ -24,10 +24,6 @@ namespace UnityEngine
         public AddComponentMenu(string menuName)
         {
         }
-
-        public AddComponentMenu(string menuName, int order)
-        {
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -50,10 +46,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class SpaceAttribute : PropertyAttribute
     {
-        public SpaceAttribute()
-        {
-        }
-
         public SpaceAttribute(float height)
         {
         }

@@ -6,10 +6,7 @@ namespace UnityEngine
     public enum CameraClearFlags
     {
         Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
+        SolidColor = 2
     }
 
     public partial class Camera : Behaviour
@@ -30,8 +27,6 @@ namespace UnityEngine
 
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-
         public RenderTexture targetTexture { get; set; }
 
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
@@ -42,8 +37,6 @@ namespace UnityEngine
         {
             get { return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera")); }
         }
-
-        public static Camera current { get; internal set; }
 
         public static Camera[] allCameras
         {

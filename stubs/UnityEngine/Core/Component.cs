@@ -41,11 +41,6 @@ namespace UnityEngine
             return _gameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return _gameObject.GetComponent(type);
-        }
-
         public Component GetComponent(string type)
         {
             return _gameObject.GetComponent(type);
@@ -56,29 +51,9 @@ namespace UnityEngine
             return _gameObject.GetComponents<T>();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            return _gameObject.GetComponents(type);
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            _gameObject.GetComponents(results);
-        }
-
         public T GetComponentInChildren<T>()
         {
             return _gameObject.GetComponentInChildren<T>();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return _gameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return _gameObject.GetComponentInChildren(type);
         }
 
         public T[] GetComponentsInChildren<T>()
@@ -91,34 +66,14 @@ namespace UnityEngine
             return _gameObject.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
-        {
-            _gameObject.GetComponentsInChildren(includeInactive, result);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return _gameObject.GetComponentsInChildren(type, includeInactive);
-        }
-
         public T GetComponentInParent<T>()
         {
             return _gameObject.GetComponentInParent<T>();
         }
 
-        public Component GetComponentInParent(Type type)
-        {
-            return _gameObject.GetComponentInParent(type);
-        }
-
         public T[] GetComponentsInParent<T>()
         {
             return _gameObject.GetComponentsInParent<T>();
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            return _gameObject.GetComponentsInParent<T>(includeInactive);
         }
 
         public void SendMessage(string methodName)
@@ -134,31 +89,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, SendMessageOptions options)
         {
             _gameObject.SendMessage(methodName, options);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            _gameObject.SendMessage(methodName, value, options);
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            _gameObject.SendMessageUpwards(methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            _gameObject.BroadcastMessage(methodName);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            _gameObject.BroadcastMessage(methodName, parameter);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            _gameObject.BroadcastMessage(methodName, parameter, options);
         }
     }
 
@@ -229,55 +159,6 @@ namespace UnityEngine
     {
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
-
-        public virtual void Reset()
-        {
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            _predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !_predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            _predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return _predicate(); }
-        }
-    }
-
     public partial class MonoBehaviour : Behaviour
     {
         internal readonly List<Coroutine> _coroutines = new List<Coroutine>();
@@ -285,26 +166,9 @@ namespace UnityEngine
         internal bool _awoken;
         internal bool _started;
 
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Engine.StartCoroutine(this, routine, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var method = Engine.FindMethod(GetType(), methodName);
-            var routine = (IEnumerator)Engine.Invoke(this, method, value);
-            return Engine.StartCoroutine(this, routine, methodName);
         }
 
         public void StopCoroutine(IEnumerator routine)
@@ -315,47 +179,9 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) Engine.StopCoroutine(routine);
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (var c in _coroutines.ToArray())
-            {
-                if (c._methodName == methodName) Engine.StopCoroutine(c);
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (var c in _coroutines.ToArray()) Engine.StopCoroutine(c);
-        }
-
-        public void Invoke(string methodName, float time)
-        {
-            _invokes.Add(new Engine.Invocation(methodName, Time.time + time));
-        }
-
-        public void CancelInvoke()
-        {
-            _invokes.Clear();
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            _invokes.RemoveAll(i => i.MethodName == methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return _invokes.Count > 0;
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return _invokes.Exists(i => i.MethodName == methodName);
         }
     }
 }

@@ -40,25 +40,6 @@ namespace UnityEngine
             Write("Exception: ", exception);
         }
 
-        public static void LogException(Exception exception, Object context)
-        {
-            Write("Exception: ", exception);
-        }
-
-        public static void Assert(bool condition)
-        {
-            if (!condition) Write("Assertion failed", "");
-        }
-
-        public static void Assert(bool condition, object message)
-        {
-            if (!condition) Write("Assertion failed: ", message);
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
         public static void DrawLine(Vector3 start, Vector3 end, Color color)
         {
         }
@@ -71,19 +52,7 @@ namespace UnityEngine
         {
         }
 
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-        {
-        }
-
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
-        {
-        }
-
-        public static void Break()
         {
         }
 

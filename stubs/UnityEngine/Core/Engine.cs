@@ -13,12 +13,6 @@ namespace UnityEngine
         {
             public readonly string MethodName;
             public readonly float At;
-
-            public Invocation(string methodName, float at)
-            {
-                MethodName = methodName;
-                At = at;
-            }
         }
 
         private static readonly List<GameObject> Objects = new List<GameObject>();
@@ -245,7 +239,7 @@ namespace UnityEngine
                 if (mb != null)
                 {
                     mb.StopAllCoroutines();
-                    mb.CancelInvoke();
+                    mb._invokes.Clear();
                 }
                 c.OnDestroyed();
             }

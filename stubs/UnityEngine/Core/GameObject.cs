@@ -23,19 +23,6 @@ namespace UnityEngine
         {
             m_Type0 = requiredComponent;
         }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-            m_Type2 = requiredComponent3;
-        }
     }
 
     public sealed partial class GameObject : Object
@@ -45,10 +32,6 @@ namespace UnityEngine
         internal bool _activeSelf = true;
         internal bool _dontDestroyOnLoad;
         private int _layer;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name) : this(name, new Type[0])
         {
@@ -174,12 +157,6 @@ namespace UnityEngine
             return LiveComponents.Where(type.IsInstanceOfType).ToArray();
         }
 
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponents<T>());
-        }
-
         public T GetComponentInChildren<T>()
         {
             return GetComponentInChildren<T>(false);
@@ -188,11 +165,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
         }
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
@@ -208,17 +180,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-        }
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
-        {
-            result.Clear();
-            result.AddRange(GetComponentsInChildren<T>(includeInactive));
-        }
-
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            return GetComponentsInChildren(type, false);
         }
 
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
@@ -243,11 +204,6 @@ namespace UnityEngine
             return (T)(object)GetComponentInParent(typeof(T));
         }
 
-        public T GetComponentInParent<T>(bool includeInactive)
-        {
-            return (T)(object)GetComponentsInParent(typeof(T), includeInactive).FirstOrDefault();
-        }
-
         public Component GetComponentInParent(Type type)
         {
             return GetComponentsInParent(type, false).FirstOrDefault();
@@ -261,11 +217,6 @@ namespace UnityEngine
         public T[] GetComponentsInParent<T>(bool includeInactive)
         {
             return GetComponentsInParent(typeof(T), includeInactive).Cast<T>().ToArray();
-        }
-
-        public Component[] GetComponentsInParent(Type type)
-        {
-            return GetComponentsInParent(type, false);
         }
 
         public Component[] GetComponentsInParent(Type type, bool includeInactive)
@@ -305,54 +256,6 @@ namespace UnityEngine
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            var received = false;
-            for (var t = _transform; t != null; t = t._parent)
-            {
-                received |= t._gameObject.Send(methodName, value);
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            var received = Broadcast(methodName, parameter);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        private bool Broadcast(string methodName, object parameter)
-        {
-            if (!activeInHierarchy) return false;
-            var received = Send(methodName, parameter);
-            foreach (var child in _transform._children.ToArray())
-            {
-                received |= child._gameObject.Broadcast(methodName, parameter);
-            }
-            return received;
         }
 
         private bool Send(string methodName, object value)

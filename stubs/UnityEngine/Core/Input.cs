@@ -15,32 +15,8 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
         Escape = 27,
-        Space = 32,
-        Alpha0 = 48,
-        Alpha1 = 49,
-        Alpha2 = 50,
-        Alpha3 = 51,
-        A = 97,
-        D = 100,
-        R = 114,
-        S = 115,
-        W = 119,
-        UpArrow = 273,
-        DownArrow = 274,
-        RightArrow = 275,
-        LeftArrow = 276,
-        F1 = 282,
-        LeftShift = 304,
-        LeftControl = 306,
-        Mouse0 = 323,
-        Mouse1 = 324,
-        Mouse2 = 325,
-        Menu = 319
+        Mouse0 = 323
     }
 
     public struct Touch
@@ -65,8 +41,6 @@ namespace UnityEngine
         public bool enabled { get; set; }
 
         public Quaternion attitude { get; set; } = Quaternion.identity;
-
-        public Vector3 gravity { get; set; } = new Vector3(0f, 0f, -1f);
     }
 
     public static partial class Input
@@ -153,12 +127,6 @@ namespace UnityEngine
             else KeysNext.Remove(key);
         }
 
-        internal static void SetMouse(Vector2 position, bool button0)
-        {
-            _mouseNext = position;
-            SetKey(KeyCode.Mouse0, button0);
-        }
-
         internal static void BeginFrame()
         {
             foreach (var pair in Next) Current[pair.Key] = pair.Value;
@@ -192,17 +160,6 @@ namespace UnityEngine
         #endregion
     }
 
-    public enum ScreenOrientation
-    {
-        Unknown,
-        Portrait,
-        PortraitUpsideDown,
-        LandscapeLeft,
-        LandscapeRight,
-        AutoRotation,
-        Landscape = 3
-    }
-
     public static partial class Screen
     {
         public static int width { get; private set; } = 1280;
@@ -211,15 +168,10 @@ namespace UnityEngine
 
         public static float dpi { get; internal set; } = 160f;
 
-        public static bool fullScreen { get; set; } = true;
-
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             Screen.width = width;
             Screen.height = height;
-            fullScreen = fullscreen;
         }
     }
 

@@ -9,13 +9,6 @@ namespace UnityEngine
     public enum HideFlags
     {
         None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
         HideAndDontSave = 61
     }
 
@@ -90,11 +83,6 @@ namespace UnityEngine
             Destroy(obj);
         }
 
-        public static void DestroyObject(Object obj, float t)
-        {
-            Destroy(obj, t);
-        }
-
         public static void DestroyImmediate(Object obj)
         {
             DestroyImmediate(obj, false);
@@ -129,19 +117,9 @@ namespace UnityEngine
             return Cloner.Clone(original, position, rotation, null, false);
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Cloner.Clone(original, position, rotation, parent, true);
-        }
-
         public static Object Instantiate(Object original, Transform parent)
         {
             return Cloner.Clone(original, null, null, parent, false);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Cloner.Clone(original, null, null, parent, instantiateInWorldSpace);
         }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -154,19 +132,9 @@ namespace UnityEngine
             return (T)Instantiate((Object)original, position, rotation);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation, parent);
-        }
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return (T)Instantiate((Object)original, parent);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, worldPositionStays);
         }
 
         #endregion

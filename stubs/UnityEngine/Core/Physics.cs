@@ -9,7 +9,6 @@ namespace UnityEngine
     public enum QueryTriggerInteraction
     {
         UseGlobal,
-        Ignore,
         Collide
     }
 
@@ -22,11 +21,6 @@ namespace UnityEngine
         public float distance { get; set; }
 
         public Collider collider { get; set; }
-
-        public Transform transform
-        {
-            get { return collider != null ? collider.transform : null; }
-        }
     }
 
     public abstract partial class Collider : Component
@@ -295,22 +289,6 @@ namespace UnityEngine
     {
         public bool isKinematic { get; set; }
 
-        public float mass { get; set; } = 1f;
-
-        public float drag { get; set; }
-
-        public Vector3 position
-        {
-            get { return transform.position; }
-            set { transform.position = value; }
-        }
-
-        public Quaternion rotation
-        {
-            get { return transform.rotation; }
-            set { transform.rotation = value; }
-        }
-
         /// <summary>Sweeps the bounds of this body's colliders along the direction, against the other colliders that its layer collides with.</summary>
         public RaycastHit[] SweepTestAll(Vector3 direction, float maxDistance = float.PositiveInfinity, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
@@ -343,8 +321,6 @@ namespace UnityEngine
 
         public static bool queriesHitTriggers { get; set; } = true;
 
-        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-
         internal static IEnumerable<Collider> Colliders(int layerMask, QueryTriggerInteraction triggers)
         {
             var withTriggers = triggers == QueryTriggerInteraction.Collide || triggers == QueryTriggerInteraction.UseGlobal && queriesHitTriggers;
@@ -374,33 +350,11 @@ namespace UnityEngine
             return hits.ToArray();
         }
 
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return RaycastAll(new Ray(origin, direction), maxDistance, layerMask, queryTriggerInteraction);
-        }
-
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             var hits = RaycastAll(ray, maxDistance, layerMask, queryTriggerInteraction);
             hitInfo = hits.OrderBy(h => h.distance).FirstOrDefault();
             return hits.Length > 0;
-        }
-
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            RaycastHit hit;
-            return Raycast(ray, out hit, maxDistance, layerMask, queryTriggerInteraction);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            RaycastHit hit;
-            return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask, queryTriggerInteraction);
         }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
@@ -412,18 +366,6 @@ namespace UnityEngine
     public partial struct LayerMask
     {
         private static string[] _names;
-
-        public int value { get; set; }
-
-        public static implicit operator int(LayerMask mask)
-        {
-            return mask.value;
-        }
-
-        public static implicit operator LayerMask(int intVal)
-        {
-            return new LayerMask { value = intVal };
-        }
 
         /// <summary>The project's layer names, one a line in ProjectSettings/Layers.txt beside the program; the line number is the layer.</summary>
         private static string[] Names

@@ -9,8 +9,6 @@ namespace UnityEngine
         {
             return new Shader { name = name };
         }
-
-        public int renderQueue { get; set; } = 2000;
     }
 
     public partial class Material : Object
@@ -73,26 +71,6 @@ namespace UnityEngine
             _properties[propertyName] = value;
         }
 
-        public float GetFloat(string propertyName)
-        {
-            return Get(propertyName, 0f);
-        }
-
-        public void SetFloat(string propertyName, float value)
-        {
-            _properties[propertyName] = value;
-        }
-
-        public int GetInt(string propertyName)
-        {
-            return (int)GetFloat(propertyName);
-        }
-
-        public void SetInt(string propertyName, int value)
-        {
-            SetFloat(propertyName, value);
-        }
-
         public bool SetPass(int pass)
         {
             return true;
@@ -134,8 +112,6 @@ namespace UnityEngine
     {
         private Material[] _sharedMaterials = new Material[0];
         private bool _instanced;
-
-        public bool enabled { get; set; } = true;
 
         public Bounds bounds
         {
@@ -226,17 +202,11 @@ namespace UnityEngine
         public static void Color(Color c)
         {
         }
-
-        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor)
-        {
-        }
     }
 
     public static partial class Gizmos
     {
         public static Color color { get; set; }
-
-        public static Matrix4x4 matrix { get; set; }
 
         public static void DrawLine(Vector3 from, Vector3 to)
         {
@@ -247,10 +217,6 @@ namespace UnityEngine
         }
 
         public static void DrawSphere(Vector3 center, float radius)
-        {
-        }
-
-        public static void DrawRay(Vector3 from, Vector3 direction)
         {
         }
     }

@@ -12,15 +12,6 @@ namespace UnityEngine
     {
         private readonly byte[] _bytes;
 
-        public TextAsset() : this("")
-        {
-        }
-
-        public TextAsset(string text)
-        {
-            _bytes = Encoding.UTF8.GetBytes(text);
-        }
-
         internal TextAsset(byte[] bytes)
         {
             _bytes = bytes;
@@ -33,11 +24,6 @@ namespace UnityEngine
                 var s = Encoding.UTF8.GetString(_bytes);
                 return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
             }
-        }
-
-        public byte[] bytes
-        {
-            get { return _bytes; }
         }
 
         public override string ToString()
@@ -93,11 +79,6 @@ namespace UnityEngine
             foreach (var child in go._transform._children) Unregister(child._gameObject);
         }
 
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
-        }
-
         public static T Load<T>(string path) where T : Object
         {
             return (T)Load(path, typeof(T));
@@ -132,30 +113,6 @@ namespace UnityEngine
                 return new Texture2D(2, 2) { name = Path.GetFileName(path) };
             }
             return null;
-        }
-
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            var result = new List<T>();
-            var prefix = path.TrimEnd('/') + "/";
-            foreach (var pair in Registered)
-            {
-                if (pair.Key.StartsWith(prefix, StringComparison.OrdinalIgnoreCase) || path == "")
-                {
-                    var asset = Load(pair.Key, typeof(T)) as T;
-                    if (asset != null) result.Add(asset);
-                }
-            }
-            var dir = Path.Combine(Root, path);
-            if (Directory.Exists(dir))
-            {
-                foreach (var file in Directory.GetFiles(dir))
-                {
-                    var asset = Load(Path.Combine(path, Path.GetFileNameWithoutExtension(file)).Replace('\\', '/'), typeof(T)) as T;
-                    if (asset != null && !result.Contains(asset)) result.Add(asset);
-                }
-            }
-            return result.ToArray();
         }
 
         private static string FindFile(string path)
@@ -204,11 +161,6 @@ namespace UnityEngine
             Put(key, value);
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            Put(key, value);
-        }
-
         public static void SetString(string key, string value)
         {
             Put(key, value);
@@ -218,12 +170,6 @@ namespace UnityEngine
         {
             JsonElement e;
             return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out var v) ? v : defaultValue;
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            JsonElement e;
-            return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
         }
 
         public static string GetString(string key, string defaultValue = "")

@@ -9,39 +9,26 @@ namespace UnityEngine
     public enum TextureFormat
     {
         Alpha8 = 1,
-        ARGB4444 = 2,
         RGB24 = 3,
         RGBA32 = 4,
-        ARGB32 = 5,
-        RGB565 = 7
+        ARGB32 = 5
     }
 
     public enum FilterMode
     {
-        Point,
         Bilinear,
         Trilinear
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat,
-        Clamp,
-        Mirror
     }
 
     public enum RenderTextureFormat
     {
         ARGB32 = 0,
-        Depth = 1,
         Default = 7
     }
 
     public enum RenderTextureReadWrite
     {
-        Default,
-        Linear,
-        sRGB
+        Default
     }
 
     public partial class Texture : Object
@@ -51,8 +38,6 @@ namespace UnityEngine
         public int height { get; internal set; }
 
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-
-        public TextureWrapMode wrapMode { get; set; }
 
         public int anisoLevel { get; set; } = 1;
     }
@@ -69,10 +54,6 @@ namespace UnityEngine
         {
             Allocate(width, height);
             this.format = format;
-        }
-
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height, format, mipmap)
-        {
         }
 
         public TextureFormat format { get; private set; }
@@ -95,21 +76,6 @@ namespace UnityEngine
         {
             if (x < 0 || y < 0 || x >= width || y >= height) return;
             _pixels[y * width + x] = color;
-        }
-
-        public Color[] GetPixels()
-        {
-            return GetPixels(0, 0, width, height);
-        }
-
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            var result = new Color[blockWidth * blockHeight];
-            for (var j = 0; j < blockHeight; j++)
-            {
-                for (var i = 0; i < blockWidth; i++) result[j * blockWidth + i] = _pixels[(y + j) * width + x + i];
-            }
-            return result;
         }
 
         public void SetPixels(Color[] colors)
@@ -137,26 +103,6 @@ namespace UnityEngine
 
         public void Apply()
         {
-        }
-
-        public void Apply(bool updateMipmaps)
-        {
-        }
-
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
-        {
-        }
-
-        public bool Resize(int width, int height)
-        {
-            Allocate(width, height);
-            return true;
-        }
-
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
-        {
-            this.format = format;
-            return Resize(width, height);
         }
 
         /// <summary>Copies from the active render target, which the engine leaves blank (clear), or from the screen (black).</summary>
@@ -253,15 +199,6 @@ namespace UnityEngine
         public static void ReleaseTemporary(RenderTexture temp)
         {
         }
-
-        public bool Create()
-        {
-            return true;
-        }
-
-        public void Release()
-        {
-        }
     }
 
     public struct WebCamDevice
@@ -291,10 +228,6 @@ namespace UnityEngine
             height = requestedHeight;
         }
 
-        public WebCamTexture(int requestedWidth, int requestedHeight) : this(null, requestedWidth, requestedHeight)
-        {
-        }
-
         public static WebCamDevice[] devices
         {
             get { return new[] { new WebCamDevice { name = "Camera 0" } }; }
@@ -319,11 +252,6 @@ namespace UnityEngine
             isPlaying = true;
         }
 
-        public void Pause()
-        {
-            isPlaying = false;
-        }
-
         public void Stop()
         {
             isPlaying = false;
@@ -335,26 +263,9 @@ namespace UnityEngine
             for (var i = 0; i < pixels.Length; i++) pixels[i] = Color.gray;
             return pixels;
         }
-
-        public Color32[] GetPixels32()
-        {
-            var pixels = new Color32[width * height];
-            for (var i = 0; i < pixels.Length; i++) pixels[i] = new Color32(128, 128, 128, 255);
-            return pixels;
-        }
     }
 
     public partial class Sprite : Object
     {
-        public Texture2D texture { get; set; }
-
-        public Rect rect { get; set; }
-
-        public Vector2 pivot { get; set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot };
-        }
     }
 }

@@ -4,16 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode
-    {
-        Once = 1,
-        Loop = 2,
-        PingPong = 4,
-        Default = 0,
-        ClampForever = 8,
-        Clamp = 1
-    }
-
     [Serializable]
     public partial struct Keyframe
     {
@@ -70,17 +60,6 @@ namespace UnityEngine
         public int length { get { return _keys.Count; } }
 
         public Keyframe this[int index] { get { return _keys[index]; } }
-
-        public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-
-        public int AddKey(Keyframe key)
-        {
-            int i = 0;
-            while (i < _keys.Count && _keys[i].time < key.time) i++;
-            if (i < _keys.Count && _keys[i].time == key.time) return -1;
-            _keys.Insert(i, key);
-            return i;
-        }
 
         public void SmoothTangents(int index, float weight)
         {

@@ -31,19 +31,7 @@ namespace UnityEngine
             Encapsulate(bounds.center + bounds.extents);
         }
 
-        public void Expand(float amount)
-        {
-            amount *= 0.5f;
-            m_Extents += new Vector3(amount, amount, amount);
-        }
-
         public void Expand(Vector3 amount) { m_Extents += amount * 0.5f; }
-
-        public bool Intersects(Bounds bounds)
-        {
-            Vector3 aMin = min, aMax = max, bMin = bounds.min, bMax = bounds.max;
-            return aMin.x <= bMax.x && aMax.x >= bMin.x && aMin.y <= bMax.y && aMax.y >= bMin.y && aMin.z <= bMax.z && aMax.z >= bMin.z;
-        }
 
         public bool Contains(Vector3 point)
         {
@@ -52,12 +40,6 @@ namespace UnityEngine
         }
 
         public Vector3 ClosestPoint(Vector3 point) { return Vector3.Min(Vector3.Max(point, min), max); }
-
-        public bool IntersectRay(Ray ray)
-        {
-            float distance;
-            return IntersectRay(ray, out distance);
-        }
 
         public bool IntersectRay(Ray ray, out float distance)
         {
@@ -81,9 +63,6 @@ namespace UnityEngine
             distance = tMin;
             return true;
         }
-
-        public static bool operator ==(Bounds lhs, Bounds rhs) { return lhs.center == rhs.center && lhs.extents == rhs.extents; }
-        public static bool operator !=(Bounds lhs, Bounds rhs) { return !(lhs == rhs); }
 
         public override bool Equals(object other) { return other is Bounds && Equals((Bounds)other); }
         public bool Equals(Bounds other) { return center.Equals(other.center) && extents.Equals(other.extents); }

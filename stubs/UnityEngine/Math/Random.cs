@@ -24,12 +24,6 @@ namespace UnityEngine
             s3 = s2 * 1812433253u + 1u;
         }
 
-        public static int seed
-        {
-            get { return _seed; }
-            set { InitState(value); }
-        }
-
         private static uint NextUInt()
         {
             uint t = s0 ^ (s0 << 11);
@@ -42,23 +36,11 @@ namespace UnityEngine
 
         public static float value { get { return (NextUInt() & 0x7FFFFFu) / 8388607f; } }
 
-        public static float Range(float min, float max) { return min + (max - min) * value; }
-
         public static int Range(int min, int max)
         {
             if (min == max) return min;
             if (min < max) return (int)(min + NextUInt() % (uint)((long)max - min));
             return (int)(min - NextUInt() % (uint)((long)min - max));
-        }
-
-        public static Quaternion rotation
-        {
-            get
-            {
-                float u1 = value, u2 = value * Mathf.PI * 2f, u3 = value * Mathf.PI * 2f;
-                float a = Mathf.Sqrt(1f - u1), b = Mathf.Sqrt(u1);
-                return new Quaternion(a * Mathf.Sin(u2), a * Mathf.Cos(u2), b * Mathf.Sin(u3), b * Mathf.Cos(u3));
-            }
         }
     }
 }

@@ -7,17 +7,8 @@ namespace DRARITEC.Crafties.UI
             CloseButton
         }
 
-        public string Title { get; private set; }
-
-        public string Text { get; private set; }
-
-        public MessagePopupButtonEnum Buttons { get; private set; }
-
         public void Show(string title, string text, MessagePopupButtonEnum buttons)
         {
-            Title = title;
-            Text = text;
-            Buttons = buttons;
             Show();
         }
     }
