@@ -8,6 +8,7 @@ using DRARITEC.Crafties.Manipulation;
 using DRARITEC.Crafties.Manipulation.Controllers;
 using DRARITEC.Crafties.Manipulation.Switch;
 using DRARITEC.Crafties.Spawn;
+using DRARITEC.Crafties.State;
 using Player;
 using UnityDI;
 using UnityDI.SceneObjectBinding;
@@ -50,13 +51,14 @@ namespace Tests.Crafties
 
         /// <summary>
         /// Registers a location: a Scroll Controller carrying the Main Camera, a MovableObjectSpawner with a prefab of
-        /// each item named in prefabs, the designer's items at their places under PROPS (characters under CHARACTERS),
-        /// and SCENE_SETTINGS with the guids of their state-keeping objects ("guid", then "guid/1" and on for the parts).
-        /// Dress, if given, adds to each item and prefab what it holds beyond its Collision, Stand and Graphics.
+        /// each item named in prefabs and of each character of the cast, the designer's items at their places under
+        /// PROPS (characters under CHARACTERS), and SCENE_SETTINGS with the guids of their state-keeping objects ("guid",
+        /// then "guid/1" and on for the parts). Dress, if given, adds to each item and prefab what it holds beyond its
+        /// Collision, Stand and Graphics. Returns the builder, for a test that builds more into the location.
         /// </summary>
-        public static void Location(string name, string[] prefabs, Action<MovableObject> dress, params (string Item, string Guid, Vector3 Position)[] items)
+        public static Action Location(string name, string[] prefabs, Action<MovableObject> dress, params (string Item, string Guid, Vector3 Position)[] items)
         {
-            EngineHost.RegisterScene(name, () =>
+            Action build = () =>
             {
                 var scroll = new GameObject("Scroll Controller");
                 scroll.AddComponent<ScrollController>();
@@ -68,7 +70,7 @@ namespace Tests.Crafties
                 camera.AddComponent<AnimatedZoomHelper>();
 
                 var spawnable = new List<MovableObject>();
-                foreach (var prefab in prefabs)
+                foreach (var prefab in prefabs.Union(Container.Resolve<ObjectIndexer>().CharsInfo.Select(c => c.Name)))
                 {
                     var item = Item(prefab);
                     dress?.Invoke(item);
@@ -94,7 +96,9 @@ namespace Tests.Crafties
                     }
                 }
                 TestUtils.Set(new GameObject("SCENE_SETTINGS").AddComponent<SceneConfig>(), "_guids", guids.ToArray());
-            });
+            };
+            EngineHost.RegisterScene(name, build);
+            return build;
         }
 
         /// <summary>

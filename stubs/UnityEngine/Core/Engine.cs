@@ -353,7 +353,7 @@ namespace UnityEngine
         private static bool ResumeTime(Coroutine c)
         {
             if (c._waitFor is WaitForSeconds) return Time.time >= c._resumeAt - 1e-5f && c._frame < Time.frameCount;
-            if (c._waitFor is WaitForEndOfFrame) return true;
+            if (c._waitFor is WaitForEndOfFrame || c._waitFor is AsyncOperation) return true;
             return c._frame < Time.frameCount;
         }
 
@@ -394,6 +394,8 @@ namespace UnityEngine
             RunInvokes();
             RunStage(behaviours, "LateUpdate");
             SceneLoader.ProcessPending();
+            // A coroutine waiting on the load goes on once the level is built, before its objects' Start.
+            ResumeCoroutines(w => w is AsyncOperation && !Waiting(w));
             ResumeCoroutines(w => w is WaitForEndOfFrame);
             ProcessDestroys();
             Input.EndFrame();

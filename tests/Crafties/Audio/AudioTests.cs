@@ -44,6 +44,7 @@ namespace Tests.Crafties.Audio
 
             Sound.ItemDrop.Play();
             Assert.Contains(masterAudio.PlayingSounds, s => s.Key == "ItemDrop");
+            Assert.False(Sound.ChickHatch.IsLoop());
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Tests.Crafties.CharEditor
     /// <summary>
     /// The boot scene, its CharacterEditor dressed as the scene holds it: the stroke, tile, photo and picture
     /// prefabs, a pen, a thick brush and an eraser on the tools panel, red and blue and two baths on the palette,
-    /// one tile, and in the popup the editor with its draw area. The editor is opened for Aglaia.
+    /// one tile, and in the popup the editor with its draw area. The editor is opened for Aglaia inside LOC_Kitchen.
     /// </summary>
     [Collection("Engine")]
     public class EditorTests
@@ -43,6 +43,8 @@ namespace Tests.Crafties.CharEditor
             });
             Application.LoadLevel(BootScene.Name);
             EngineHost.Step(2);
+            Scene.Location("LOC_Kitchen", new string[0], null);
+            Scene.SwitchTo("LOC_Kitchen");
             _editor = GameObject.Find("CharacterEditor");
             File.Delete(Skin);
             Object.FindObjectOfType<FSMOwner>().blackboard.SetValue("charEditorName", "CHA_Aglaia");

@@ -139,10 +139,6 @@ namespace Tests.Crafties.Characters
         {
             Cast.Load(("Carrot", Vector3.zero));
             var audio = Object.FindObjectOfType<MasterAudio>();
-            foreach (var sound in new[] { "FishingRodPush", "FishingRodPop" })
-            {
-                Scene.Child(sound, audio.gameObject).AddComponent<MasterAudioGroup>();
-            }
             var effect = new GameObject("Float");
             Scene.Child("FloatSlot", effect).transform.localPosition = new Vector3(1, 0, 0);
             Object.FindObjectOfType<MovableObjectSpawner>().ForestFloatingEffectPrefab = effect;

@@ -17,7 +17,7 @@ namespace Tests.Crafties.Hints
 {
     /// <summary>
     /// LOC_Kitchen with Ari (a character of this location), the Catohare, a few items, and under STATIC a chair,
-    /// a bed, a basket and a shower; its HintManager reads Config/HintsConfig.
+    /// a bed, a basket and a shower, all loaded with its HintManager, which reads Config/HintsConfig.
     /// </summary>
     [Collection("Engine")]
     public class HintTests
@@ -27,31 +27,39 @@ namespace Tests.Crafties.Hints
 
         public HintTests()
         {
-            Cast.Load(("CHA_Ari", Vector3.zero), ("CHA_Catohare", new Vector3(3, 0, 0)), ("Carrot", new Vector3(5, 0, 0)),
-                ("Fish", new Vector3(6, 0, 0)), ("Egg", new Vector3(7, 0, 0)), ("Saw", new Vector3(8, 0, 0)), ("Beam", new Vector3(9, 0, 0)));
-            _ari = Scene.Find<MovableObject>("CHA_Ari");
-            _ari.Id = "Ari";
-            _ari.ItemCurrentFlags = ItemType.Character;
-            Scene.Container.Resolve<ObjectIndexer>().PanelState.Characters["CHA_Ari"] = "LOC_Kitchen";
+            Scene.Boot();
             GameObject.Find("UI Root").AddComponent<UIRoot>();
-            Object.FindObjectOfType<MovableObjectSpawner>().FloatAnimation = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 0));
+            var kitchen = Scene.Location("LOC_Kitchen", new[] { "CHA_Ari", "CHA_Catohare", "Carrot", "Fish", "Egg", "Saw", "Beam" }, Dress,
+                ("CHA_Ari", "ari", Vector3.zero), ("CHA_Catohare", "cato", new Vector3(3, 0, 0)), ("Carrot", "carrot", new Vector3(5, 0, 0)),
+                ("Fish", "fish", new Vector3(6, 0, 0)), ("Egg", "egg", new Vector3(7, 0, 0)), ("Saw", "saw", new Vector3(8, 0, 0)), ("Beam", "beam", new Vector3(9, 0, 0)));
+            EngineHost.RegisterScene("LOC_Kitchen", () =>
+            {
+                kitchen();
+                var statics = GameObject.Find("STATIC");
+                Cast.Slot<SlotDropDetector>("Chair", statics, ItemType.Character).Id = "Chair";
+                Cast.Slot<SlotDropDetector>("Bed", statics, ItemType.Character).Id = "Bed";
+                Cast.Slot<SlotDropDetector>("Basket", statics, ItemType.Food);
+                Scene.Doors(Scene.Child("Shower", statics));
 
+                var prefabs = Scene.Root("Prefabs");
+                var hint = Scene.Child("Hint", prefabs).AddComponent<Hint>();
+                hint.SpriteHint = Scene.Child("Sprite", hint.gameObject);
+                hint.ActionHint = Scene.Child("Action", hint.gameObject);
+                hint.gameObject.AddComponent<TweenScale>();
+                new GameObject("Hints").AddComponent<HintManager>().HintPrefab = hint;
+            });
+            Scene.SwitchTo("LOC_Kitchen");
+            _ari = Scene.Find<MovableObject>("CHA_Ari");
+            _ari.ItemCurrentFlags = ItemType.Character;
             _static = GameObject.Find("STATIC");
-            Cast.Slot<SlotDropDetector>("Chair", _static, ItemType.Character).Id = "Chair";
-            Cast.Slot<SlotDropDetector>("Bed", _static, ItemType.Character).Id = "Bed";
-            Cast.Slot<SlotDropDetector>("Basket", _static, ItemType.Food);
-            var shower = Scene.Child("Shower", _static);
-            Scene.Doors(shower);
+            Scene.Container.Resolve<ObjectIndexer>().PanelState.Characters["CHA_Ari"] = "LOC_Kitchen";
+            Object.FindObjectOfType<MovableObjectSpawner>().FloatAnimation = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 0));
+        }
 
-            var prefabs = Scene.Root("Prefabs");
-            var hint = Scene.Child("Hint", prefabs).AddComponent<Hint>();
-            hint.SpriteHint = Scene.Child("Sprite", hint.gameObject);
-            hint.ActionHint = Scene.Child("Action", hint.gameObject);
-            hint.gameObject.AddComponent<TweenScale>();
-            var managerObject = Scene.Root("Hints");
-            managerObject.AddComponent<HintManager>().HintPrefab = hint;
-            managerObject.SetActive(true);
-            EngineHost.Step();
+        private static void Dress(MovableObject item)
+        {
+            Cast.Dress(item);
+            if (item.name == "CHA_Ari") item.Id = "Ari";
         }
 
         private static Hint[] Hints()
@@ -72,7 +80,7 @@ namespace Tests.Crafties.Hints
         [Fact]
         public void ARandomHintShowsOverACharacterOfTheLocationAtItsIntervalForItsLifetime()
         {
-            EngineHost.StepSeconds(9f);
+            EngineHost.StepSeconds(10f);
             Assert.DoesNotContain(Hints(), h => h.IsVisible);
 
             EngineHost.StepSeconds(1.5f);

@@ -27,7 +27,7 @@ namespace Tests.Crafties.InApp
             public string OrderId { get { return "order-1"; } }
         }
 
-        private readonly Product _island = new Product("com.example.island");
+        private readonly Product _island = new Product("com.example.game.island");
         private readonly InAppPurchaseManager _manager;
 
         public InAppTests()
@@ -35,12 +35,6 @@ namespace Tests.Crafties.InApp
             EngineHost.Reset();
             Scene.Boot();
             _manager = Scene.Container.Resolve<InAppPurchaseManager>();
-            TestUtils.Set(_manager, "_inAppInfos", new[]
-            {
-                new InAppInfo { PurchaseObj = "LOC_Island", PurchaseIdendificator = _island.Identifier },
-                new InAppInfo { PurchaseObj = "CHA_Tuk", PurchaseIdendificator = "com.example.tuk" }
-            });
-            _manager.Init();
         }
 
         [Fact]
@@ -58,7 +52,7 @@ namespace Tests.Crafties.InApp
             Assert.Contains("event InApp/START_PURCHASE", Object.FindObjectOfType<GoogleAnalyticsV3>().Hits);
             Assert.False(restored);
             Assert.Equal("LOC_Island", _manager.RandomLockedInapp(InAppPurchaseManager.InAppObject.Location));
-            Assert.Equal("CHA_Tuk", _manager.RandomLockedInapp(InAppPurchaseManager.InAppObject.Character));
+            Assert.Equal("CHA_Catohare", _manager.RandomLockedInapp(InAppPurchaseManager.InAppObject.Character));
         }
 
         [Fact]

@@ -25,6 +25,7 @@ namespace Tests.Crafties.Notification
             Assert.Equal(new[] { 0d, 1, 2, 6, 29 }, times.Select(t => (t - times[0]).TotalDays));
             Assert.InRange(times[0].Hour, 9, 20);
             Assert.InRange((times[0] - now).TotalHours, 23.9, 36);
+            Assert.DoesNotContain(NotificationAndroidService.Scheduled, n => n.Message.StartsWith("REMINDER_"));
         }
     }
 }

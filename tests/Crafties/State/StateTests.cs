@@ -26,7 +26,7 @@ namespace Tests.Crafties.State
 
             Scene.Location("LOC_Forest", new[] { "CHA_Aglaia" }, Dress,
                 ("Egg", "egg", new Vector3(1, 0, 0)), ("Log", "log", new Vector3(3, 0, 0)),
-                ("Carrot", "carrot", new Vector3(5, 0, 0)), ("CHA_Aglaia", "aglaia", new Vector3(-3, 0, 0)));
+                ("Carrot", "carrot", new Vector3(5, 0, 0)), ("CHA_Aglaia", "aglaia", new Vector3(-3, 0, 0)), ("Nest", "nest", new Vector3(-6, 0, 0)));
             Scene.Location("LOC_Kitchen", new[] { "CHA_Aglaia" }, null);
             TestUtils.Set(Scene.Container.Resolve<ObjectIndexer>(), "_charsInfo", new[] { new CharInfo { Name = "CHA_Aglaia", OriginalScene = "LOC_Forest" } });
             Scene.SwitchTo("LOC_Forest");
@@ -38,6 +38,7 @@ namespace Tests.Crafties.State
             part.transform.SetParent(item.transform, false);
             if (item.name == "Egg") part.AddComponent<StatesContainer>();
             if (item.name == "Log") part.AddComponent<SlotDropDetector>().AcceptedFlags = ItemType.Food;
+            if (item.name == "Nest") part.AddComponent<SlotDropDetector>().AcceptedFlags = ItemType.Character;
         }
 
         private static void AssertRestored()
@@ -46,6 +47,7 @@ namespace Tests.Crafties.State
             Assert.Equal("Boiled", Scene.Find<MovableObject>("Egg").GetComponentInChildren<StatesContainer>().CurrentState);
             Assert.Equal(Scene.Find<MovableObject>("Carrot"), Scene.Find<MovableObject>("Log").GetComponentInChildren<SlotDropDetector>().AttachedMovableObject);
             Assert.Equal(4f, Object.FindObjectOfType<ScrollController>().transform.position.x);
+            Assert.Equal(Scene.Find<MovableObject>("CHA_Aglaia"), Scene.Find<MovableObject>("Nest").GetComponentInChildren<SlotDropDetector>().AttachedMovableObject);
         }
 
         [Fact]
@@ -57,6 +59,7 @@ namespace Tests.Crafties.State
             Scene.Find<MovableObject>("Egg").GetComponentInChildren<StatesContainer>().ChangeState("Boiled");
             Vector3 landing;
             Scene.Find<MovableObject>("Log").GetComponentInChildren<SlotDropDetector>().Accept(Scene.Find<MovableObject>("Carrot"), out landing, new AcceptInfo { AcceptType = AcceptType.CodeAccept });
+            Scene.Find<MovableObject>("Nest").GetComponentInChildren<SlotDropDetector>().Accept(Scene.Find<MovableObject>("CHA_Aglaia"), out landing, new AcceptInfo { AcceptType = AcceptType.CodeAccept });
             Object.FindObjectOfType<ScrollController>().transform.position = new Vector3(4, 0, 0);
 
             Scene.SwitchTo("LOC_Kitchen");

@@ -367,6 +367,10 @@ namespace DRARITEC.Crafties.State
         private static void SafeDestroy(MovableObject mo)
         {
             mo.transform.parent = null;
+            foreach (var sceneObject in mo.GetComponentsInChildren<SceneObject>())
+            {
+                sceneObject.LifeCycle = LifeCycle.Destroying;
+            }
 
             GameObject.Destroy(mo.gameObject);
         }

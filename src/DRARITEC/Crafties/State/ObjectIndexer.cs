@@ -61,7 +61,7 @@ namespace DRARITEC.Crafties.State
             var movableObjects = FindObjectsOfType<MovableObject>();
             foreach (var movableObject in movableObjects)
             {
-                if (id == movableObject.UniqueId.Guid)
+                if (id == movableObject.UniqueId.Guid && !movableObject.IsDestroying)
                 {
                     return movableObject;
                 }
