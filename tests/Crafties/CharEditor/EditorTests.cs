@@ -38,7 +38,6 @@ namespace Tests.Crafties.CharEditor
             EngineHost.RegisterScene(BootScene.Name, () =>
             {
                 BootScene.Build();
-                GameObject.Find("UI Root").AddComponent<UIRoot>();
                 Dress(GameObject.Find("CharacterEditor"));
             });
             Application.LoadLevel(BootScene.Name);

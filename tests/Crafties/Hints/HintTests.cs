@@ -28,7 +28,6 @@ namespace Tests.Crafties.Hints
         public HintTests()
         {
             Scene.Boot();
-            GameObject.Find("UI Root").AddComponent<UIRoot>();
             var kitchen = Scene.Location("LOC_Kitchen", new[] { "CHA_Ari", "CHA_Catohare", "Carrot", "Fish", "Egg", "Saw", "Beam", "Log" }, Dress,
                 ("CHA_Ari", "ari", Vector3.zero), ("CHA_Catohare", "cato", new Vector3(3, 0, 0)), ("Carrot", "carrot", new Vector3(5, 0, 0)),
                 ("Fish", "fish", new Vector3(6, 0, 0)), ("Egg", "egg", new Vector3(7, 0, 0)), ("Saw", "saw", new Vector3(8, 0, 0)), ("Beam", "beam", new Vector3(9, 0, 0)));
