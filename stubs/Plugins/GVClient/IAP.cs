@@ -45,6 +45,8 @@ namespace GVClient.IAP
 
     public interface IInAppPurchaseManager
     {
+        void Init(string publicKey, IPurchaseListener listener, System.Action<ITask> onFinished);
+
         IProduct[] GetProducts();
 
         IProduct[] GetPurchasedNonConsumables();

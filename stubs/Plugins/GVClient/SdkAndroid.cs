@@ -66,6 +66,15 @@ namespace GVClient.Android
         /// <summary>What the store says was bought. The game never adds to it; only a test may.</summary>
         public readonly List<IProduct> Purchased = new List<IProduct>();
 
+        /// <summary>The store's set-up, which cannot reach the store: its task fails at once.</summary>
+        public void Init(string publicKey, IPurchaseListener listener, System.Action<ITask> onFinished)
+        {
+            var task = new GameObject("GVClientSetup").AddComponent<SetupTask>();
+            Object.DontDestroyOnLoad(task.gameObject);
+            task.OnFinished = onFinished;
+            task.Run();
+        }
+
         public IProduct[] GetProducts()
         {
             // The catalogue comes from the store, which is unreachable.
@@ -85,6 +94,32 @@ namespace GVClient.Android
         public void RestorePurchases(IRestorePurchaseListener listener)
         {
             listener.OnRestoreFailed(StoreUnreachable);
+        }
+
+        /// <summary>A set-up task; a retry runs it again after the SDK's timeout.</summary>
+        private class SetupTask : MonoBehaviour, ITask
+        {
+            public System.Action<ITask> OnFinished;
+
+            public bool Success
+            {
+                get { return false; }
+            }
+
+            public string ErrorMessage
+            {
+                get { return StoreUnreachable; }
+            }
+
+            public void Run()
+            {
+                OnFinished(this);
+            }
+
+            public void Retry()
+            {
+                Invoke("Run", SdkAndroid.Timeout);
+            }
         }
     }
 

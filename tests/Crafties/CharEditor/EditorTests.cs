@@ -233,6 +233,7 @@ namespace Tests.Crafties.CharEditor
         public void SavesTheSkinLoadsItAgainResetsAndPrints()
         {
             Stroke(new Vector2(600, 300), new Vector2(700, 300));
+            _main.EditCharacter("CHA_Nobody");
             _main.Save();
             Assert.True(File.Exists(Skin));
 

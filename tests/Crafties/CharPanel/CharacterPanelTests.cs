@@ -140,6 +140,18 @@ namespace Tests.Crafties.CharPanel
         }
 
         [Fact]
+        public void ACharacterDraggedOutOfThePanelAndDroppedNowhereGoesBack()
+        {
+            var tuk = Scene.Find<MovableObject>("CHA_Tuk");
+            GameObject.Find("Ground").name = "CantBePlaced";
+
+            Drag(UiScreen(Icons().Single(i => i.MovableObject == tuk).gameObject), Camera.main.WorldToScreenPoint(new Vector3(2, 1, 0)));
+
+            Assert.Equal("LOC_Panel", Places["CHA_Tuk"]);
+            Assert.Contains(Icons(), i => i.MovableObject == tuk);
+        }
+
+        [Fact]
         public void ALockedCharacterAsksForItsPurchaseAndUnlockingSwapsItsIcon()
         {
             var pip = Scene.Find<MovableObject>("CHA_Pip");

@@ -75,8 +75,10 @@ namespace Tests.Crafties.Characters
             var movable = ari.GetComponent<MovableObject>();
             var animator = Cast.Animator("CHA_Ari");
 
+            ari.SetBodyState(CharacterBodyState.Fishing);
+            Assert.True(animator.GetBool("Fishing"));
             ari.SetBodyState(CharacterBodyState.Sit);
-            Assert.True(animator.GetBool("Sit"));
+            Assert.True(animator.GetBool("Sit") && !animator.GetBool("Fishing"));
             ari.SetBodyState(CharacterBodyState.LieLeft);
             Assert.True(animator.GetBool("Lie") && animator.GetBool("LieLeft"));
             Assert.False(animator.GetBool("Sit"));

@@ -62,6 +62,18 @@ namespace Tests.Crafties.InApp
         }
 
         [Fact]
+        public void StoreSetUpFailsOfflineAndIsRetriedAfterTheTimeout()
+        {
+            const string failed = "Warning: IAP initialization failed: Store unreachable";
+            Assert.Contains(failed, EngineHost.LogLines);
+            EngineHost.LogLines.Clear();
+
+            EngineHost.StepSeconds(SdkMain.Timeout);
+
+            Assert.Contains(failed, EngineHost.LogLines);
+        }
+
+        [Fact]
         public void PaidPurchaseUnlocksWhileTheMapIsLoaded()
         {
             string[] unlocked = null;

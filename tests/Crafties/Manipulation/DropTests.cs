@@ -3,6 +3,7 @@ using DRARITEC.Crafties.Config;
 using DRARITEC.Crafties.Manipulation.Controllers;
 using DRARITEC.Crafties.Manipulation.Drop;
 using DRARITEC.Crafties.Manipulation.StatesContainers;
+using DRARITEC.Crafties.Spawn;
 using UnityEngine;
 using Xunit;
 
@@ -72,14 +73,21 @@ namespace Tests.Crafties.Manipulation
         [Fact]
         public void ItemInWaterFloats()
         {
+            Object.FindObjectOfType<MovableObjectSpawner>().FloatAnimation = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
             Location.Box("Lake", null, "Water", new Vector3(0f, -3f, 0f)).transform.localScale = new Vector3(10f, 2f, 1f);
+            Location.Box("CantBePlaced", null, "Static", new Vector3(-4f, 2f, 1f));
+            var bowl = Location.Item("Bowl", _props, new Vector3(2f, 2f, 0f));
             _props.SetActive(true);
 
             Location.Drag(_carrot.transform.position, new Vector3(1f, -3f, 0f));
+            Location.Drag(bowl.transform.position, new Vector3(-2f, -3f, 0f));
 
             Assert.True(_carrot.InWater);
             Assert.Equal("FloatSlot", _carrot.transform.parent.name);
             Assert.Equal(-0.5f, _carrot.transform.position.z, 3);
+            Location.Drag(_carrot.transform.position, new Vector3(-4f, 2f, 0f));
+            Assert.Equal("FloatSlot", _carrot.transform.parent.name);
+            Assert.Equal(0f, bowl.transform.parent.localPosition.y);
         }
 
         [Fact]

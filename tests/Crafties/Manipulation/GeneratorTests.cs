@@ -22,8 +22,8 @@ namespace Tests.Crafties.Manipulation
             _props = Scene.Root("STATIC");
         }
 
-        [Fact]
-        public void GeneratorGrowsItemsUpToTheLimit()
+        /// <summary>A bush that grows a carrot a second.</summary>
+        private Generator Bush()
         {
             Location.Prefab("Carrot");
             var bush = Scene.Child("Bush", _props);
@@ -31,6 +31,13 @@ namespace Tests.Crafties.Manipulation
             var generator = bush.AddComponent<Generator>();
             TestUtils.Set(generator, "_seconds", 1f);
             TestUtils.Set(generator, "_item", "Carrot");
+            return generator;
+        }
+
+        [Fact]
+        public void GeneratorGrowsItemsUpToTheLimit()
+        {
+            var bush = Bush().gameObject;
             _props.SetActive(true);
 
             for (var i = 0; i < 3; i++)
@@ -45,6 +52,20 @@ namespace Tests.Crafties.Manipulation
 
             Assert.Null(bush.GetComponentInChildren<MovableObject>());
             Assert.Equal(3, Object.FindObjectsOfType<MovableObject>().Count(mo => mo.name == "Carrot"));
+        }
+
+        [Fact]
+        public void ItemPutBackOnItsGeneratorIsNotTaken()
+        {
+            TestUtils.Set(Bush(), "_dragStartType", DragStartType.Finished);
+            Location.Box("CantBePlaced", _props, "Static", new Vector3(-3f, -2f, 1f));
+            _props.SetActive(true);
+            EngineHost.StepSeconds(2.5f);
+
+            Location.Drag(new Vector3(0f, 2f, 0f), new Vector3(-3f, -2f, 0f));
+            EngineHost.StepSeconds(2.5f);
+
+            Assert.Single(Object.FindObjectsOfType<MovableObject>(), mo => mo.name == "Carrot");
         }
 
         [Fact]

@@ -127,7 +127,7 @@ namespace Tests.Crafties.Manipulation
             var lever = Switch("Lever", railroad);
             Location.Box("Knob", lever.gameObject, "Tap", Left).AddComponent<TapDetector>();
             var signal = Scene.Child("Signal", railroad).AddComponent<StatesContainer>();
-            TestUtils.Set(signal, "_state", "Green");
+            TestUtils.Set(signal, "_state", "Red");
             var train = Scene.Child("Train", railroad).AddComponent<SplineWalker>();
             var points = new Transform[4];
             for (var i = 0; i < 4; i++)

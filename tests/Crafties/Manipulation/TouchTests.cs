@@ -49,6 +49,21 @@ namespace Tests.Crafties.Manipulation
         }
 
         [Fact]
+        public void QuickTapLeavesTheNextPickAtItsOwnTouch()
+        {
+            var props = Scene.Root("PROPS");
+            Location.Item("Carrot", props, new Vector3(-2f, 0f, 0f));
+            var log = Location.Item("Log", props, new Vector3(2f, 0f, 0f));
+            log.transform.eulerAngles = new Vector3(0f, 0f, 30f);
+            props.SetActive(true);
+
+            Location.Tap(new Vector3(-2f, 0f, 0f));
+            Location.Touch(TouchPhase.Began, log.transform.position, 10);
+
+            Assert.True(log.transform.position.x > 0f);
+        }
+
+        [Fact]
         public void TapReachesTapDetectorsAndSwitches()
         {
             var props = Scene.Root("STATIC");

@@ -20,6 +20,7 @@ namespace Tests.Crafties.Statistics
             Assert.Contains("IxroLix event: LOGIN 0 {}", EngineHost.LogLines);
             var ga = Object.FindObjectOfType<GoogleAnalyticsV3>();
             Assert.Contains("session start", ga.Hits);
+            Assert.Contains("event UI/REGISTRATION", ga.Hits);
 
             Scene.Location("LOC_Garden", new string[0], null);
             Scene.SwitchTo("LOC_Garden");

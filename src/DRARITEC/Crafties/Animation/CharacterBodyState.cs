@@ -12,6 +12,7 @@ namespace DRARITEC.Crafties.Animation
         LieLeft,
         LieRight,
         PlayingContrabass,
-        Brooding
+        Brooding,
+        Fishing
     }
 }

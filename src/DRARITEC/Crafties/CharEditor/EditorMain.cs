@@ -140,13 +140,13 @@ namespace DRARITEC.Crafties.CharEditor
         public void EditCharacter(string charName)
         {
             this.StatsCollector.EditorCharacterSelected(charName);
-            this._charName = charName;
             this._entry = this.Config.GetEntry(charName);
             if(this._entry == null)
             {
                 Debug.LogError("can't find entry for character \"" + charName + "\"");
                 return;
             }
+            this._charName = charName;
 
             Texture2D skin = null;
             var path = GetSkinPath();

@@ -102,6 +102,7 @@ namespace DRARITEC.Crafties.InApp
             }
 
             SdkMain.Timeout = 30;
+            SdkMain.IAP.Init(PublicKey, this, OnInitFinished);
         }
 
         private void OnInitFinished(ITask task)

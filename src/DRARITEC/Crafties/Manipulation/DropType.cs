@@ -16,8 +16,6 @@ namespace DRARITEC.Crafties.Manipulation
 		Surface,
 		DontDrop,
 		DestroyAfterTouchFinished,
-		Consume,
-		Incorrect,
-		OutOfBorder
+		Consume
 	}
 }

@@ -64,7 +64,7 @@ namespace DRARITEC.Crafties.Manipulation {
             var waterSurface = dropInfo.Type == DropType.Surface
                                && dropInfo.SurfaceInfo.InWater
                                && _movable.FloatMethod != FloatMethod.StayOnFloorWithoutEffect;
-            var movableHandleWater = dropInfo.Type == DropType.Incorrect && _movable.InWater;
+            var movableHandleWater = dropInfo.Type == DropType.NotFound && _movable.InWater;
 
             _movable.InWater = _startFloating = waterSurface || movableHandleWater;
             if (waterSurface) {

@@ -24,6 +24,7 @@ namespace DRARITEC.Crafties.Manipulation {
         }
         
         private void OnDisable() {
+            transform.DOKill();
             transform.localPosition = _localPos;
         }
 

@@ -167,6 +167,7 @@ namespace DRARITEC.Crafties.Manipulation
             
             if (_movableObject != null)
             {
+                ZoomHelper.ZoomInFinishedCallback -= ResetRotation;
                 ZoomHelper.ZoomOut(_movableObject, _landingPos, immediately);
             }
             _movableObject = null;

@@ -32,7 +32,7 @@ namespace DRARITEC.Crafties.Statistics
 
         public void SendRegistration()
         {
-            GoogleAnalytics.LogEvent(new EventHitBuilder().SetEventAction("REGISTRATION"));
+            GoogleAnalytics.LogEvent(new EventHitBuilder().SetEventCategory(Category.UI.ToString()).SetEventAction("REGISTRATION"));
         }
 
         public void SendLogin()

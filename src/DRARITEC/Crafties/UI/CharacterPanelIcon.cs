@@ -221,7 +221,7 @@ namespace DRARITEC.Crafties.UI
 		{
 			_movableObject.OnDragFinishedCallback -= OnMovableObjectDragFinsihed;
 
-			if (dropInfo.Type == DropType.OutOfBorder)
+			if (dropInfo.Type == DropType.NotFound)
 			{
 				_characterPanelPopup.TryToTransmitMovableObjectFromGame(GestureController.GetManipulator()
 					.MovableObjectSelected);

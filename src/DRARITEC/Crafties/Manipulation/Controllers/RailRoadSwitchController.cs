@@ -22,16 +22,16 @@ namespace DRARITEC.Crafties.Manipulation.Controllers
             base.Start();
             if (_container.CurrentState == "Red")
             {
-                _openClose.FastClose();
+                _openClose.FastOpen();
                 _container.ChangeState("Red",true);
-                _openClose.Closed = true;
+                _openClose.Closed = false;
 
             }
             if(_container.CurrentState == "Green")
             {
-                _openClose.FastOpen();
+                _openClose.FastClose();
                 _container.ChangeState("Green",true);
-                _openClose.Closed = false;
+                _openClose.Closed = true;
 
             }
         }

@@ -105,7 +105,7 @@ namespace DRARITEC.Crafties.Manipulation.Generators {
         }
 		
         private void OnMovableObjectDragFinished(MovableObject movable, DropInfo dropInfo) {
-            if (dropInfo.Type != DropType.Incorrect) {
+            if (dropInfo.Type != DropType.NotFound) {
                 DragStarted(movable, 
                     dropInfo.Type == DropType.Surface ||
                     movable.IsDestroying);
