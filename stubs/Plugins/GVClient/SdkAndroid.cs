@@ -63,9 +63,12 @@ namespace GVClient.Android
         /// <summary>What the store says was bought. The game never adds to it; only a test may.</summary>
         public readonly List<IProduct> Purchased = new List<IProduct>();
 
+        private IPurchaseListener _listener;
+
         /// <summary>The store's set-up, which cannot reach the store: its task fails at once.</summary>
         public void Init(string publicKey, IPurchaseListener listener, System.Action<ITask> onFinished)
         {
+            _listener = listener;
             var task = new GameObject("GVClientSetup").AddComponent<SetupTask>();
             Object.DontDestroyOnLoad(task.gameObject);
             task.OnFinished = onFinished;
@@ -86,6 +89,7 @@ namespace GVClient.Android
         public void LaunchPurchaseFlow(IProduct product)
         {
             Debug.Log("GVClient purchase flow: " + product + ": " + StoreUnreachable);
+            if (_listener != null) _listener.OnPurchaseFailed(product, StoreUnreachable);
         }
 
         public void RestorePurchases(IRestorePurchaseListener listener)

@@ -183,5 +183,10 @@ namespace UnityEngine
         {
             foreach (var c in _coroutines.ToArray()) Engine.StopCoroutine(c);
         }
+
+        public void Invoke(string methodName, float time)
+        {
+            _invokes.Add(new Engine.Invocation(methodName, Time.time + time));
+        }
     }
 }

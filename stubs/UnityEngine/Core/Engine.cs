@@ -13,6 +13,12 @@ namespace UnityEngine
         {
             public readonly string MethodName;
             public readonly float At;
+
+            public Invocation(string methodName, float at)
+            {
+                MethodName = methodName;
+                At = at;
+            }
         }
 
         private static readonly List<GameObject> Objects = new List<GameObject>();

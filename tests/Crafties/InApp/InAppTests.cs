@@ -49,6 +49,7 @@ namespace Tests.Crafties.InApp
             _manager.RestorePurchases();
 
             Assert.Contains("event InApp/START_PURCHASE", Object.FindObjectOfType<GoogleAnalyticsV3>().Hits);
+            Assert.Contains(EngineHost.LogLines, l => l.StartsWith("Purchase failed: Store unreachable"));
             Assert.False(restored);
             Assert.Equal("LOC_Island", _manager.RandomLockedInapp(InAppPurchaseManager.InAppObject.Location));
             Assert.Equal("CHA_Catohare", _manager.RandomLockedInapp(InAppPurchaseManager.InAppObject.Character));
