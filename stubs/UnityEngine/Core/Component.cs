@@ -138,7 +138,6 @@ namespace UnityEngine
         internal float _resumeAt;
         internal int _frame;
         internal bool _done;
-        internal string _methodName;
     }
 
     public sealed class WaitForSeconds : YieldInstruction
@@ -168,7 +167,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            return Engine.StartCoroutine(this, routine, null);
+            return Engine.StartCoroutine(this, routine);
         }
 
         public void StopCoroutine(IEnumerator routine)

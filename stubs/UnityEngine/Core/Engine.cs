@@ -113,7 +113,7 @@ namespace UnityEngine
             if (method == null) return;
             var result = Invoke(mb, method, arg);
             var routine = result as IEnumerator;
-            if (routine != null && !mb._destroyed) StartCoroutine(mb, routine, name);
+            if (routine != null && !mb._destroyed) StartCoroutine(mb, routine);
         }
 
         internal static void SendToAll(string name, object arg)
@@ -268,7 +268,7 @@ namespace UnityEngine
 
         #region Coroutines
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (!owner._gameObject.activeInHierarchy)
@@ -276,7 +276,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { _owner = owner, _methodName = methodName };
+            var c = new Coroutine { _owner = owner };
             c._stack.Push(routine);
             owner._coroutines.Add(c);
             Coroutines.Add(c);

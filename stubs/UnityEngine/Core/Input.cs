@@ -50,8 +50,6 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> KeysNext = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> KeysNow = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> KeysBefore = new HashSet<KeyCode>();
-        private static Vector2 _mouseNext;
-        private static Vector3 _mouse;
 
         public static Gyroscope gyro { get; private set; } = new Gyroscope();
 
@@ -62,7 +60,7 @@ namespace UnityEngine
 
         public static Vector3 mousePosition
         {
-            get { return _mouse; }
+            get { return Vector3.zero; }
         }
 
         public static bool GetKey(KeyCode key)
@@ -94,8 +92,6 @@ namespace UnityEngine
             KeysNext.Clear();
             KeysNow.Clear();
             KeysBefore.Clear();
-            _mouseNext = Vector2.zero;
-            _mouse = Vector3.zero;
             gyro = new Gyroscope();
         }
 
@@ -135,7 +131,6 @@ namespace UnityEngine
             KeysBefore.UnionWith(KeysNow);
             KeysNow.Clear();
             KeysNow.UnionWith(KeysNext);
-            _mouse = _mouseNext;
         }
 
         /// <summary>An ended touch leaves; one that was not fed again stays where it is.</summary>
