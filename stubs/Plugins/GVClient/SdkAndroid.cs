@@ -15,11 +15,9 @@ namespace GVClient.Android
 
         public static float Timeout { get; set; }
 
-        public static string AppId { get; private set; }
-
+        /// <summary>The app's id for the store's server, which the stand-in never reaches.</summary>
         public static void SetAppId(string appId, string url)
         {
-            AppId = appId;
         }
 
         public static IInAppPurchaseManager GetInAppPurchaseManager()
