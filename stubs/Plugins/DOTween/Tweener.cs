@@ -13,6 +13,7 @@ namespace DG.Tweening
 
     public enum LoopType
     {
+        Restart,
         Yoyo
     }
 

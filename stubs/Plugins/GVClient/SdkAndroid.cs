@@ -87,7 +87,7 @@ namespace GVClient.Android
         public void LaunchPurchaseFlow(IProduct product)
         {
             Debug.Log("GVClient purchase flow: " + product + ": " + StoreUnreachable);
-            if (_listener != null) _listener.OnPurchaseFailed(product, StoreUnreachable);
+            _listener.OnPurchaseFailed(product, StoreUnreachable);
         }
 
         public void RestorePurchases(IRestorePurchaseListener listener)

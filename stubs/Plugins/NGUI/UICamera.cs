@@ -1,4 +1,4 @@
-// Stands in for NGUI: UICamera, which raycasts the engine's touches through the UI cameras and sends the touch events.
+// Stands in for NGUI: UICamera, which raycasts the engine's touches and mouse through the UI cameras and sends the touch events.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -87,67 +87,78 @@ public class UICamera : MonoBehaviour
         }
         foreach (Touch touch in Input.touches)
         {
-            MouseOrTouch t;
-            if (touch.phase == TouchPhase.Began || !Touches.TryGetValue(touch.fingerId, out t))
-            {
-                t = new MouseOrTouch { pos = touch.position };
-                Touches[touch.fingerId] = t;
-            }
-            currentTouch = t;
-            currentTouchID = touch.fingerId;
-            Vector2 delta = touch.position - t.pos;
-            t.pos = touch.position;
-            lastTouchPosition = t.pos;
-            GameObject hit = Raycast(t.pos);
-            hoveredObject = hit != null ? hit : fallThrough;
-
-            if (touch.phase == TouchPhase.Began)
-            {
-                t.pressed = hoveredObject;
-                t.pressedCam = currentCamera;
-                Notify(t.pressed, "OnPress", true);
-            }
-            else if (t.pressed != null && delta != Vector2.zero)
-            {
-                currentCamera = t.pressedCam;
-                t.totalDelta += delta;
-                if (!t.dragStarted && t.totalDelta.magnitude > touchDragThreshold)
-                {
-                    // The drag reports the whole way moved so far.
-                    t.dragStarted = true;
-                    delta = t.totalDelta;
-                    Notify(t.pressed, "OnDragStart", null);
-                }
-                if (t.dragStarted)
-                {
-                    Notify(t.pressed, "OnDrag", delta);
-                }
-            }
-
-            if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
-            {
-                Touches.Remove(touch.fingerId);
-                if (t.pressed != null)
-                {
-                    currentCamera = t.pressedCam;
-                    if (t.dragStarted)
-                    {
-                        Notify(t.pressed, "OnDragEnd", null);
-                    }
-                    Notify(t.pressed, "OnPress", false);
-                    if (!t.dragStarted && t.clickNotification != ClickNotification.None && hoveredObject == t.pressed)
-                    {
-                        Notify(t.pressed, "OnClick", null);
-                    }
-                    else if (t.dragStarted)
-                    {
-                        Notify(hoveredObject, "OnDrop", t.pressed);
-                    }
-                }
-            }
+            Process(touch.fingerId, touch.position, touch.phase);
+        }
+        // With no finger down, the left mouse button is touch -1, as NGUI's mouse support has it.
+        if (Input.touches.Length == 0 && (Input.GetMouseButton(0) || Touches.ContainsKey(-1)))
+        {
+            TouchPhase phase = Input.GetMouseButtonDown(0) ? TouchPhase.Began : Input.GetMouseButton(0) ? TouchPhase.Moved : TouchPhase.Ended;
+            Process(-1, Input.mousePosition, phase);
         }
         currentTouch = null;
         currentTouchID = -100;
+    }
+
+    private void Process(int id, Vector2 position, TouchPhase phase)
+    {
+        MouseOrTouch t;
+        if (phase == TouchPhase.Began || !Touches.TryGetValue(id, out t))
+        {
+            t = new MouseOrTouch { pos = position };
+            Touches[id] = t;
+        }
+        currentTouch = t;
+        currentTouchID = id;
+        Vector2 delta = position - t.pos;
+        t.pos = position;
+        lastTouchPosition = t.pos;
+        GameObject hit = Raycast(t.pos);
+        hoveredObject = hit != null ? hit : fallThrough;
+
+        if (phase == TouchPhase.Began)
+        {
+            t.pressed = hoveredObject;
+            t.pressedCam = currentCamera;
+            Notify(t.pressed, "OnPress", true);
+        }
+        else if (t.pressed != null && delta != Vector2.zero)
+        {
+            currentCamera = t.pressedCam;
+            t.totalDelta += delta;
+            if (!t.dragStarted && t.totalDelta.magnitude > touchDragThreshold)
+            {
+                // The drag reports the whole way moved so far.
+                t.dragStarted = true;
+                delta = t.totalDelta;
+                Notify(t.pressed, "OnDragStart", null);
+            }
+            if (t.dragStarted)
+            {
+                Notify(t.pressed, "OnDrag", delta);
+            }
+        }
+
+        if (phase == TouchPhase.Ended || phase == TouchPhase.Canceled)
+        {
+            Touches.Remove(id);
+            if (t.pressed != null)
+            {
+                currentCamera = t.pressedCam;
+                if (t.dragStarted)
+                {
+                    Notify(t.pressed, "OnDragEnd", null);
+                }
+                Notify(t.pressed, "OnPress", false);
+                if (!t.dragStarted && t.clickNotification != ClickNotification.None && hoveredObject == t.pressed)
+                {
+                    Notify(t.pressed, "OnClick", null);
+                }
+                else if (t.dragStarted)
+                {
+                    Notify(hoveredObject, "OnDrop", t.pressed);
+                }
+            }
+        }
     }
 
     /// <summary>

@@ -39,5 +39,14 @@ namespace Prime31
                 albumChooserSucceededEvent(imagePath);
             }
         }
+
+        /// <summary>The player backed out of the phone's picker.</summary>
+        public static void albumChooserCancelled()
+        {
+            if (albumChooserCancelledEvent != null)
+            {
+                albumChooserCancelledEvent();
+            }
+        }
     }
 }

@@ -53,6 +53,11 @@ namespace UnityEngine
             Input.SetKey(key, down);
         }
 
+        public static void SetMouse(Vector2 position, bool button0)
+        {
+            Input.SetMouse(position, button0);
+        }
+
         public static void SetScreen(int width, int height, float dpi = 160f)
         {
             Screen.SetResolution(width, height, true);

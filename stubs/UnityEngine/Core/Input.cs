@@ -50,6 +50,8 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> KeysNext = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> KeysNow = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> KeysBefore = new HashSet<KeyCode>();
+        private static Vector2 _mouseNext;
+        private static Vector3 _mouse;
 
         public static Gyroscope gyro { get; private set; } = new Gyroscope();
 
@@ -60,7 +62,7 @@ namespace UnityEngine
 
         public static Vector3 mousePosition
         {
-            get { return Vector3.zero; }
+            get { return _mouse; }
         }
 
         public static bool GetKey(KeyCode key)
@@ -92,6 +94,8 @@ namespace UnityEngine
             KeysNext.Clear();
             KeysNow.Clear();
             KeysBefore.Clear();
+            _mouseNext = Vector2.zero;
+            _mouse = Vector3.zero;
             gyro = new Gyroscope();
         }
 
@@ -123,6 +127,12 @@ namespace UnityEngine
             else KeysNext.Remove(key);
         }
 
+        internal static void SetMouse(Vector2 position, bool button0)
+        {
+            _mouseNext = position;
+            SetKey(KeyCode.Mouse0, button0);
+        }
+
         internal static void BeginFrame()
         {
             foreach (var pair in Next) Current[pair.Key] = pair.Value;
@@ -131,6 +141,7 @@ namespace UnityEngine
             KeysBefore.UnionWith(KeysNow);
             KeysNow.Clear();
             KeysNow.UnionWith(KeysNext);
+            _mouse = _mouseNext;
         }
 
         /// <summary>An ended touch leaves; one that was not fed again stays where it is.</summary>

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: AnimationCurve, Keyframe and WrapMode, Hermite curves of keyframes.
+// Stands in for the Unity engine: AnimationCurve and Keyframe, Hermite curves of keyframes.
 using System;
 using System.Collections.Generic;
 

@@ -222,9 +222,13 @@ namespace Tests.Crafties.CharEditor
 
             EngineHost.Step(40);
             _main.SelectPictureFromGallery();
+            EtceteraAndroidManager.albumChooserCancelled();
+            EngineHost.Step(40);
+            _main.SelectPictureFromGallery();
             var path = Path.Combine(Application.temporaryCachePath, "album.png");
             File.WriteAllBytes(path, new Texture2D(4, 2).EncodeToPNG());
             EtceteraAndroidManager.albumChooserSucceeded(path);
+            Assert.Single(_attachRoot.Cast<Transform>(), t => t.name == "Picture(Clone)");
             var picture = _attachRoot.Find("Picture(Clone)").GetComponent<UITexture>();
             Assert.Equal(4, picture.mainTexture.width);
             Assert.Equal(2 * picture.height, picture.width);

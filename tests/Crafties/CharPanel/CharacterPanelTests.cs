@@ -41,18 +41,24 @@ namespace Tests.Crafties.CharPanel
             _popup.gameObject.SetLayerRecursively(LayerMask.NameToLayer("UI"));
             Collider(Scene.Child("Background", _popup.gameObject)).transform.localPosition = new Vector3(0, 0, 1);
             var prefabs = Scene.Root("Prefabs");
+            Object.DontDestroyOnLoad(prefabs);
             TestUtils.Set(_popup, "_characterIconPrefab", Icon("CharacterPanelIcon", prefabs));
             TestUtils.Set(_popup, "_characterLockedIconPrefab", Icon("CharacterPanelLockedIcon", prefabs));
             TestUtils.Set(_popup, "_unlockCharFX", Scene.Child("Sparkles", prefabs));
-            var ground = new GameObject("Ground");
-            ground.AddComponent<BoxCollider>();
-            ground.transform.position = new Vector3(0, 0, 2);
-            ground.transform.localScale = new Vector3(100, 100, 1);
+            Ground();
             Cast.Give(Scene.Find<MovableObject>("CHA_Tuk").transform.Find("LeftHand").GetComponent<SlotDropDetector>(), Scene.Find<MovableObject>("Carrot"));
             var inApp = Scene.Container.Resolve<InAppPurchaseManager>();
             TestUtils.Set(inApp, "_inAppInfos", new[] { new InAppInfo { PurchaseObj = "CHA_Pip", PurchaseIdendificator = "com.example.pip" } });
             inApp.Init();
             _popup.Show();
+        }
+
+        private static void Ground()
+        {
+            var ground = new GameObject("Ground");
+            ground.AddComponent<BoxCollider>();
+            ground.transform.position = new Vector3(0, 0, 2);
+            ground.transform.localScale = new Vector3(100, 100, 1);
         }
 
         private static GameObject Collider(GameObject go)
@@ -137,6 +143,32 @@ namespace Tests.Crafties.CharPanel
             Drag(Camera.main.WorldToScreenPoint(tuk.transform.position), UiScreen(GameObject.Find("Background")));
             Assert.Equal("LOC_Panel", Places["CHA_Tuk"]);
             Assert.Contains(Icons(), i => i.MovableObject == tuk);
+        }
+
+        [Fact]
+        public void AfterASwitchThePanelShowsOnlyLiveCharactersAndOneGoesInAndBack()
+        {
+            Scene.Location("LOC_Forest", new[] { "Carrot" }, Cast.Dress, ("CHA_Tuk", "tuk", Vector3.zero), ("CHA_Pip", "pip", new Vector3(-3, 0, 0)));
+            Scene.SwitchTo("LOC_Forest");
+            Ground();
+            _popup.Show();
+            EngineHost.Step();
+
+            Assert.Equal(new[] { "CHA_Ari", "CHA_Zed" }, Icons().Select(i => i.MovableObject.name).OrderBy(n => n));
+            var ari = Scene.Find<MovableObject>("CHA_Ari");
+            Drag(UiScreen(Icons().Single(i => i.MovableObject == ari).gameObject), Camera.main.WorldToScreenPoint(new Vector3(2, 1, 0)));
+            Assert.Equal("LOC_Forest", Places["CHA_Ari"]);
+            Assert.InRange(ari.transform.position.x, 1.5f, 2.5f);
+
+            Drag(Camera.main.WorldToScreenPoint(ari.transform.position), UiScreen(GameObject.Find("Background")));
+            Assert.Equal("LOC_Panel", Places["CHA_Ari"]);
+            Assert.Contains(Icons(), i => i.MovableObject == ari);
+
+            Scene.SwitchTo("LOC_Kitchen");
+            _popup.Show();
+            EngineHost.Step();
+            Assert.Equal(new[] { "CHA_Ari", "CHA_Pip", "CHA_Tuk" }, Icons().Select(i => i.MovableObject.name).OrderBy(n => n));
+            Assert.Equal(4, Object.FindObjectsOfType<CharacterMovableObject>().Length);
         }
 
         [Fact]

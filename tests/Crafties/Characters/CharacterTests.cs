@@ -111,6 +111,17 @@ namespace Tests.Crafties.Characters
         }
 
         [Fact]
+        public void CatoHareSitsInAChair()
+        {
+            Cast.Load(("CHA_Catohare", Vector3.zero));
+            var catohare = Scene.Find<MovableObject>("CHA_Catohare");
+            var chair = Cast.Slot<SlotDropDetector>("Chair", new GameObject("STATIC"), ItemType.Character);
+
+            Cast.Give(chair, catohare);
+            Assert.Same(catohare, chair.AttachedMovableObject);
+        }
+
+        [Fact]
         public void AglaiaBroodsInHerNestAndLaysAnEgg()
         {
             Cast.Load(("CHA_Aglaia", Vector3.zero), ("Egg", new Vector3(9, 0, 0)));

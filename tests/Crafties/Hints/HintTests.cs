@@ -107,6 +107,8 @@ namespace Tests.Crafties.Hints
             }
             var catohare = Scene.Find<MovableObject>("CHA_Catohare");
             var catohareMouth = catohare.GetComponentInChildren<MouthSlotDropDetector>();
+            // The hint is owned again at each pick: a fish satisfies it over the Hare, a carrot over the Cat he becomes.
+            Hint("GUI_Hints_Carrot").Owner = (CharacterMovableObject)catohare;
             Cast.Give(catohareMouth, Scene.Find<MovableObject>("Fish"));
             Hint("GUI_Hints_Carrot").Owner = (CharacterMovableObject)catohare;
 
@@ -120,7 +122,7 @@ namespace Tests.Crafties.Hints
             _ari.StopSwitchingToMainCamera();
             Cast.Give(catohareMouth, Scene.Find<MovableObject>("Carrot"));
 
-            Assert.Equal(new[] { "GUI_Hints_Basket", "GUI_Hints_Carrot", "GUI_Hints_Eat", "GUI_Hints_Saw", "GUI_Hints_Shower", "GUI_Hints_Sit" },
+            Assert.Equal(new[] { "GUI_Hints_Basket", "GUI_Hints_Carrot", "GUI_Hints_Carrot", "GUI_Hints_Eat", "GUI_Hints_Saw", "GUI_Hints_Shower", "GUI_Hints_Sit" },
                 satisfied.OrderBy(id => id));
         }
 

@@ -8,6 +8,7 @@ using DRARITEC.Crafties.Manipulation.Drop;
 using DRARITEC.Crafties.Manipulation.StatesContainers;
 using DRARITEC.Crafties.Manipulation.Switch;
 using DRARITEC.Crafties.Manipulation.Tap;
+using DRARITEC.Crafties.Spawn;
 using Assets.Scripts.Manipulation.Drop;
 using UnityEngine;
 using Xunit;
@@ -196,10 +197,16 @@ namespace Tests.Crafties.Manipulation
             var floating = water.gameObject.AddComponent<FloatingSlotAnimator>();
             floating.enabled = false;
             var carrot = Location.Item("Carrot", _props, Left);
+            Object.FindObjectOfType<MovableObjectSpawner>().FloatAnimation = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
             _props.SetActive(true);
 
             Location.Drag(Left, Right);
             Assert.True(floating.enabled);
+            // The bob rises over the curve's second and starts from the bottom again.
+            var height = water.transform.localPosition.y;
+            Assert.InRange(height, 0.01f, 0.99f);
+            EngineHost.StepSeconds(1f);
+            Assert.Equal(height, water.transform.localPosition.y, 3);
             Location.Drag(Right, Left);
             Assert.False(floating.enabled);
         }

@@ -49,6 +49,25 @@ namespace Tests.Crafties.Manipulation
         }
 
         [Fact]
+        public void MouseDragMovesAnItem()
+        {
+            var props = Scene.Root("PROPS");
+            var item = Location.Item("Carrot", props, new Vector3(-2f, 0f, 0f));
+            props.SetActive(true);
+
+            EngineHost.SetMouse(Location.Screen(item.transform.position), true);
+            EngineHost.Step(10);
+            EngineHost.SetMouse(Location.Screen(new Vector3(2f, 0f, 0f)), true);
+            EngineHost.Step();
+            Assert.True(Vector3.Distance(new Vector3(2f, 0f, 0f), item.transform.position) < 1f);
+
+            EngineHost.SetMouse(Location.Screen(new Vector3(2f, 0f, 0f)), false);
+            EngineHost.Step(20);
+            Assert.Equal(1.5f, item.transform.position.z, 3);
+            Assert.InRange(item.transform.position.x, 1.5f, 2.5f);
+        }
+
+        [Fact]
         public void QuickTapLeavesTheNextPickAtItsOwnTouch()
         {
             var props = Scene.Root("PROPS");

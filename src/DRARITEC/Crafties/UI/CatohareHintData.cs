@@ -30,8 +30,8 @@ namespace DRARITEC.Crafties.UI
                 if (_animationController == null)
                 {
                     _animationController = Owner.GetComponent<CatoHareCharAnimationController>();
-                    _initialState = _animationController.CurrentCatohareState;
                 }
+                _initialState = _animationController.CurrentCatohareState;
             }
         }
 

@@ -46,6 +46,10 @@ namespace DRARITEC.Crafties.UI
 			var oldSorting = _grid.sorting; 
 			_grid.sorting = UIGrid.Sorting.None;
 			var firstTime = ObjectIndexer.PanelState.Characters.Count == 0;
+			foreach (var oldIcon in _grid.GetComponentsInChildren<CharacterPanelIcon>(true))
+			{
+				NGUITools.Destroy(oldIcon.gameObject);
+			}
 
 			IEnumerable<string> panelChars = null;
 			if (firstTime)
