@@ -85,12 +85,13 @@ public class UICamera : MonoBehaviour
         {
             return;
         }
-        foreach (Touch touch in Input.touches)
+        Touch[] touches = Input.touches;
+        foreach (Touch touch in touches)
         {
             Process(touch.fingerId, touch.position, touch.phase);
         }
         // With no finger down, the left mouse button is touch -1, as NGUI's mouse support has it.
-        if (Input.touches.Length == 0 && (Input.GetMouseButton(0) || Touches.ContainsKey(-1)))
+        if (touches.Length == 0 && (Input.GetMouseButton(0) || Touches.ContainsKey(-1)))
         {
             TouchPhase phase = Input.GetMouseButtonDown(0) ? TouchPhase.Began : Input.GetMouseButton(0) ? TouchPhase.Moved : TouchPhase.Ended;
             Process(-1, Input.mousePosition, phase);

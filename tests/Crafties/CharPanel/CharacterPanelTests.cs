@@ -10,6 +10,7 @@ using GVClient;
 using GVClient.Android;
 using NodeCanvas.StateMachines;
 using Tests.Crafties.Characters;
+using Tests.Crafties.Manipulation;
 using UnityEngine;
 using Xunit;
 
@@ -55,10 +56,7 @@ namespace Tests.Crafties.CharPanel
 
         private static void Ground()
         {
-            var ground = new GameObject("Ground");
-            ground.AddComponent<BoxCollider>();
-            ground.transform.position = new Vector3(0, 0, 2);
-            ground.transform.localScale = new Vector3(100, 100, 1);
+            Location.Box("Ground", null, "Default", new Vector3(0, 0, 2)).transform.localScale = new Vector3(100, 100, 1);
         }
 
         private static GameObject Collider(GameObject go)
