@@ -52,7 +52,7 @@ namespace DRARITEC.Crafties
 		{
 			if (_currentScene != scene)
 			{
-				if (_gameplayScenes.Contains(_currentScene))
+				if (!_levelLoading && _gameplayScenes.Contains(_currentScene))
 				{
 					StateSerializer.Save(_currentScene);
 				}

@@ -205,6 +205,37 @@ namespace Tests.Crafties.Characters
         }
 
         [Fact]
+        public void EffectsPlayedAgainCallBackOnlyTheirOwnPlay()
+        {
+            Scene.Boot();
+            var go = Scene.Root("Toaster");
+            var animator = go.AddComponent<Animator>();
+            go.AddComponent<SingleActionAnimationController>();
+            var effect = go.AddComponent<SingleAnimationEffect>();
+            var sparks = Scene.Child("Sparks", go).AddComponent<DelayDisableParticles>();
+            Scene.Child("Particles", sparks.gameObject).AddComponent<ParticleSystem>();
+            TestUtils.Set(sparks, "_delay", 0.5f);
+            var lamp = Scene.Child("Lamp", go).AddComponent<AnimationWithFXController>();
+            TestUtils.Set(lamp, "_effect", sparks);
+            go.SetActive(true);
+            EngineHost.Step();
+            var ended = new int[4];
+
+            for (var play = 0; play < 2; play++)
+            {
+                var index = play;
+                effect.Play(() => ended[index]++);
+                lamp.Play(() => ended[2 + index]++);
+                animator.Play("Base Layer.Action");
+                EngineHost.Step();
+                animator.Play("Base Layer.Idle");
+                EngineHost.StepSeconds(1f);
+            }
+
+            Assert.Equal(new[] { 1, 1, 1, 1 }, ended);
+        }
+
+        [Fact]
         public void AttachedHelpersFollowTheCharacter()
         {
             Cast.Load(("CHA_Ari", Vector3.zero), ("Carrot", new Vector3(3, 0, 0)));

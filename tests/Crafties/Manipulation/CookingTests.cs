@@ -3,6 +3,7 @@ using DRARITEC.Crafties.Manipulation.Controllers;
 using DRARITEC.Crafties.Manipulation.Drop;
 using DRARITEC.Crafties.Manipulation.Switch;
 using DRARITEC.Crafties.Manipulation.StatesContainers;
+using DRARITEC.Crafties.State;
 using UnityEngine;
 using Xunit;
 
@@ -87,6 +88,19 @@ namespace Tests.Crafties.Manipulation
             Location.Drag(ring.position + Vector3.right, new Vector3(-1f, 2f, 0f));
             Location.Drag(new Vector3(-1f, 2f, 0f), ring.position);
             Assert.Same(ring, pan.transform.parent);
+        }
+
+        [Fact]
+        public void BurnerRestoredAlightTakesFireableItems()
+        {
+            var burner = Burner();
+            TestUtils.Set(burner, "_burnUsual", true);
+            burner.State = new ObjectState { { "IsFiring", true } };
+            _props.SetActive(true);
+            EngineHost.Step();
+
+            Assert.True(_props.transform.Find("Burner/Fire").gameObject.activeSelf);
+            Assert.True(ItemTypeHelper.HasFlag(burner.GetComponentInChildren<ConsumeSlotDropDetector>().AcceptedFlags, ItemType.Fireable));
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using DRARITEC.Crafties;
 using DRARITEC.Crafties.Config;
+using DRARITEC.Crafties.Manipulation;
 using DRARITEC.Crafties.Manipulation.Controllers;
 using DRARITEC.Crafties.Manipulation.Drop;
 using DRARITEC.Crafties.Manipulation.StatesContainers;
@@ -106,6 +107,23 @@ namespace Tests.Crafties.Manipulation
 
             Assert.Same(_carrot, shelf.AttachedMovableObject);
             Assert.Equal(shelf.transform.position, _carrot.transform.position);
+        }
+
+        [Fact]
+        public void AnItemDroppedOnTheCharacterPanelThatItsSlotWontTakeBackGoesBackToItsPlace()
+        {
+            var shelf = Shelf(_carrot.gameObject);
+            shelf.AcceptedFlags = ItemType.Character;
+            _props.SetActive(true);
+            Location.Widget("Background", GameObject.Find("UI Root/UIController/CharacterPanel"), new Vector3(-2f, 2f, 0f));
+            EngineHost.Step();
+            DropType? dropped = null;
+            _carrot.OnDragFinishedCallback += (mo, info) => dropped = info.Type;
+
+            Location.Drag(shelf.transform.position, new Vector3(-2f, 2f, 0f));
+
+            Assert.Equal(DropType.NotFound, dropped);
+            Assert.True(Vector3.Distance(shelf.transform.position, _carrot.transform.position) < 0.01f);
         }
     }
 }

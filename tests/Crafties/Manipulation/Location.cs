@@ -77,6 +77,15 @@ namespace Tests.Crafties.Manipulation
             return slot;
         }
 
+        /// <summary>A UI widget in front of the UI camera, over the screen point of a world point.</summary>
+        public static GameObject Widget(string name, GameObject parent, Vector3 world)
+        {
+            var screen = Screen(world);
+            var widget = Box(name, parent, "UI");
+            widget.transform.position = GameObject.Find("UI Root/Camera").GetComponent<Camera>().ScreenToWorldPoint(new Vector3(screen.x, screen.y, 1f));
+            return widget;
+        }
+
         public static Vector2 Screen(Vector3 world)
         {
             return Camera.main.WorldToScreenPoint(world);

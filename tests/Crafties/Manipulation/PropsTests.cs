@@ -297,6 +297,7 @@ namespace Tests.Crafties.Manipulation
             Location.Touch(TouchPhase.Began, Left, 10);
             Location.Touch(TouchPhase.Moved, Vector3.zero);
             Location.Touch(TouchPhase.Moved, Right);
+            Location.Touch(TouchPhase.Moved, Right + new Vector3(0.2f, 0f, 0f));
             Location.Touch(TouchPhase.Ended, Right, 20);
 
             Assert.True(rollerController.isColored);

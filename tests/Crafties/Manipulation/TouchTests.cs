@@ -106,6 +106,24 @@ namespace Tests.Crafties.Manipulation
         }
 
         [Fact]
+        public void WithNoCharacterPanelATapOnNothingAndADropOnAWidgetWork()
+        {
+            var props = Scene.Root("PROPS");
+            var item = Location.Item("Carrot", props, new Vector3(-2f, 0f, 0f));
+            props.SetActive(true);
+            GameObject.Find("UI Root/UIController/CharacterPanel").SetActive(false);
+            Location.Widget("Button", GameObject.Find("UI Root"), new Vector3(2f, 0f, 0f));
+
+            Location.Tap(new Vector3(0f, 2f, 0f));
+            Location.Touch(TouchPhase.Began, item.transform.position, 10);
+            Location.Touch(TouchPhase.Moved, new Vector3(2f, 0f, 0f));
+            Location.Touch(TouchPhase.Ended, new Vector3(2f, 0f, 0f), 20);
+
+            Assert.Equal(1.5f, item.transform.position.z, 3);
+            Assert.InRange(item.transform.position.x, 1.5f, 2.5f);
+        }
+
+        [Fact]
         public void SwipeOnNothingScrolls()
         {
             Location.Touch(TouchPhase.Began, new Vector3(3f, 0f, 0f));

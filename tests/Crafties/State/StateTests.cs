@@ -74,5 +74,21 @@ namespace Tests.Crafties.State
             Scene.Container.Resolve<SceneController>().ResetAllScenes();
             Assert.False(PlayerPrefs.HasKey("State_LOC_Forest"));
         }
+
+        [Fact]
+        public void ASwitchWhileALocationLoadsKeepsTheLoadingLocationsState()
+        {
+            Start(false);
+            Object.FindObjectOfType<CharacterPanelPopup>().Show();
+            Scene.Find<MovableObject>("Egg").transform.position = new Vector3(2, 0, 0);
+            var scenes = Scene.Container.Resolve<SceneController>();
+
+            scenes.SwitchScene("LOC_Kitchen");
+            scenes.SwitchScene("LOC_Forest");
+            EngineHost.Step(3);
+
+            Assert.DoesNotContain("\"egg\"", PlayerPrefs.GetString("State_LOC_Kitchen"));
+            Assert.Equal(new Vector3(2, 0, 0), Scene.Find<MovableObject>("Egg").transform.position);
+        }
     }
 }

@@ -22,7 +22,13 @@ namespace DRARITEC.Crafties.Animation
 		{			
 			if (_anim != null)
 			{
-				_anim.Handler.AddLeaveHandler("Base Layer.Action", onAnimationEnd);
+				Action onEnd = null;
+				onEnd = () =>
+				{
+					_anim.Handler.RemoveLeaveHandler("Base Layer.Action", onEnd);
+					onAnimationEnd();
+				};
+				_anim.Handler.AddLeaveHandler("Base Layer.Action", onEnd);
 				_anim.Play();
 			}
 		}

@@ -145,14 +145,14 @@ namespace DRARITEC.Crafties.Manipulation
         {
             CharacterPanelPopup inventory = UiController.GetComponentInChildren<CharacterPanelPopup>();
             
-            if (!_isSwipe && IsTap() && !_manipulator.TryToTap(_touchPos))
+            if (!_isSwipe && IsTap() && !_manipulator.TryToTap(_touchPos) && inventory != null)
             {
                 inventory.Close();
             }
 
             if (_manipulator.ObjectSelected)
             {
-                if (UICamera.hoveredObject != gameObject && 
+                if (inventory != null && UICamera.hoveredObject != gameObject && 
                     UICamera.hoveredObject.GetComponentInParent<CharacterPanelPopup>() == inventory)
                 {
                     bool transmitted = inventory.TryToTransmitMovableObjectFromGame(_manipulator.MovableObjectSelected);

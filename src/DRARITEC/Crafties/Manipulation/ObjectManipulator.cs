@@ -228,10 +228,12 @@ namespace DRARITEC.Crafties.Manipulation
             {
                 _movableObject.OnDragFinish();
                 
-                if (_rejectedFromDropDetector != null && type == DropType.NotFound)
+                Vector3 returnPos;
+                if (_rejectedFromDropDetector != null && type == DropType.NotFound &&
+                    _rejectedFromDropDetector.Accept(_movableObject, out returnPos,
+                        new AcceptInfo {AcceptType = AcceptType.ReturnToSlot}) == SlotAcceptResult.Accept)
                 {
-                    _rejectedFromDropDetector.Accept(_movableObject, out _landingPos,
-                        new AcceptInfo {AcceptType = AcceptType.ReturnToSlot});
+                    _landingPos = returnPos;
                     type = DropType.Drop;
                 }
                 _movableObject.OnDragFinished(new DropInfo {Type = type});
@@ -403,16 +405,19 @@ namespace DRARITEC.Crafties.Manipulation
             if (_sceneObjectUnder != null)
             {
                 newMovableObject = _sceneObjectUnder.GetComponentInParent<MovableObject>();
-                if (newMovableObject != null)
-                {
-                    _lastMovableObject = newMovableObject;
-                    dragorMovableObject.DragAboveMovableObjectStarted(newMovableObject);
-                }
             }
 
             if (_lastMovableObject != newMovableObject)
             {
-                dragorMovableObject.DragAboveMovableObjectFinished(newMovableObject);
+                if (_lastMovableObject != null)
+                {
+                    dragorMovableObject.DragAboveMovableObjectFinished(_lastMovableObject);
+                }
+                _lastMovableObject = newMovableObject;
+                if (newMovableObject != null)
+                {
+                    dragorMovableObject.DragAboveMovableObjectStarted(newMovableObject);
+                }
             }
         }
 

@@ -8,7 +8,7 @@ namespace DRARITEC.Crafties.Statistics
 
         public static Int32 ToUnixTimestamp(this DateTime dateTime)
         {
-            return (int)(dateTime - _origin).TotalSeconds;
+            return (int)(dateTime.ToUniversalTime() - _origin).TotalSeconds;
         }
     }
 }

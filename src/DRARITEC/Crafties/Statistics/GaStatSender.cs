@@ -84,7 +84,7 @@ namespace DRARITEC.Crafties.Statistics
                 return null;
             }
             object label;
-            if (parameters.TryGetValue(_labels[category], out label))
+            if (parameters.TryGetValue(_labels[category], out label) && label != null)
             {
                 return label.ToString();
             }

@@ -30,6 +30,7 @@ namespace DRARITEC.Crafties.Manipulation.Controllers
 
         private void EffectCallback()
         {
+            _effect.Callback = null;
             if (_anim != null)
             {
                 _anim.Stop();

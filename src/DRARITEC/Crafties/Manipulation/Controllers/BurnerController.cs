@@ -44,6 +44,10 @@ namespace DRARITEC.Crafties.Manipulation.Controllers
             
             if (_isFiring)
             {
+                if (_burnUsual)
+                {
+                    _slot.AcceptedFlags = _defaultSlotFlags | ItemType.Fireable;
+                }
                 ShowFireEffect();
             }
 
