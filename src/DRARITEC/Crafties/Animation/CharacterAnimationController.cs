@@ -20,6 +20,8 @@ namespace DRARITEC.Crafties.Animation
         [SerializeField]
         private SlotDropDetector _rightHand;
 
+        private bool _handsSubscribed;
+
         /// <summary>
         /// The slot's identity picks the hand; any other slot changes nothing. Items that are not
         /// one-handed set TwoHandedItem instead of the per-hand flag, but State always records the
@@ -96,6 +98,12 @@ namespace DRARITEC.Crafties.Animation
         {
             base.Init();
 
+            // The hands keep their subscriptions through a Reinitialize.
+            if (_handsSubscribed) {
+                return;
+            }
+            _handsSubscribed = true;
+
             // Drag detectors are optional; the two hand slots are used without a null check and
             // must be assigned.
             if (_leftHandDragDetector != null) {
@@ -106,7 +114,7 @@ namespace DRARITEC.Crafties.Animation
                 _rightHandDragDetector.DragOverEvent += OnDragOverRightHand;
                 _rightHandDragDetector.DragAwayEvent += OnDragAwayRightHand;
             }
-            // Anonymous handlers cannot be removed later; each Init call adds another set.
+            // Anonymous handlers cannot be removed later, so they are added on the first Init only.
             _leftHand.OnSlotAcceptCallback += (detector, o) => TrySetItemInHand(detector, true);
             _leftHand.OnSlotRejectedCallback += (detector, o) => TrySetItemInHand(detector, false);
 

@@ -1,5 +1,6 @@
 using DRARITEC.Crafties.Audio;
 using DRARITEC.Crafties.Spawn;
+using DRARITEC.Unity.AnimationUtils;
 using DRARITEC.Unity.Extensions;
 using UnityDI;
 using UnityEngine;
@@ -19,6 +20,7 @@ namespace DRARITEC.Crafties.Animation
 
         private bool _isActuallyFishing;
         private bool _isActuallyStriking;
+        private AnimatorStateHandler _handlersAddedTo;
 
         [Dependency]
         public MovableObjectSpawner Spawner { get; private set; }
@@ -31,26 +33,30 @@ namespace DRARITEC.Crafties.Animation
         public void SetFishing(bool fishing)
         {
             // These flags follow the animator's actual states rather than the requested parameter,
-            // because the states change only after the transition. Handlers are registered again
-            // on every call.
-            Handler.AddHandlerEveryTick(
-                "Base Layer.FishingThrow",
-                () => _isActuallyFishing = true
-                );
-            Handler.AddHandlerEveryTick(
-                "Base Layer.Stand",
-                () => _isActuallyFishing = false
-                );
-            Handler.AddHandlerEveryTick(
-                "Base Layer.FishingStrike",
-                () => _isActuallyStriking = true
-                );
-            // Striking is cleared only on leaving the strike state, so the float stays free for
-            // the whole strike.
-            Handler.AddLeaveHandler(
-                "Base Layer.FishingStrike",
-                () => _isActuallyStriking = false
-                );
+            // because the states change only after the transition. Handlers are registered once
+            // for each Handler.
+            if (_handlersAddedTo != Handler)
+            {
+                _handlersAddedTo = Handler;
+                Handler.AddHandlerEveryTick(
+                    "Base Layer.FishingThrow",
+                    () => _isActuallyFishing = true
+                    );
+                Handler.AddHandlerEveryTick(
+                    "Base Layer.Stand",
+                    () => _isActuallyFishing = false
+                    );
+                Handler.AddHandlerEveryTick(
+                    "Base Layer.FishingStrike",
+                    () => _isActuallyStriking = true
+                    );
+                // Striking is cleared only on leaving the strike state, so the float stays free for
+                // the whole strike.
+                Handler.AddLeaveHandler(
+                    "Base Layer.FishingStrike",
+                    () => _isActuallyStriking = false
+                    );
+            }
             Handler["Fishing"] = fishing;
         }
 

@@ -244,6 +244,8 @@ namespace DRARITEC.Crafties.Animation
                 return;
             }
             
+            movable.OnDragStartedCallback -= OnDragStarted;
+            movable.OnDragFinishedCallback -= OnDragFinished;
             movable.OnDragStartedCallback += OnDragStarted;
             movable.OnDragFinishedCallback += OnDragFinished;
             

@@ -56,6 +56,10 @@ namespace DRARITEC.Crafties.Manipulation
             else
             {
                 movableObject.transform.position = center;
+                if (ZoomInFinishedCallback != null)
+                {
+                    ZoomInFinishedCallback(movableObject);
+                }
             }
 
         }

@@ -112,7 +112,7 @@ namespace DRARITEC.Crafties.Manipulation.Controllers
         {
             if (movableObject.name == Chick && _eggSlot.AttachedMovableObject != null && _eggSlot.AttachedMovableObject.name == Egg)
             {
-                if (!_nestingChick)
+                if (!_nestingChick && Controller != null)
                 {
                     CreateChiken();
                 }

@@ -55,6 +55,11 @@ namespace DRARITEC.Crafties.Manipulation.Controllers {
         
         public void OnDestroy() {
             _burner.OnFireCallback -= OnFire;
+            foreach (var skewerSlot in _skewerSlots) {
+                skewerSlot.OnConsumed -= OnConsumed;
+            }
+
+            ZoomHelper.ZoomInFinishedCallback -= OnZoomIn;
         }
 
         public void OnFire(bool isFiring) {

@@ -101,8 +101,11 @@ namespace DRARITEC.Crafties.Manipulation.Drop {
                     _toDespawn = _movableObject;
                     ApplyState(_currentContainers, stateChange);
                 }
-                if (stateChange.ChangeSide == StateChangeSide.ThisObjectStateChange)
+                if (stateChange.ChangeSide == StateChangeSide.ThisObjectStateChange) {
+                    _currentContainers = _movableContainers;
+                    _toDespawn = _otherObject;
                     ApplyState(_currentContainers, stateChange);
+                }
                 if (stateChange.ChangeSide == StateChangeSide.MoveState)
                     MoveState(_otherObject);
                 if (stateChange.ChangeSide == StateChangeSide.MixInside)
