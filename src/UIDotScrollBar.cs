@@ -37,6 +37,8 @@ public class UIDotScrollBar : MonoBehaviour
     public void Initialize( int itemCount )
     {
         _scrollbarWidth = 0.0f;
+        // A call after the first finds the template hidden; it is shown again so the clones and the width see it.
+        _inactiveDot.enabled = true;
         _zeroPosition = GetRelativeZeroPosition(itemCount, _distance);
 
         float itemPos = _zeroPosition;

@@ -51,6 +51,8 @@ public class UIManualSpriteAnimation : MonoBehaviour
             {
                 mPrefix = value;
                 RebuildSpriteList();
+                // The next Update shows the new prefix's frame even if Index stays the same.
+                _currentIndex = -1;
             }
         }
     }
@@ -68,7 +70,8 @@ public class UIManualSpriteAnimation : MonoBehaviour
     
     void Update()
     {
-        if (_currentIndex != (int)Index)
+        // An Index outside the frames leaves the shown frame as it is.
+        if (_currentIndex != (int)Index && (int)Index >= 0 && (int)Index < SpriteNames.Count)
         {
             _currentIndex = (int)Index;
             // Index is truncated toward zero, so 2.9 shows frame 2.

@@ -10,7 +10,7 @@ public class UIToggleEx : UIToggle
 {
 	public UISprite backgroundSprite;
     
-    public void FixedUpdate()
+    public void LateUpdate()
     {
         if (activeSprite != null && backgroundSprite != null)
         {

@@ -22,6 +22,11 @@ namespace Tests.Generic
             public int Skipped;
         }
 
+        public class Counter
+        {
+            public int? Count;
+        }
+
         [Fact]
         public void StringIdsCompareByTextIgnoringCase()
         {
@@ -32,6 +37,12 @@ namespace Tests.Generic
             Assert.NotEqual(id, new StringID("walk right"));
             Assert.True(new StringID(null).IsEmpty() && new StringID("  ").IsEmpty());
             Assert.True(id.CompareTo(new StringID("walk right")) < 0);
+
+            var unset = default(StringID);
+            Assert.True(unset.IsEmpty() && unset == new StringID(""));
+            Assert.Equal("", unset.ToString());
+            Assert.Equal(0, unset.CompareTo(new StringID(null)));
+            Assert.Equal(1, new Dictionary<StringID, int> { { unset, 1 } }[new StringID(" ")]);
         }
 
         [Fact]
@@ -59,9 +70,13 @@ namespace Tests.Generic
             ReflectionUtils.InitObjectFromDictionary(settings, dict);
             Assert.Equal(new object[] { "a", 3, Mode.On, 7 }, new object[] { settings.Name, settings.Level, settings.Mode, settings.Skipped });
 
-            ReflectionUtils.InitObjectFromDictionary(settings, new Dictionary<string, string> { { "Level", "x" }, { "Mode", "bad" } });
-            Assert.Equal(0, settings.Level);
-            Assert.Equal(Mode.Off, settings.Mode);
+            Assert.False(ReflectionUtils.InitObjectFromDictionary(settings, new Dictionary<string, string> { { "Level", "x" }, { "Mode", "bad" } }));
+            Assert.Equal(3, settings.Level);
+            Assert.Equal(Mode.On, settings.Mode);
+
+            var counter = new Counter();
+            Assert.True(ReflectionUtils.InitObjectFromDictionary(counter, new Dictionary<string, string> { { "Count", "4" } }));
+            Assert.Equal(4, counter.Count);
         }
 
         [Fact]
@@ -75,10 +90,11 @@ namespace Tests.Generic
             Assert.Equal(1, count);
 
             var hits = new List<string>();
-            TypeSwitch.Do(typeof(List<int>), TypeSwitch.Case<string>(() => hits.Add("string")),
+            TypeSwitch.Do(new List<int>(), TypeSwitch.Case<string>(() => hits.Add("string")),
                 TypeSwitch.Case<IEnumerable<int>>(() => hits.Add("enumerable")), TypeSwitch.Default(() => hits.Add("default")));
-            TypeSwitch.Do(typeof(int), TypeSwitch.Case<string>(() => hits.Add("string")), TypeSwitch.Default(() => hits.Add("default")));
-            Assert.Equal(new[] { "enumerable", "default" }, hits);
+            TypeSwitch.Do(1, TypeSwitch.Case<string>(() => hits.Add("string")), TypeSwitch.Default(() => hits.Add("default")));
+            TypeSwitch.Do(1.5f, TypeSwitch.Case<int>(() => hits.Add("int")), TypeSwitch.Case<float>(x => hits.Add("float " + x)));
+            Assert.Equal(new[] { "enumerable", "default", "float 1.5" }, hits);
 
             var multiLock = new MultiLock();
             var changes = new List<bool>();

@@ -59,6 +59,11 @@ namespace Tests.UI
             // A width of 3 x 10 + 8, across a panel 230 + 70 wide moved 300 to the left.
             scrollBar.UpdateScrollbar(230f, -300f);
             Assert.Equal(9f, active.transform.localPosition.x, 4);
+
+            // A second call clones the template again, and its dots are shown.
+            scrollBar.Initialize(2);
+            Assert.Equal(5, bar.GetComponentsInChildren<UISprite>().Count(s => s.enabled));
+            Assert.False(dot.enabled);
         }
     }
 }

@@ -63,7 +63,12 @@ namespace Tests.UI
             Assert.Equal(1f, toggle.backgroundSprite.alpha);
 
             Ui.Tap(0f, 0f);
-            EngineHost.Step(20);
+            for (int i = 0; i < 20; i++)
+            {
+                // Each frame the two sprites' alphas add up to one, the fading one included.
+                EngineHost.Step();
+                Assert.Equal(1f, toggle.activeSprite.alpha + toggle.backgroundSprite.alpha, 4);
+            }
             Assert.True(toggle.value);
             Assert.Equal(0f, toggle.backgroundSprite.alpha);
         }

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using DRARITEC.Unity;
 using DRARITEC.Unity.Extensions;
 using UnityEngine;
@@ -45,6 +46,8 @@ namespace Tests.Unity
             Assert.Null(root.transform.SearchThroughChildrenWithTag("Respawn", true));
             Assert.Null(root.transform.SearchThroughChildrenWithTag("Respawn", false, false));
             Assert.Same(d.transform, root.transform.SearchThroughChildrenWithTag("Respawn", true, false));
+            b.tag = "Respawn";
+            Assert.Same(b.transform, root.transform.SearchThroughChildrenWithTag("Respawn", true, false));
             Assert.Equal(new[] { a, c }, root.GetChildren());
             Assert.Equal("A", Object.Instantiate(a).GetPrefabName());
 
@@ -52,6 +55,9 @@ namespace Tests.Unity
             Assert.Same(marker, a.GetOrAddComponent<Marker>());
             Assert.True(a.HasComponent<Marker>() && !c.HasComponent<Marker>());
             Assert.Same(marker, root.FindComponentInChildren<Marker>("A"));
+            var hiddenMarker = d.AddComponent<Marker>();
+            Assert.Same(hiddenMarker, root.FindComponentInChildren<Marker>("C/D"));
+            Assert.Null(root.FindComponentInChildren<Marker>("C/D", false));
             Assert.Equal(new[] { marker }, root.GetChildrenComponents<Marker>());
 
             root.SetLayerRecursively(5);
@@ -85,6 +91,12 @@ namespace Tests.Unity
             Assert.Equal(1f, curve.Rerange(0, 4, 0, 2).Evaluate(2), 3);
             Assert.InRange(curve.InverseEvaluate(2.5f).Single(), 2.24f, 2.26f);
             Assert.Equal(new[] { 1f, 3f }, curve.Inverse().keys.Select(k => k.value));
+
+            // A stepped jump from 0 to 1 at time 1 never reaches 0.5; the search ends at the jump.
+            var step = new AnimationCurve(new Keyframe(0, 0, 0, float.PositiveInfinity), new Keyframe(1, 1), new Keyframe(2, 1));
+            var jump = Task.Run(() => step.InverseEvaluate(0.5f).Single());
+            Assert.True(jump.Wait(5000));
+            Assert.Equal(1f, jump.Result, 3);
         }
 
         [Fact]
@@ -113,7 +125,9 @@ namespace Tests.Unity
             Assert.Equal(new Vector3(15, 0, 0), VectorUtils.Linear(15, 0, 10, Vector3.zero, new Vector3(10, 0, 0)));
             Assert.Equal(new Vector3(10, 0, 0), VectorUtils.LinearClamp(15, 0, 10, Vector3.zero, new Vector3(10, 0, 0)));
             Assert.Equal(6f, VectorUtils.TriangleArea(Vector2.zero, new Vector2(3, 0), new Vector2(0, 4)), 4);
-            Assert.True(VectorUtils.Equals(new Vector3(1, 0, 0), new Vector3(5, 0.01f, 0)));
+            Assert.False(VectorUtils.Equals(new Vector3(1, 0, 0), new Vector3(5, 0, 0)));
+            Assert.True(VectorUtils.Equals(Vector3.zero, Vector3.zero));
+            Assert.True(VectorUtils.Equals(new Vector3(1, 0, 0), new Vector3(1, 0.0005f, 0)));
             Assert.False(VectorUtils.Equals(Vector3.right, Vector3.up));
             Assert.Equal(0f, (VectorUtils.MakeByAngle(Mathf.PI / 2, 2) - new Vector2(0, 2)).magnitude, 4);
 

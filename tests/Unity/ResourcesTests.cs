@@ -36,7 +36,7 @@ namespace Tests.Unity
             var chair = new GameObject("Chair");
             EngineHost.RegisterPrefab("Props/Chair", chair);
             var locator = new GameObject("Locator").AddComponent<ResourcesPrefabLocator>();
-            TestUtils.Set(locator, "_prefabPaths", new List<string> { "Props/Table", "Props/Chair" });
+            TestUtils.Set(locator, "_prefabPaths", new List<string> { "Props/Table", "Props/ChairBig", "Props/Chair" });
 
             Assert.Same(chair, locator.GetPrefab("Chair"));
             Assert.Null(locator.GetPrefab("Table"));

@@ -13,15 +13,19 @@ namespace DRARITEC.Generic
 		/// Covers public instance fields and properties only. A null obj throws when GetType is
 		/// called.
 		/// </summary>
-		public static void InitObjectFromDictionary(object obj, Dictionary<string, string> dict)
+		public static bool InitObjectFromDictionary(object obj, Dictionary<string, string> dict)
 		{
-			InitObjectFromDictionary(obj.GetType(), obj, dict, BindingFlags.Instance | BindingFlags.Public);
+			return InitObjectFromDictionary(obj.GetType(), obj, dict, BindingFlags.Instance | BindingFlags.Public);
 		}
 
-		public static void InitObjectFromDictionary(Type type, object obj, Dictionary<string, string> dict, BindingFlags bindingAttr)
+		/// <summary>
+		/// Returns false when a value could not be read into its member; that member keeps its value.
+		/// </summary>
+		public static bool InitObjectFromDictionary(Type type, object obj, Dictionary<string, string> dict, BindingFlags bindingAttr)
 		{
 			// Keys match member names through the dictionary's own comparer. Members without a key
 			// keep their current value.
+			var read = true;
 			foreach (FieldInfo entry in type.GetFields(bindingAttr))
 			{
 				// NonSerialized fields and constants are skipped. Constants cannot be assigned.
@@ -34,20 +38,24 @@ namespace DRARITEC.Generic
                 var entryType = entry.FieldType;
                 if (entryType.IsEnum)
                 {
-                    // The enum name is parsed case-insensitively. If parsing fails, the field gets
-                    // the enum's zero value.
+                    // The enum name is parsed case-insensitively. If parsing fails, the field keeps
+                    // its value.
                     var enumInst = CreateTypeInstance(entryType);
-                    TryParseEnum(ref enumInst, value, true);
-                    entry.SetValue(obj, enumInst);
+                    if (TryParseEnum(ref enumInst, value, true))
+                        entry.SetValue(obj, enumInst);
+                    else
+                        read = false;
                 }
                 else
                 {
-                    // Converted with Convert.ChangeType. If conversion fails, a fresh default (0,
-                    // or an empty string) overwrites the old value. A type without a parameterless
-                    // constructor throws from Activator.CreateInstance.
+                    // Converted with Convert.ChangeType. If conversion fails, the field keeps its
+                    // value. A type without a parameterless constructor throws from
+                    // Activator.CreateInstance.
                     var entryInst = CreateTypeInstance(entryType);
-                    TryConvertType(value, ref entryInst);
-                    entry.SetValue(obj, entryInst);
+                    if (TryConvertType(value, ref entryInst))
+                        entry.SetValue(obj, entryInst);
+                    else
+                        read = false;
                 }
 			}
 
@@ -65,16 +73,21 @@ namespace DRARITEC.Generic
                 if (entryType.IsEnum)
                 {
                     var enumInst = CreateTypeInstance(entryType);
-                    TryParseEnum(ref enumInst, value, true);
-                    entry.SetValue(obj, enumInst, null);
+                    if (TryParseEnum(ref enumInst, value, true))
+                        entry.SetValue(obj, enumInst, null);
+                    else
+                        read = false;
                 }
                 else
                 {
                     var entryInst = CreateTypeInstance(entryType);
-                    TryConvertType(value, ref entryInst);
-                    entry.SetValue(obj, entryInst, null);
+                    if (TryConvertType(value, ref entryInst))
+                        entry.SetValue(obj, entryInst, null);
+                    else
+                        read = false;
                 }
 			}
+			return read;
 		}
 
 		/// <summary>
@@ -144,10 +157,10 @@ namespace DRARITEC.Generic
 		public static object CreateTypeInstance(Type type)
 		{
             // String has no parameterless constructor, so Activator.CreateInstance cannot create
-            // one.
+            // one. A nullable type gives its underlying type's default, which its member takes.
             if(type == typeof(string))
 			    return string.Empty;
-			return Activator.CreateInstance(type);
+			return Activator.CreateInstance(Nullable.GetUnderlyingType(type) ?? type);
 		}
 	}
 }

@@ -42,6 +42,9 @@ namespace DRARITEC.Generic
 
         private readonly Entry _id;
 
+        /// <summary> A default StringID has no entry and reads as the empty one. </summary>
+        private Entry Id { get { return _id ?? NullEntry; } }
+
         #endregion
 
         #region public
@@ -61,17 +64,17 @@ namespace DRARITEC.Generic
         public override int GetHashCode()
         {
             // Hashes the shared Entry reference, which matches reference equality.
-            return _id.GetHashCode();
+            return Id.GetHashCode();
         }
 
         public bool IsEmpty()
         {
-            return ReferenceEquals(_id, NullEntry);
+            return ReferenceEquals(Id, NullEntry);
         }
 
         public bool IsNotEmpty()
         {
-            return ReferenceEquals(_id, NullEntry) == false;
+            return ReferenceEquals(Id, NullEntry) == false;
         }
 
         #region IEquatable
@@ -80,7 +83,7 @@ namespace DRARITEC.Generic
         {
             // Both strings don't have case-dependent characters
             // Comparison of references is enough
-            return ReferenceEquals(_id, other._id);
+            return ReferenceEquals(Id, other.Id);
         }
 
         #endregion
@@ -89,7 +92,7 @@ namespace DRARITEC.Generic
 
         public override bool Equals(object other)
         {
-            return other is StringID @id && ReferenceEquals(_id, id._id);
+            return other is StringID @id && ReferenceEquals(Id, id.Id);
         }
 
         #endregion
@@ -99,7 +102,7 @@ namespace DRARITEC.Generic
         public int CompareTo(StringID other)
         {
             // Orders by the lowercase key, so ids that are equal compare as 0.
-            return string.Compare(_id.LowcaseStr, other._id.LowcaseStr, StringComparison.Ordinal);
+            return string.Compare(Id.LowcaseStr, other.Id.LowcaseStr, StringComparison.Ordinal);
         }
 
         #endregion
@@ -109,12 +112,12 @@ namespace DRARITEC.Generic
         public override string ToString()
         {
             // Returns original (not lowcase) string in registry
-            return _id.OrigStr;
+            return Id.OrigStr;
         }
 
         public string ToLowcaseString()
         {
-            return _id.LowcaseStr;
+            return Id.LowcaseStr;
         }
 
         #endregion
@@ -132,12 +135,12 @@ namespace DRARITEC.Generic
         
         public static bool operator ==(StringID id1, StringID id2)
         {
-            return ReferenceEquals(id1._id, id2._id);
+            return ReferenceEquals(id1.Id, id2.Id);
         }
 
         public static bool operator !=(StringID id1, StringID id2)
         {
-            return ReferenceEquals(id1._id, id2._id) == false;
+            return ReferenceEquals(id1.Id, id2.Id) == false;
         }
         
         public static implicit operator StringID(string str)
@@ -149,7 +152,7 @@ namespace DRARITEC.Generic
         {
             // Gives the text first registered for this key, not necessarily the string that built
             // this id.
-            return id._id.OrigStr;
+            return id.Id.OrigStr;
         }
         
         #endregion

@@ -8,7 +8,7 @@ namespace DRARITEC.Generic
         // Usage:
         // TypeSwitch.Do
         // (
-        //      member.GetType(),
+        //      member,
         //      TypeSwitch.Case<int>(() => Debugger.Log("property is int")),
         //      TypeSwitch.Case<float>((x) => Debugger.Log("property is float" + x)),
         //      // custom types
@@ -34,16 +34,17 @@ namespace DRARITEC.Generic
 
         /// <summary>
         /// Cases are tested in order and only the first match runs, so a Default placed early hides
-        /// every later case. A case matches when its type is source or a base or interface of it.
+        /// every later case. A case matches when its type is source's type or a base or interface of it.
         /// When nothing matches, nothing runs.
         /// </summary>
-        public static void Do(Type source, params CaseInfo[] cases)
+        public static void Do(object source, params CaseInfo[] cases)
         {
+            var type = source.GetType();
             foreach (var entry in cases)
             {
-                if (entry.IsDefault || entry.Target.IsAssignableFrom(source))
+                if (entry.IsDefault || entry.Target.IsAssignableFrom(type))
                 {
-                    // The action receives the Type object itself, not an instance of that type.
+                    // The action receives source itself, so a typed case gets the value.
                     entry.Action(source);
                     break;
                 }

@@ -224,9 +224,9 @@ namespace DRARITEC.Unity
         public void Set(Vector3 bgn, Vector3 direction, float length)
         {
             // The Vector3 arguments are converted implicitly, so any z is dropped. The direction
-            // is stored as given, not normalized.
+            // is normalized after that.
             _bgn = bgn;
-            _direction = direction;
+            _direction = ((Vector2)direction).normalized;
             _length = length;
             // Lengths at or below Epsilon, negative ones included, collapse to an empty segment.
             if (_length <= Epsilon)

@@ -167,9 +167,8 @@ namespace DRARITEC.Unity
 		public void Set(Vector3 origin, Vector3 direction, float length)
 		{
 			_origin = origin;
-			// Stored as given, not normalized, so Vector's magnitude is length times the
-			// direction's magnitude.
-			_direction = direction;
+			// Normalized, so Vector's magnitude is length.
+			_direction = direction.normalized;
 			_length = length;
 			// Lengths at or below the threshold, negative ones included, collapse to an empty
 			// segment with zero direction.

@@ -17,7 +17,7 @@ namespace DRARITEC.Unity
         return;
       }
 
-      _materialCopy = new Material(renderer.material);
+      _materialCopy = new Material(renderer.sharedMaterial);
       renderer.material = _materialCopy;
     }
 

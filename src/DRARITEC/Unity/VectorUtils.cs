@@ -32,7 +32,7 @@ namespace DRARITEC.Unity
 
         public static bool Equals(Vector3 v, Vector3 other, float epsilon)
         {
-            return Vector3.Dot(v.normalized, other.normalized) >= (1f - epsilon);
+            return Vector3.Distance(v, other) <= epsilon;
         }
 
         public static bool Equals(Vector3 v, Vector3 other)

@@ -26,7 +26,7 @@ namespace NGUI.Multiresolution {
             }).ToList();
 
             resolutions.Sort(delegate(MultiresolutionData.ResolutionData x, MultiresolutionData.ResolutionData y) {
-                return x.PixelSize < y.PixelSize ? -1 : 1;
+                return x.PixelSize.CompareTo(y.PixelSize);
             });
 
             // The current resolution goes first so it wins over any fallback. The filter above

@@ -297,7 +297,7 @@ namespace DRARITEC.Generic.Config
 
         return dict;
       }
-      catch (IndexOutOfRangeException)
+      catch (IndexOutOfRangeException) when (!CheckCell(row, col))
       {
         throw new ConfigValidationException(this, row, col, "Out of table range");
       }

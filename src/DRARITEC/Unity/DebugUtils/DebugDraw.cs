@@ -204,7 +204,7 @@ namespace DRARITEC.Unity.DebugUtils
     public void BoxCollider(BoxCollider collider)
     {
       Transform t = collider.transform;
-      Bounds bounds = new Bounds(collider.center, Vector3.Scale(collider.size, t.localScale));
+      Bounds bounds = new Bounds(Vector3.Scale(collider.center, t.localScale), Vector3.Scale(collider.size, t.localScale));
       Box(t.position, t.rotation, bounds);
     }
 
@@ -227,7 +227,8 @@ namespace DRARITEC.Unity.DebugUtils
       Matrix4x4 m = Matrix4x4.TRS(position, rotation, Vector3.one * radius);
       int edgeCount = (EdgeCount / 2) + 1;
       Vector3[] points = new Vector3[edgeCount * 2];
-      float angleStep = Mathf.PI / edgeCount;
+      // Each arc's points run from one end of the half turn to the other, so the straight sides stay parallel.
+      float angleStep = Mathf.PI / (edgeCount - 1);
       Vector2 offset = new Vector2(0.0f, h / 2.0f / radius);
       for (int i = 0; i < edgeCount; i++)
       {
@@ -238,7 +239,7 @@ namespace DRARITEC.Unity.DebugUtils
       offset = -offset;
       for (int i = edgeCount; i < edgeCount * 2; i++)
       {
-        float angle = i * angleStep;
+        float angle = (i - 1) * angleStep;
         Vector2 pt = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)) + offset;
         points[i] = m.MultiplyPoint3x4(pt);
       }

@@ -82,7 +82,9 @@ namespace DRARITEC.Unity.Extensions
             xu = xm;
             yu = ym;
           }
-        } while (Mathf.Abs(ym - value) > e);
+          // Also stops once the interval can no longer be halved, as at a stepped jump that never
+          // comes within e of the value.
+        } while (Mathf.Abs(ym - value) > e && (xl + xu) * 0.5f != xm);
         yield return xm;
       }
     }
@@ -95,7 +97,8 @@ namespace DRARITEC.Unity.Extensions
       {
         float xu = Mathf.Clamp(xl + step, range.Lower, range.Upper);
         float yu = curve.Evaluate(xu);
-        if ((yl <= value && yu >= value) || (yu <= value && yl >= value))
+        // A value met exactly at a step boundary was already matched by the interval before it.
+        if (((yl <= value && yu >= value) || (yu <= value && yl >= value)) && (yl != value || xl == range.Lower))
         {
           yield return new FloatRange(xl, xu);
         }

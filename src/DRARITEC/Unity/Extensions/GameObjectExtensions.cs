@@ -71,7 +71,7 @@ namespace DRARITEC.Unity.Extensions
             // Transform.Find matches a direct child name or a slash-separated path from this
             // object; deeper descendants are not searched by name alone.
             Transform t = root.transform.Find(name);
-            return t != null
+            return t != null && (includeInactives || t.gameObject.activeInHierarchy)
                 ? t.GetComponent<T>()
                 : null;
         }

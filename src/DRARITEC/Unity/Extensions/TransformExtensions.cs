@@ -177,6 +177,10 @@ namespace DRARITEC.Unity.Extensions
                 if (recursively)
                 {
                     SearchWithTagReference(child, tag, ref result, true, onlyActive);
+                    if (result != null)
+                    {
+                        break;
+                    }
                 }
             }
         }
