@@ -184,6 +184,27 @@ namespace Tests.Crafties.CharEditor
         }
 
         [Fact]
+        public void TheToolAndTilePanelsAnswerAgainOnceTheEditorIsShownAgain()
+        {
+            _editor.SetActive(false);
+            _editor.SetActive(true);
+
+            Tool<PanelToolContainer>("ThickBrush").OnClick();
+            Stroke(new Vector2(600, 300), new Vector2(700, 300));
+            Assert.NotEmpty(StrokeColours("ThickStroke"));
+
+            Tool<Transform>("Tile01").SendMessage("OnPress", true);
+            Assert.NotNull(_attachRoot.Find("Flower(Clone)"));
+
+            // Pressing a colour after a tile takes the last tool up again, in that colour.
+            Tool<Transform>("Blue").SendMessage("OnPress", true);
+            Tool<PanelColorContainer>("Blue").ColorContainerClick();
+            Stroke(new Vector2(600, 400), new Vector2(700, 400));
+            Assert.NotEmpty(StrokeColours("ThickStroke"));
+            Assert.All(StrokeColours("ThickStroke"), c => Assert.Equal(Color.blue, c));
+        }
+
+        [Fact]
         public void MixesColoursInTheBaths()
         {
             var bath = Tool<PanelColorBath>("BathL");

@@ -127,6 +127,38 @@ namespace Tests.Crafties.Hints
         }
 
         [Fact]
+        public void TheShowerHintAnswersOnlyItsLastOwnerAndOnce()
+        {
+            var hint = Hint("GUI_Hints_Shower");
+            var satisfied = 0;
+            hint.Data.Satisfied += () => satisfied++;
+
+            // The manager lets go of an owner that left the location, then the shower is opened.
+            hint.Owner = (CharacterMovableObject)_ari;
+            hint.Data.Owner = null;
+            Static<OpenCloseController>("Shower").OnTap();
+
+            // Owned again at each show, the hint is satisfied once when Ari is placed in the water.
+            hint.Owner = (CharacterMovableObject)_ari;
+            hint.Owner = (CharacterMovableObject)_ari;
+            _ari.transform.SetParent(Scene.Child("Water", _static).AddComponent<FloatingSlotAnimator>().transform);
+            _ari.StopSwitchingToMainCamera();
+            Assert.Equal(1, satisfied);
+        }
+
+        [Fact]
+        public void AShowerHintIsUnsatisfiedWhereNoShowerStands()
+        {
+            Object.Destroy(Static<OpenCloseController>("Shower"));
+            EngineHost.Step();
+            var hint = Hint("GUI_Hints_Shower");
+            hint.Owner = (CharacterMovableObject)_ari;
+            _ari.transform.SetParent(Scene.Child("Water", _static).AddComponent<FloatingSlotAnimator>().transform);
+            _ari.StopSwitchingToMainCamera();
+            Assert.False(hint.Data.IsSatisfied);
+        }
+
+        [Fact]
         public void AGameplayHintLeadsToTheNext()
         {
             var chair = Static<SlotDropDetector>("Chair");

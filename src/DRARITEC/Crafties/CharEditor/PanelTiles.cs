@@ -13,7 +13,7 @@ namespace DRARITEC.Crafties.CharEditor
 
         public event Action<TileType, Transform> OnChangeTile;
 
-        public void Start()
+        public void OnEnable()
         {
             foreach (var tile in _tilesGoList)
             {

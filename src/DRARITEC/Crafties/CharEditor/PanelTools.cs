@@ -35,7 +35,7 @@ namespace DRARITEC.Crafties.CharEditor
             this.PanelPalette.OnChangeColor += PanelPaletteOnChangeColor;
         }
 
-        public void OnDisable()
+        public void OnDestroy()
         {
             this.PanelPalette.OnDragColor -= PanelPaletteOnDragColor;
             this.PanelPalette.OnChangeColor -= PanelPaletteOnChangeColor;

@@ -21,6 +21,16 @@ namespace DRARITEC.Crafties.UI
             get { return base.Owner; }
             set
             {
+                if (Owner != null)
+                {
+                    Owner.OnPlacedCallback -= OwnerOnOnPlacedCallback;
+                }
+
+                if (_shower != null)
+                {
+                    _shower.OnOpen -= ShowerOnOpen;
+                }
+
                 base.Owner = value;
                 if (Owner != null)
                 {
@@ -53,7 +63,7 @@ namespace DRARITEC.Crafties.UI
                     return base.IsSatisfied;
                 }
                 var fsa = Owner.GetComponentInParent<FloatingSlotAnimator>();
-                return _shower.IsOpened && fsa != null;
+                return _shower != null && _shower.IsOpened && fsa != null;
             }
             set { base.IsSatisfied = value; }
         }
@@ -71,7 +81,7 @@ namespace DRARITEC.Crafties.UI
         private void CheckForSatisfaction()
         {
             var fsa = Owner.GetComponentInParent<FloatingSlotAnimator>();
-            if (fsa != null && _shower.IsOpened)
+            if (fsa != null && _shower != null && _shower.IsOpened)
             {
                 _shower.OnOpen -= ShowerOnOpen;
                 Owner.OnPlacedCallback -= OwnerOnOnPlacedCallback;
