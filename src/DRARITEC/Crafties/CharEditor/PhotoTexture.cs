@@ -27,6 +27,8 @@ namespace DRARITEC.Crafties.CharEditor {
 				_stopped = true;
 				_texture = null;
 				GetComponent<UITexture>().mainTexture = null;
+			} else if (_stopped) {
+				UnityEngine.Object.Destroy(GetComponent<UITexture>().mainTexture);
 			}
 		}
 

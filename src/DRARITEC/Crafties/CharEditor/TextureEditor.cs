@@ -139,13 +139,13 @@ namespace DRARITEC.Crafties.CharEditor
     }
     
     /// <summary>
-    /// Fits the width, or else the height, to MaxRenderTextureSize and keeps the aspect, with
+    /// Fits the longer side (the width on a tie) to MaxRenderTextureSize and keeps the aspect, with
     /// truncation. Smaller textures keep their size. With a 1024 limit, 2048x1024 gives a ratio of
     /// 2 and a size of 1024x512.
     /// </summary>
     private void CalcRenderTextureSize(Texture2D defaultTexture)
     {
-      if (defaultTexture.width > MaxRenderTextureSize)
+      if (defaultTexture.width > MaxRenderTextureSize && defaultTexture.width >= defaultTexture.height)
       {
         var ratio = (float)defaultTexture.width / MaxRenderTextureSize;
         _renderTextureWidth = MaxRenderTextureSize;
@@ -487,6 +487,7 @@ namespace DRARITEC.Crafties.CharEditor
       }
 
       var printTexture = SetupPrefabAndRender(printPrefab, GameObject.Find("Print").transform, texture, true, isColored);
+      Destroy(texture);
       return printTexture;
     }
     

@@ -56,13 +56,13 @@ namespace DRARITEC.Crafties.UI
             {
                 base.Owner = value;
 
+                if (_consumeSlot != null)
+                {
+                    _consumeSlot.Accepted -= ConsumeSlotOnAccepted;
+                }
+
                 if (Owner != null)
                 {
-                    if (_consumeSlot != null)
-                    {
-                        _consumeSlot.Accepted -= ConsumeSlotOnAccepted;
-                    }
-
                     _consumeSlot = Owner.GetComponentInChildren<ConsumeSlotDropDetector>();
 
                     _consumeSlot.Accepted += ConsumeSlotOnAccepted;

@@ -116,6 +116,10 @@ namespace DRARITEC.Crafties.UI
             _tweener.PlayForward();
             SoundExtensions.Play(Sound.HintAppear);
 
+            if (_waitAndHideCoroutine != null)
+            {
+                StopCoroutine(_waitAndHideCoroutine);
+            }
             _waitAndHideCoroutine = WaitAndHide();
             StartCoroutine(_waitAndHideCoroutine);
         }

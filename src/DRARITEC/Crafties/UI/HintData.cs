@@ -32,6 +32,7 @@ namespace DRARITEC.Crafties.UI
                 IntencityForScene = new Dictionary<string, float>(hintData.IntencityForScene);
                 Lifetime = hintData.Lifetime;
                 AppearDelay = hintData.AppearDelay;
+                PermanentOwnerName = hintData.PermanentOwnerName;
 
                 IsSatisfied = hintData.IsSatisfied;
             }

@@ -140,6 +140,7 @@ namespace DRARITEC.Crafties.UI
 
             foreach (GameplayHintEvent e in HintOnEventTable)
             {
+                e.MovableObject.OnPlacedCallback -= MovableObjectOnOnPlacedCallback;
                 e.MovableObject.OnPlacedCallback += MovableObjectOnOnPlacedCallback;
             }
             
@@ -194,6 +195,11 @@ namespace DRARITEC.Crafties.UI
             HeapController.OnHeapStateChangedCallback -= HeapControllerOnHeapStateChangedCallback;
             ObjectIndexer.OnObjectDespawnCallback -= ObjectIndexerOnOnObjectDespawnCallback;
             ObjectIndexer.PanelState.OnCharacterSceneChangedCallback -= PanelStateOnOnCharacterSceneChangedCallback;
+
+            foreach (GameplayHintEvent e in HintOnEventTable)
+            {
+                e.MovableObject.OnPlacedCallback -= MovableObjectOnOnPlacedCallback;
+            }
 
             StopCoroutine(_showRandomHintsCoroutine);
 

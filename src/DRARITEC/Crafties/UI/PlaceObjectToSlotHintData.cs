@@ -35,6 +35,11 @@ namespace DRARITEC.Crafties.UI
                     return;
                 }
 
+                foreach (SlotDropDetector slot in _slots)
+                {
+                    slot.Accepted -= DropDetectorOnAccepted;
+                }
+
                 var slots = HintManager.StaticRoot.GetComponentsInChildren<SlotDropDetector>();
                 _slots = slots.Where(s => s.name.Contains(SlotNamePattern)).ToList();
 

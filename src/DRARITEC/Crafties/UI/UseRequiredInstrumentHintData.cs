@@ -113,6 +113,7 @@ namespace DRARITEC.Crafties.UI
                     CheckNameMatchDownwards(otherObject.transform, str))
                 {
                     OnSatisfied();
+                    return;
                 }
             }
         }

@@ -33,6 +33,7 @@ namespace TORROZO.Crafties.CharEditor
         public void Deactivate()
         {
             _activated = false;
+            RemoveAction();
             if (_assistant != null)
             {
                 _assistant.Dispose();
