@@ -298,7 +298,7 @@ namespace UnityEngine
             foreach (var c in own.Skip(1)) box.Encapsulate(c.bounds);
             var dir = direction.normalized;
             var hits = new List<RaycastHit>();
-            foreach (var other in Physics.Colliders(-1, queryTriggerInteraction))
+            foreach (var other in Physics.Colliders(Physics.AllLayers, queryTriggerInteraction))
             {
                 if (own.Contains(other) || Physics.GetIgnoreLayerCollision(gameObject.layer, other.gameObject.layer)) continue;
                 var target = other.bounds;
