@@ -107,11 +107,11 @@ namespace UnityEngine
 
         public static Matrix4x4 operator *(Matrix4x4 lhs, Matrix4x4 rhs)
         {
-            Matrix4x4 res = new Matrix4x4();
+            Matrix4x4 result = new Matrix4x4();
             for (int r = 0; r < 4; r++)
                 for (int c = 0; c < 4; c++)
-                    res[r, c] = lhs[r, 0] * rhs[0, c] + lhs[r, 1] * rhs[1, c] + lhs[r, 2] * rhs[2, c] + lhs[r, 3] * rhs[3, c];
-            return res;
+                    result[r, c] = lhs[r, 0] * rhs[0, c] + lhs[r, 1] * rhs[1, c] + lhs[r, 2] * rhs[2, c] + lhs[r, 3] * rhs[3, c];
+            return result;
         }
 
         public override bool Equals(object other) { return other is Matrix4x4 && Equals((Matrix4x4)other); }
