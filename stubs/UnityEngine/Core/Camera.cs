@@ -70,9 +70,9 @@ namespace UnityEngine
         }
 
         /// <summary>Half the height of the view at the given distance in front of the camera.</summary>
-        private float HalfHeight(float depth)
+        private float HalfHeight(float distance)
         {
-            return orthographic ? orthographicSize : depth * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            return orthographic ? orthographicSize : distance * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
         }
 
         public Vector3 WorldToViewportPoint(Vector3 position)
