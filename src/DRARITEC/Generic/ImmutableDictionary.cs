@@ -10,17 +10,17 @@ namespace DRARITEC.Generic
         /// <summary>
         /// The inner dictionary.
         /// </summary>
-        private readonly Dictionary<TKey,TValue> _innerDicionary;
+        private readonly Dictionary<TKey,TValue> _innerDictionary;
         
         /// <summary>
         /// Constructor.
         /// </summary>
-        /// <param name="innerDicionary">The inner dictionary.</param>
-        public ImmutableDictionary(Dictionary<TKey,TValue> innerDicionary)
+        /// <param name="innerDictionary">The inner dictionary.</param>
+        public ImmutableDictionary(Dictionary<TKey,TValue> innerDictionary)
         {
             // The passed dictionary is wrapped, not copied. Whoever still holds it can change it,
             // and those changes show through here.
-            _innerDicionary = innerDicionary;
+            _innerDictionary = innerDictionary;
         }
  
         /// <summary>
@@ -41,7 +41,7 @@ namespace DRARITEC.Generic
         public TValue this[TKey key]
         {
             // A missing key throws KeyNotFoundException, as Dictionary does.
-            get { return _innerDicionary[key]; }
+            get { return _innerDictionary[key]; }
         }
         
         /// <summary>
@@ -52,7 +52,7 @@ namespace DRARITEC.Generic
         {
             // Keys and Values are live views of the inner dictionary. Calling Add on them throws
             // NotSupportedException.
-            get { return _innerDicionary.Keys; }
+            get { return _innerDictionary.Keys; }
         }
         
         /// <summary>
@@ -61,7 +61,7 @@ namespace DRARITEC.Generic
         /// <value>Collection of values.</value>
         public ICollection<TValue> Values
         {
-            get { return _innerDicionary.Values; }
+            get { return _innerDictionary.Values; }
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace DRARITEC.Generic
         /// <value>The count.</value>
         public int Count
         {
-            get { return _innerDicionary.Count; }
+            get { return _innerDictionary.Count; }
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace DRARITEC.Generic
         /// <returns>True if it contains the key, false otherwise.</returns>
         public bool ContainsKey(TKey key)
         {
-            return _innerDicionary.ContainsKey(key);
+            return _innerDictionary.ContainsKey(key);
         }
  
         /// <summary>
@@ -88,7 +88,7 @@ namespace DRARITEC.Generic
         /// </summary>
         public IEnumerator<KeyValuePair<TKey,TValue>> GetEnumerator()
         {
-            return _innerDicionary.GetEnumerator();
+            return _innerDictionary.GetEnumerator();
         }
         
         /// <summary>
@@ -101,7 +101,7 @@ namespace DRARITEC.Generic
         {
             // When the key is missing, value is set to default(TValue) and the method returns
             // false.
-            return _innerDicionary.TryGetValue(key, out value);
+            return _innerDictionary.TryGetValue(key, out value);
         }
     }
 }
