@@ -64,7 +64,7 @@ namespace Tests.UI
             public IEnumerable<MultiresolutionData.ResolutionData> AvailableResolutionData { get { return _data; } }
             public string CurrentResolution { get { return "HD"; } }
             public MultiresolutionData.ResolutionData CurrentResolutionData { get { return _data[1]; } }
-            public int CurrentManualHeightOverideIndex { get { return -1; } }
+            public int CurrentManualHeightOverrideIndex { get { return -1; } }
             public void Init(MultiresolutionData data) { }
             public void UpdateObject(GameObject go) { }
             public bool SetupCurrentResolution(bool force = false) { return false; }

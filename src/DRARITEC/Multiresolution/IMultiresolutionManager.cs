@@ -27,6 +27,6 @@ namespace DRARITEC.Multiresolution
 		/// </summary>
 		bool SetupCurrentResolution(bool force = false);
 
-		int CurrentManualHeightOverideIndex { get; }
+		int CurrentManualHeightOverrideIndex { get; }
 	}
 }
