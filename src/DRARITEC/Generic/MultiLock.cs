@@ -21,7 +21,7 @@ namespace DRARITEC.Generic
         /// the next Lock, Unlock or Cleanup.
         /// </summary>
         private readonly List<WeakReference> _keys = new List<WeakReference>();
-		private static Predicate<WeakReference> lw = x => x == null || !x.IsAlive;
+		private static Predicate<WeakReference> _isDeadReference = x => x == null || !x.IsAlive;
 		/// <summary>
 		/// Checks if the lock is locked.
 		/// </summary>
@@ -35,7 +35,7 @@ namespace DRARITEC.Generic
 		/// </summary>
 		public void Cleanup()
 		{
-		    _keys.RemoveAll(lw);
+		    _keys.RemoveAll(_isDeadReference);
 		}
 
 		/// <summary>
