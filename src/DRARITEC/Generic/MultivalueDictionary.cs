@@ -17,14 +17,14 @@ namespace DRARITEC.Generic
 		{
 			// A list is created on the first Add for a key. Later values append in insertion
 			// order, and duplicates are kept.
-			List<Value> a;
-			if(!TryGetValue(key, out a))
+			List<Value> values;
+			if(!TryGetValue(key, out values))
 			{
-				a = new List<Value>();
+				values = new List<Value>();
 				//call the parent add method to appear before the actual values
-				Add(key, a);
+				Add(key, values);
 			}
-			a.Add(value);
+			values.Add(value);
 		}
 
 		/// <summary>
