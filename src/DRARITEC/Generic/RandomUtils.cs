@@ -134,11 +134,11 @@ namespace DRARITEC.Generic
             for (var i = 0; i < positiveRanges.Count; i++)
             {
                 var item = positiveRanges[i].First;
-                var a = start;
-				var b = start += positiveRanges[i].Second;
+                var sliceStart = start;
+				var sliceEnd = start += positiveRanges[i].Second;
 				// Each slice includes its lower end only, so every value falls into exactly one
 				// slice.
-				if (value.IsWithinRange(a, b, MathUtils.IncludeBoundaries.Lower))
+				if (value.IsWithinRange(sliceStart, sliceEnd, MathUtils.IncludeBoundaries.Lower))
                 {
                     return item;
                 }
