@@ -197,8 +197,7 @@ namespace DRARITEC.Generic.Config
         // failures go to the outer handlers.
         try
         {
-          float val = Parse.ToFloat(_table[row][column]);  // Excel keeps time as fractional days (0.25 = 1/4)
-          float cntDays = val;
+          float cntDays = Parse.ToFloat(_table[row][column]);  // Excel keeps time as fractional days (0.25 = 1/4)
           // Each unit takes the fraction of the unit above, truncated by the casts: 1.5 gives 1
           // day 12 hours, 0.25 gives 6 hours.
           float cntHours = 24f * MathUtils.Fpart(cntDays);
