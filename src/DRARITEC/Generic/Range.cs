@@ -65,17 +65,17 @@ namespace DRARITEC.Generic
 			// Same text format as FloatRange.Parse, but Int32.Parse makes fractional bounds throw
 			// FormatException.
 			str = str.Trim('(', ')');
-			var range = str.IndexOf(';') != -1 ? str.Split(new char[] { ';' }) : str.Split(new char[] { '-' });
+			var bounds = str.IndexOf(';') != -1 ? str.Split(new char[] { ';' }) : str.Split(new char[] { '-' });
 
-			if(range.Length == 1)
+			if(bounds.Length == 1)
 			{
-				return new Range(Int32.Parse(range[0]), Int32.Parse(range[0]));
+				return new Range(Int32.Parse(bounds[0]), Int32.Parse(bounds[0]));
 			}
-			if(range.Length != 2)
+			if(bounds.Length != 2)
 			{
 				throw new FormatException();
 			}
-			return new Range(Int32.Parse(range[0]), Int32.Parse(range[1]));
+			return new Range(Int32.Parse(bounds[0]), Int32.Parse(bounds[1]));
 		}
 
         /// <summary>
