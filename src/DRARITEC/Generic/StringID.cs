@@ -92,7 +92,7 @@ namespace DRARITEC.Generic
 
         public override bool Equals(object other)
         {
-            return other is StringID @id && ReferenceEquals(Id, id.Id);
+            return other is StringID id && ReferenceEquals(Id, id.Id);
         }
 
         #endregion
