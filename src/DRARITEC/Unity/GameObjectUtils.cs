@@ -44,8 +44,7 @@ namespace DRARITEC.Unity
         /// <returns>the new instance of the GameObject.</returns>
         public static GameObject InstantiatePrefab(GameObject prefab)
         {
-            GameObject instance = UnityEngine.Object.Instantiate(prefab) as GameObject;
-            return instance;
+            return UnityEngine.Object.Instantiate(prefab) as GameObject;
         }
 
         /// <summary>
@@ -56,8 +55,7 @@ namespace DRARITEC.Unity
         /// <returns>the new instance of the MonoBehaviour</returns>
         public static T InstantiatePrefab<T>(T prefab) where T : MonoBehaviour
         {
-            T instance = UnityEngine.Object.Instantiate(prefab) as T;
-            return instance;
+            return UnityEngine.Object.Instantiate(prefab) as T;
         }
 
         /// <summary>

@@ -21,8 +21,7 @@ namespace DRARITEC.Unity.PrefabUtils
       }
 
       var prefabPath = _prefabPaths.FirstOrDefault((p) => p == prefabName || p.EndsWith("/" + prefabName));
-      var prefab = Resources.Load<GameObject>(prefabPath);
-      return prefab;
+      return Resources.Load<GameObject>(prefabPath);
     }
   }
 }
