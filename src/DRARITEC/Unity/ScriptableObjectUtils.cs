@@ -10,9 +10,7 @@ namespace DRARITEC.Unity
   {
     public static T LoadFromAsset<T>(string assetPath) where T : ScriptableObject
     {
-      T result;
-
-      result = null;
+      T result = null;
 
 #if UNITY_EDITOR
 
@@ -25,9 +23,7 @@ namespace DRARITEC.Unity
 
     public static T LoadFromResource<T>(string resourcePath) where T : ScriptableObject
     {
-      T result;
-
-      result = Resources.Load<T>(resourcePath);
+      T result = Resources.Load<T>(resourcePath);
       result.hideFlags = HideFlags.HideAndDontSave;
 
       return result;

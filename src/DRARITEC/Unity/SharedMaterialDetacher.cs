@@ -9,8 +9,7 @@ namespace DRARITEC.Unity
 
     public void Awake()
     {
-      Renderer renderer = null;
-      renderer = GetComponent<Renderer>();
+      Renderer renderer = GetComponent<Renderer>();
 
       if (renderer == null)
       {
