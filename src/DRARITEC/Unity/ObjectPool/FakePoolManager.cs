@@ -40,7 +40,7 @@ namespace DRARITEC.Unity.ObjectPool
             var stack       = new PoolObjectStack(original, 1, 1);
             PoolObject pObj = new PoolObject(stack);
 
-            Transform trans = pObj.Instance.transform as Transform;
+            Transform trans = pObj.Instance.transform;
 
             // Reparent
             if (parent != null)

@@ -104,7 +104,7 @@ namespace DRARITEC.Unity.ObjectPool
 			PoolObject pObj = _stacksByOriginal[originalId].Pop(parent == null ? null : _poolHeap);
 
             // get the Transform component
-            Transform trans = pObj.Instance.transform as Transform;
+            Transform trans = pObj.Instance.transform;
 
             // if we have to move the instance, set a new parent in hierarchy
             if (parent != null)
