@@ -145,9 +145,9 @@ namespace DRARITEC.Unity
 			_origin = bgn;
 			_vector = end - bgn;
 			_length = _vector.magnitude;
-			// Same threshold as LineSegment2.Epsilon, written as a literal. Example: (0, 0, 0) to
-			// (2, 0, 0) gives length 2 and direction (1, 0, 0).
-			if (_length > 0.000001f) 
+			// Same threshold as LineSegment2. Example: (0, 0, 0) to (2, 0, 0) gives length 2 and
+			// direction (1, 0, 0).
+			if (_length > LineSegment2.Epsilon) 
 			{
 				_direction = _vector / _length;
 			} 
@@ -172,7 +172,7 @@ namespace DRARITEC.Unity
 			_length = length;
 			// Lengths at or below the threshold, negative ones included, collapse to an empty
 			// segment with zero direction.
-			if(_length <= 0.000001f)
+			if(_length <= LineSegment2.Epsilon)
 			{	
 				_direction = Vector3.zero;
 				_length = 0.0f;
