@@ -4,7 +4,7 @@ public class UIScrollOnSwipe : MonoBehaviour
 {
     #region Members
 
-    private const float ClickTreshold = 40.0f;
+    private const float ClickThreshold = 40.0f;
     private float _distance = 0.0f;
     private bool _isPressed = false;
 
@@ -43,7 +43,7 @@ public class UIScrollOnSwipe : MonoBehaviour
         if (!pressed)
         {
             // Drags of 40 units or less are treated as taps and do not change page.
-            if (Mathf.Abs(_distance) > ClickTreshold)
+            if (Mathf.Abs(_distance) > ClickThreshold)
             {
                 // A rightward drag (positive distance) moves to the neighbour on the left.
                 _centerOnChild.CenterOnNearby((_distance > 0) ? UICenterOnChild.Side.Left : UICenterOnChild.Side.Right);

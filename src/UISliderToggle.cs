@@ -401,13 +401,13 @@ public class UISliderToggle : UIWidgetContainer
     /// Toggle the state of twe toogle without notification.
     /// </summary>
 
-    public void Switch(bool state, bool skipTweeks)
+    public void Switch(bool state, bool skipTweens)
     {
-        // Setting the state this way never notifies listeners. skipTweeks applies the change
+        // Setting the state this way never notifies listeners. skipTweens applies the change
         // instantly.
         if(Value != state )
         {
-            Set( state? 1f: 0f, skipTweeks);
+            Set( state? 1f: 0f, skipTweens);
         }
     }
 }
