@@ -14,8 +14,8 @@ public class DictionaryFriendlyContractResolver : CamelCasePropertyNamesContract
             return CreateArrayContract(objectType);
         }
 
-        var iDictionaryType = objectType.GetInterfaces().Any(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof (IDictionary<,>));
+        var implementsIDictionary = objectType.GetInterfaces().Any(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof (IDictionary<,>));
 
-        return iDictionaryType ? CreateArrayContract(objectType) : base.CreateContract(objectType);
+        return implementsIDictionary ? CreateArrayContract(objectType) : base.CreateContract(objectType);
     }
 }

@@ -44,8 +44,8 @@ public class UIDotScrollBar : MonoBehaviour
         float itemPos = _zeroPosition;
         for ( int i = 0; i < itemCount; i++ )
         {
-            Transform grid = NGUITools.AddChild(gameObject, _inactiveDot.gameObject).transform;
-            grid.localPosition = new Vector3(itemPos, 0.0f, 0.0f);
+            Transform dot = NGUITools.AddChild(gameObject, _inactiveDot.gameObject).transform;
+            dot.localPosition = new Vector3(itemPos, 0.0f, 0.0f);
             _scrollbarWidth += _distance;
 
             itemPos += _distance;

@@ -33,10 +33,10 @@ namespace NGUI.Multiresolution {
             // keeps it from being tried twice.
             resolutions.Insert(0, manager.CurrentResolutionData);
 
-            foreach (var res in resolutions) {
-                var ret = GetAtlas(currentAtlas, props, props.name, res.Name);
-                if (ret != null) {
-                    return ret;
+            foreach (var resolution in resolutions) {
+                var atlas = GetAtlas(currentAtlas, props, props.name, resolution.Name);
+                if (atlas != null) {
+                    return atlas;
                 }
             }
 
@@ -55,10 +55,10 @@ namespace NGUI.Multiresolution {
                 return currentAtlas;
             }
             var prefab = Resources.Load(path, typeof(GameObject)) as GameObject;
-            var ret = prefab != null ? prefab.GetComponent<UIAtlas>() : null;
-            if (ret != null) {
+            var atlas = prefab != null ? prefab.GetComponent<UIAtlas>() : null;
+            if (atlas != null) {
                 Debug.Log(string.Format("Using {2} replacement atlas for \"{0}\": {1}", name, path, resolutionName));
-                return ret;
+                return atlas;
             }
             return null;
         }

@@ -40,11 +40,11 @@ namespace DRARITEC.Unity.Extensions
     public static AnimationCurve Rerange(this AnimationCurve curve, float v0Min, float v0Max, float v1Min, float v1Max)
     {
       Keyframe[] keys = curve.keys;
-      Keyframe[] inverseKeys = new Keyframe[keys.Length];
+      Keyframe[] rerangedKeys = new Keyframe[keys.Length];
       float tangentScale = (v1Max - v1Min) / (v0Max - v0Min);
       for (int i = 0; i < keys.Length; ++i)
       {
-        inverseKeys[i] = new Keyframe()
+        rerangedKeys[i] = new Keyframe()
         {
           time = keys[i].time,
           value = MathUtils.Rerange(keys[i].value, v0Min, v0Max, v1Min, v1Max),
@@ -53,7 +53,7 @@ namespace DRARITEC.Unity.Extensions
           tangentMode = keys[i].tangentMode
         };
       }
-      return new AnimationCurve() {keys = inverseKeys};
+      return new AnimationCurve() {keys = rerangedKeys};
     }
 
     public static IEnumerable<float> InverseEvaluate(this AnimationCurve curve, float value, float e = 0.01f)
