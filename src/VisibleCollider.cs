@@ -7,10 +7,10 @@ public class VisibleCollider : MonoBehaviour
 		Gizmos.color = Color.green;
 
 		BoxCollider c = GetComponent ("BoxCollider") as BoxCollider;
-		Vector3 cp = c.center - c.size / 2f;
+		Vector3 localCorner = c.center - c.size / 2f;
 		
-		Vector3 a = c.transform.TransformPoint (cp);
+		Vector3 corner = c.transform.TransformPoint (localCorner);
 		Vector3 center = c.transform.TransformPoint (c.center);
-		Gizmos.DrawWireCube (center, (center - a) * 2f);
+		Gizmos.DrawWireCube (center, (center - corner) * 2f);
 	}
 }
