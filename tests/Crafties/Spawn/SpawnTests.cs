@@ -42,10 +42,10 @@ namespace Tests.Crafties.Spawn
             EngineHost.StepSeconds(1.1f);
             Assert.True(egg == null);
 
-            Assert.True(indexer.IsCreationSubElementAvaiable("Beam"));
+            Assert.True(indexer.IsCreationSubElementAvailable("Beam"));
             spawner.Spawn("Log", new Vector3(4, 0, 0));
             spawner.Spawn("Log", new Vector3(5, 0, 0));
-            Assert.False(indexer.IsCreationSubElementAvaiable("Beam"));
+            Assert.False(indexer.IsCreationSubElementAvailable("Beam"));
         }
     }
 }

@@ -122,7 +122,7 @@ namespace DRARITEC.Crafties.Manipulation
         private void Restate()
         {
             if (_statesContainer.CurrentState == _states[3]
-                && ObjectIndexer.IsCreationSubElementAvaiable(_states[0]))
+                && ObjectIndexer.IsCreationSubElementAvailable(_states[0]))
             {
                 _statesContainer.ChangeState(_states[0]);
             }

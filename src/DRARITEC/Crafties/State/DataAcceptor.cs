@@ -288,7 +288,7 @@ namespace DRARITEC.Crafties.State
             {
                 bool isDestroyed = false;
 
-                if (!objectIndexer.IsCreationSubElementAvaiable(mobject.name))
+                if (!objectIndexer.IsCreationSubElementAvailable(mobject.name))
                 {
                     isDestroyed = true;
                     SafeDestroy(mobject);

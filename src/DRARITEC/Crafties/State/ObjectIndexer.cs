@@ -186,7 +186,7 @@ namespace DRARITEC.Crafties.State
 			return CountOfExtraElement(item) < info.GenerateMax;
 	    }
 
-	    public bool IsCreationSubElementAvaiable(string item)
+	    public bool IsCreationSubElementAvailable(string item)
 	    {
 			var info = ItemsConfig.GetItemInfo(item);
 
@@ -201,7 +201,7 @@ namespace DRARITEC.Crafties.State
 
 	    public bool IsNewElementAvailable(string item)
 	    {
-			return IsExtraElementAvailable(item) && IsCreationSubElementAvaiable(item);
+			return IsExtraElementAvailable(item) && IsCreationSubElementAvailable(item);
 	    }
 
 	    public bool TryToRelease(string moName, bool release = true)
