@@ -51,15 +51,15 @@ namespace DRARITEC.Crafties.Spawn
             _objects.Clear();
         }
 
-        private MovableObject FindSpawnObject(string pname)
+        private MovableObject FindSpawnObject(string prefabName)
         {
             for (var i = 0; i < _objects.Count; i++)
             {
-                if (_objects[i].name == pname)
+                if (_objects[i].name == prefabName)
                 { return _objects[i]; }
             }
 
-            Debug.LogError("Not found gameObject: " + pname);
+            Debug.LogError("Not found gameObject: " + prefabName);
             return null;
         }
 
@@ -107,9 +107,9 @@ namespace DRARITEC.Crafties.Spawn
             return Spawn(elements[Random.Range(0, elements.Length)], position, Ease.OutQuint, PhysicsSpawnState.Disabled, SpawnReason.User);
         }
 
-		public MovableObject Spawn(string pname, Vector3 pos, Ease ease = Ease.OutQuint, PhysicsSpawnState physicState = PhysicsSpawnState.Disabled, SpawnReason reason = SpawnReason.User)
+		public MovableObject Spawn(string prefabName, Vector3 pos, Ease ease = Ease.OutQuint, PhysicsSpawnState physicState = PhysicsSpawnState.Disabled, SpawnReason reason = SpawnReason.User)
         {
-	        var movable = InternalSpawn(FindSpawnObject(pname), pos, ease, physicState, true);
+	        var movable = InternalSpawn(FindSpawnObject(prefabName), pos, ease, physicState, true);
 	        ObjectIndexer.OnSpawn(movable, reason);
 	        return movable;
         }

@@ -69,11 +69,11 @@ namespace DRARITEC.Crafties.State
             return null;
         }
 
-        public CharInfo GetCharacterInfo(string pname)
+        public CharInfo GetCharacterInfo(string charName)
         {
             foreach (var charInfo in CharsInfo)
             {
-                if (charInfo.Name == pname)
+                if (charInfo.Name == charName)
                 {
                     return charInfo;
                 }
@@ -83,24 +83,24 @@ namespace DRARITEC.Crafties.State
         // Для всех объектов из группы root присваиваем каждому состоянию индекс, исходяшщий из положения на сцене
         void SetUniqueIndexesTo(string root)
         {
-            var props = GameObject.Find(root);
-            if (props == null)
+            var rootObject = GameObject.Find(root);
+            if (rootObject == null)
             {
                 Debug.LogWarning("Can't find object \"" + root + "\"");
                 return;
             }
-            var childCount = props.transform.childCount;
+            var childCount = rootObject.transform.childCount;
             for (var i = 0; i < childCount; i++)
             {
-                var child = props.transform.GetChild(i).gameObject;
+                var child = rootObject.transform.GetChild(i).gameObject;
                 IndexMovableObjects(child);
                 IndexStaticObjects(child);
             }
         }
 
-        private void IndexMovableObjects(GameObject pgameObject)
+        private void IndexMovableObjects(GameObject parent)
         {
-            var movableObjects = pgameObject.GetComponentsInChildren<MovableObject>();
+            var movableObjects = parent.GetComponentsInChildren<MovableObject>();
             foreach (var movableObject in movableObjects)
             {
                 IndexMovableObject(movableObject, false);
@@ -129,9 +129,9 @@ namespace DRARITEC.Crafties.State
             }
         }
 
-        private void IndexStaticObjects(GameObject pgameObject)
+        private void IndexStaticObjects(GameObject parent)
         {
-            var serializables = pgameObject.GetComponentsInChildren<IStateSerializable>();
+            var serializables = parent.GetComponentsInChildren<IStateSerializable>();
             foreach (var stateSerializable in serializables)
             {
                 if (stateSerializable.UniqueId.Guid != null)
@@ -144,7 +144,7 @@ namespace DRARITEC.Crafties.State
                 var guid = SceneConfig.GetGuidForGameObject(so);
                 if (guid == null)
                 {
-                    Debug.LogError("GUID IS NOT SET FOR " + so.name + "(" + so.GetType() + ") IN " + pgameObject.name);
+                    Debug.LogError("GUID IS NOT SET FOR " + so.name + "(" + so.GetType() + ") IN " + parent.name);
                     continue;
                 }
 
@@ -218,16 +218,16 @@ namespace DRARITEC.Crafties.State
 				{
 					return true;
 				}
-				var pair = releasables.RandomElement();
-				pair.Release();
+				var releasable = releasables.RandomElement();
+				releasable.Release();
 				return true;
 			}
 		    return false;
 	    }
 
-        public void IncrementCount(string pname)
+        public void IncrementCount(string itemName)
         {
-            _extraQuantityTotal[pname] = CountOfExtraElement(pname) + 1;
+            _extraQuantityTotal[itemName] = CountOfExtraElement(itemName) + 1;
         }
 
 
@@ -238,9 +238,9 @@ namespace DRARITEC.Crafties.State
 		    return itemCount;
 	    }
 
-        private void IncrementCountCurrentSceneOnStart(string pname)
+        private void IncrementCountCurrentSceneOnStart(string itemName)
         {
-			_extraQuantityCurrentSceneOnStart[pname] = CountOfExtraElementCurrentSceneOnStart(pname) + 1;
+			_extraQuantityCurrentSceneOnStart[itemName] = CountOfExtraElementCurrentSceneOnStart(itemName) + 1;
         }
 
 		public void OnSpawn(MovableObject mobject, SpawnReason reason)
