@@ -103,12 +103,12 @@ namespace DRARITEC.Crafties.State
                     if (charInScene == null) continue;
 
                     // Remove objects that character has on hands ...
-                    foreach (var obj in charInScene.Items)
+                    foreach (var item in charInScene.Items)
                     {
-                        object obj2;
-                        if (obj.Value.State.TryGetValue("Attached", out obj2))
+                        object attachedId;
+                        if (item.Value.State.TryGetValue("Attached", out attachedId))
                         {
-                            string id = (string)obj2;
+                            string id = (string)attachedId;
                             currentSceneState.PopGroupById(id);
                         }
                     }
@@ -150,9 +150,9 @@ namespace DRARITEC.Crafties.State
             List<MovableObject> gameDesignerItems, SpawnReason spawnReason)
         {
             // Check if there is a slot child
-            foreach (var movell in mobject.IterateStateSerializable())
+            foreach (var serializable in mobject.IterateStateSerializable())
             {
-                var hook = movell as SlotDropDetector;
+                var hook = serializable as SlotDropDetector;
                 if(hook != null && hook.AttachedUniqueId != null)
                 {
                     var child = sceneState.PopGroupById(hook.AttachedUniqueId);

@@ -22,11 +22,11 @@ namespace DRARITEC.Crafties.State
                     GroupName = movable.name
                 };
 
-                var movables = movable.IterateStateSerializable().ToArray();
+                var serializables = movable.IterateStateSerializable().ToArray();
                     
-                for (var i = 0; i < movables.Length; i++)
+                for (var i = 0; i < serializables.Length; i++)
                 {
-                    var serializable = movables[i];
+                    var serializable = serializables[i];
                     var serState = serializable.State;
                     if (serState == null) continue;
 

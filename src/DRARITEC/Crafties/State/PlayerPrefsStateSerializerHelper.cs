@@ -189,10 +189,10 @@ namespace DRARITEC.Crafties.State
             return true;
         }
 
-        public static Dictionary<string, SceneState> LoadScenes(List<string> _allScenes)
+        public static Dictionary<string, SceneState> LoadScenes(List<string> allScenes)
         {
             var result = new Dictionary<string, SceneState>();
-            foreach (var scene in _allScenes)
+            foreach (var scene in allScenes)
             {
                 SceneState sceneState;
                 var status = LoadScene(scene, out sceneState);
