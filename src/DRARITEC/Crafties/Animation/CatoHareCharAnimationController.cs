@@ -14,9 +14,9 @@ namespace DRARITEC.Crafties.Animation
             get { return Handler["IsCat"] ? CatohareStates.Cat : CatohareStates.Hare; }
         }
 
-        protected override void Eat(string moName, bool yami)
+        protected override void Eat(string moName, bool tasty)
         {
-            base.Eat(moName, yami);
+            base.Eat(moName, tasty);
 
             // Fish foods switch to Cat and a carrot to Hare; any other food keeps the current
             // form.

@@ -95,18 +95,18 @@ namespace DRARITEC.Crafties.Animation
 
         private void OnMouthConsumed(MovableObject mo)
         {
-            var dragTypes = mo.GetComponentsInChildren<StatesContainer>();
+            var containers = mo.GetComponentsInChildren<StatesContainer>();
 
-            var yami = !dragTypes.CheckState("Soup_Wash");
-            Eat(dragTypes.CheckState("Soup_Fish") ? "Soup_Fish" : mo.name, yami);
+            var tasty = !containers.CheckState("Soup_Wash");
+            Eat(containers.CheckState("Soup_Fish") ? "Soup_Fish" : mo.name, tasty);
         }
 
-        protected virtual void Eat(string moName, bool yami)
+        protected virtual void Eat(string moName, bool tasty)
         {
             Handler["Eat"] = true;            
             ClearEatState();
             
-            if (yami)
+            if (tasty)
             {
                 Handler["GoodEat"] = true;
             }
