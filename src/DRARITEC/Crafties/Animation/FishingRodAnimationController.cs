@@ -82,8 +82,7 @@ namespace DRARITEC.Crafties.Animation
                     }
                     // The effect prefab needs a child named FloatSlot; the float follows it every
                     // frame.
-                    var waterX = _floatingFx.transform.Find("FloatSlot").position;
-                    _float.position = waterX;
+                    _float.position = _floatingFx.transform.Find("FloatSlot").position;
                     return;
                 }
             }
