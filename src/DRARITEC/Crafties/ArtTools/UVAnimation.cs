@@ -34,7 +34,7 @@ namespace DRARITEC.Crafties.ArtTools
                 return;
             }
 
-            _cellSize = new Vector2((float)1 / _gridWidth, (float)1 / _gridHeight);
+            _cellSize = new Vector2(1f / _gridWidth, 1f / _gridHeight);
 
             _material = GetComponent<Renderer>().material;
             _material.SetTextureScale(_texture, _cellSize);
@@ -70,9 +70,9 @@ namespace DRARITEC.Crafties.ArtTools
         private Vector2 GetCellOffset(int cellIndex)
         {
             int row = cellIndex / _gridWidth;
-            int raw = cellIndex - row * _gridWidth;
+            int column = cellIndex - row * _gridWidth;
 
-            return new Vector2(raw * _cellSize.x, row * _cellSize.y);
+            return new Vector2(column * _cellSize.x, row * _cellSize.y);
         }
     }
 }
