@@ -76,9 +76,9 @@ namespace DRARITEC.CameraTools
                 Quaternion quatLockY = CreateLockYQuaternion(quat);
                 Quaternion finalRotation = GetCameraRotation(quat, quatLockY);
             
-                var currentLim = Quaternion.Angle(_start, finalRotation);
+                var currentAngle = Quaternion.Angle(_start, finalRotation);
 
-                if (currentLim < _maxAngle)
+                if (currentAngle < _maxAngle)
                 {
                     transform.localRotation = FixPitch(FixUpVector(finalRotation));
                     transform.localPosition = _target - transform.parent.InverseTransformDirection(transform.forward) *
@@ -106,8 +106,7 @@ namespace DRARITEC.CameraTools
         private static Quaternion FixUpVector(Quaternion quat)
         {
             var forward = quat*Vector3.forward;
-            var rot = Quaternion.LookRotation(forward, Vector3.up);
-            return rot;
+            return Quaternion.LookRotation(forward, Vector3.up);
         }
 
         private Quaternion FixPitch(Quaternion quat)
