@@ -76,7 +76,7 @@ namespace DRARITEC.Crafties.Animation
                 // following the animation.
                 if (_float.position.y <= _waterLevel) {
                     if (_floatingFx == null) {
-                        _floatingFx = (GameObject) Instantiate(Spawner.ForestFloatingEffectPrefab);
+                        _floatingFx = Instantiate(Spawner.ForestFloatingEffectPrefab);
                         // Created once per landing, at the float's X and Z on the water surface.
                         _floatingFx.transform.position = _float.position.SetY(_waterLevel);
                     }
