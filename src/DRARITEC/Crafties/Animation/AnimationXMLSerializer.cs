@@ -124,12 +124,12 @@ namespace DRARITEC.Crafties.Animation
             // Compares the exact type, so a call with T set to a subclass of
             // BaseAnimationController restores nothing.
             if (typeof (T) == typeof (BaseAnimationController)) {
-                var c = obj as BaseAnimationController;
+                var controller = obj as BaseAnimationController;
                 // With no name given, the file is looked up by the GameObject's prefab name.
-                var fileName = name ?? c.gameObject.GetPrefabName();
+                var fileName = name ?? controller.gameObject.GetPrefabName();
                 var backup = LoadFromResources<CharacterAnimationControllerXmlProxy>(PathToControllerBackups, fileName);
                 if (backup != null) {
-                    backup.LoadSettings(ref c);
+                    backup.LoadSettings(ref controller);
                 } else {
                     Debug.LogWarning(string.Format("Couldn't restore settings for \"{0}\" of type \"{1}\"", fileName, typeof (T)));
                 }
