@@ -76,14 +76,13 @@ namespace DRARITEC.Crafties.Animation
                 // following the animation.
                 if (_float.position.y <= _waterLevel) {
                     if (_floatingFx == null) {
-                        _floatingFx = (GameObject) Instantiate(Spawner.ForestFloatingEffectPrefab);
+                        _floatingFx = Instantiate(Spawner.ForestFloatingEffectPrefab);
                         // Created once per landing, at the float's X and Z on the water surface.
                         _floatingFx.transform.position = _float.position.SetY(_waterLevel);
                     }
                     // The effect prefab needs a child named FloatSlot; the float follows it every
                     // frame.
-                    var waterX = _floatingFx.transform.Find("FloatSlot").position;
-                    _float.position = waterX;
+                    _float.position = _floatingFx.transform.Find("FloatSlot").position;
                     return;
                 }
             }
