@@ -12,7 +12,7 @@ namespace Assets.Scripts.Manipulation.Drop {
             get { return _sw; }
         }
 
-        public event Action TrainSlotREjectCallback;
+        public event Action TrainSlotRejectCallback;
 
         public override SlotAcceptResult Accept(MovableObject otherObject, out Vector3 resultPos, AcceptInfo info) {
             var result = base.Accept(otherObject, out resultPos, info);
@@ -45,8 +45,8 @@ namespace Assets.Scripts.Manipulation.Drop {
         public override void Reject() {
             base.Reject();
             SetEnabled(false);
-            if (TrainSlotREjectCallback != null)
-                TrainSlotREjectCallback.Invoke();
+            if (TrainSlotRejectCallback != null)
+                TrainSlotRejectCallback.Invoke();
         }
     }
 }

@@ -44,7 +44,7 @@ namespace DRARITEC.Crafties.Manipulation.Controllers
             _slots.Add(_firstWagonSlot);
             _slots.Add(_secondWagonSlot);
 
-            _firstWagonSlot.TrainSlotREjectCallback += OnOnSlotRejectedCallbackVagon;
+            _firstWagonSlot.TrainSlotRejectCallback += OnOnSlotRejectedCallbackVagon;
             
         }
 
