@@ -80,8 +80,7 @@ namespace DRARITEC.Crafties.Manipulation
                 }
             }
 
-            result = result.Distinct().ToList();
-            return result;
+            return result.Distinct().ToList();
         }
 
         public static void BoundToLowerEdgeOfCamera(this Camera camera, MovableObject movableObject)

@@ -32,8 +32,7 @@ namespace Assets.Scripts.Manipulation.Drop {
         
         public AlignHelper GetAlignController() {
             if (AttachedMovableObject != null) {
-                var res = AttachedMovableObject.GetComponentInChildren<AlignHelper>();
-                return res;
+                return AttachedMovableObject.GetComponentInChildren<AlignHelper>();
             }
             return null;
         }

@@ -1,4 +1,3 @@
-using System;
 using DRARITEC.Crafties.Animation;
 using DRARITEC.Crafties.Manipulation.StatesContainers;
 
@@ -12,9 +11,7 @@ namespace DRARITEC.Crafties.Manipulation.Controllers
             var anim = GetComponentInParent<SingleActionAnimationController>();
             var liquidContainer = GetComponent<LiquidContainer>();
 
-            Action onAnimStart = () => liquidContainer.ClearState();
-
-            anim.OnAnimationStart += onAnimStart;
+            anim.OnAnimationStart += () => liquidContainer.ClearState();
         }
     }
 }
