@@ -32,7 +32,7 @@ namespace DRARITEC.Crafties.Manipulation.Controllers
 			base.Awake();
 			_openCloseController = GetComponent<OpenCloseController>();
 			_openCloseController.OnOpen += HideEffect;
-			_slot.ConsumeAcсept += IsCookedChecker;
+			_slot.ConsumeAccept += IsCookedChecker;
 		}
 
 		void IsCookedChecker(MovableObject obj)

@@ -14,17 +14,17 @@ namespace DRARITEC.Crafties.Manipulation.Drop
     public class ConsumeSlotDropDetector : SlotDropDetector
     {
         /// <summary>
-        /// Set by the owner while ConsumeAcсept is raised to keep the item from being consumed.
+        /// Set by the owner while ConsumeAccept is raised to keep the item from being consumed.
         /// </summary>
         public bool controlConsume;
 
         public event Action<MovableObject> OnConsumed;
-        public event Action<MovableObject> ConsumeAcсept;
+        public event Action<MovableObject> ConsumeAccept;
 
         protected override void OnAttached(MovableObject otherObject)
         {
             controlConsume = false;
-            if (ConsumeAcсept != null) ConsumeAcсept(otherObject);
+            if (ConsumeAccept != null) ConsumeAccept(otherObject);
 
             if (ConsumesOnAttach)
             {
