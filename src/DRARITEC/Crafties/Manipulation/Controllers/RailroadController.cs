@@ -44,7 +44,7 @@ namespace DRARITEC.Crafties.Manipulation.Controllers
             _slots.Add(_firstWagonSlot);
             _slots.Add(_secondWagonSlot);
 
-            _firstWagonSlot.TrainSlotRejectCallback += OnOnSlotRejectedCallbackVagon;
+            _firstWagonSlot.TrainSlotRejectCallback += OnFirstWagonSlotRejected;
             
         }
 
@@ -57,7 +57,7 @@ namespace DRARITEC.Crafties.Manipulation.Controllers
         }
 
 
-        private void OnOnSlotRejectedCallbackVagon()
+        private void OnFirstWagonSlotRejected()
         {
             if (_secondWagonSlot.AttachedMovableObject != null)
             {
@@ -76,7 +76,7 @@ namespace DRARITEC.Crafties.Manipulation.Controllers
             SetRoad(closed); 
         }
 
-        public void SetRoad(bool cloased)
+        public void SetRoad(bool closed)
         {
   
            MovableObject movableObjectInSlot = _trainSlot.AttachedMovableObject;
@@ -87,10 +87,10 @@ namespace DRARITEC.Crafties.Manipulation.Controllers
             {
                 var splineWalker = s.SplineWalker;
                     
-                splineWalker.Speed = cloased ? 1 : 0;
-                ApplyAlign(s, cloased);
+                splineWalker.Speed = closed ? 1 : 0;
+                ApplyAlign(s, closed);
             }
-            SetAnim(cloased);
+            SetAnim(closed);
         }
 
         public void SetAnim(bool enabling)
