@@ -122,12 +122,12 @@ namespace DRARITEC.Crafties.Manipulation
             SelectObject(_movableObject, position, false);
         }
 
-        private void SelectObject(MovableObject movableObject, Vector2 position, bool smoth = true)
+        private void SelectObject(MovableObject movableObject, Vector2 position, bool smooth = true)
         {
             _screenTouchPos = position;
             _landingPos = _movableObject.transform.position;
 
-            ZoomHelper.ZoomIn(_movableObject, position, _dragOffset, smoth);
+            ZoomHelper.ZoomIn(_movableObject, position, _dragOffset, smooth);
         }
 
         public bool TryToTap(Vector2 touchPosition)
@@ -396,8 +396,8 @@ namespace DRARITEC.Crafties.Manipulation
         private void MovableDragDetector(Vector2 screenPos)
         {
             MovableObject newMovableObject = null;
-            var dragorMovableObject = _movableObject.GetComponent<IDragAboveMovableObject>();
-            if (dragorMovableObject == null)
+            var dragAboveMovableObject = _movableObject.GetComponent<IDragAboveMovableObject>();
+            if (dragAboveMovableObject == null)
             {
                 return;
             }
@@ -411,12 +411,12 @@ namespace DRARITEC.Crafties.Manipulation
             {
                 if (_lastMovableObject != null)
                 {
-                    dragorMovableObject.DragAboveMovableObjectFinished(_lastMovableObject);
+                    dragAboveMovableObject.DragAboveMovableObjectFinished(_lastMovableObject);
                 }
                 _lastMovableObject = newMovableObject;
                 if (newMovableObject != null)
                 {
-                    dragorMovableObject.DragAboveMovableObjectStarted(newMovableObject);
+                    dragAboveMovableObject.DragAboveMovableObjectStarted(newMovableObject);
                 }
             }
         }
@@ -435,10 +435,10 @@ namespace DRARITEC.Crafties.Manipulation
                 foreach (var dropDetector in dropDetectors)
                 {
                     Vector3 landingPos;
-                    var res = dropDetector.Accept(_movableObject, out landingPos, info);
-                    if (res == SlotAcceptResult.Accept || res == SlotAcceptResult.FakeAccept || res == SlotAcceptResult.InteractionAccept)
+                    var acceptResult = dropDetector.Accept(_movableObject, out landingPos, info);
+                    if (acceptResult == SlotAcceptResult.Accept || acceptResult == SlotAcceptResult.FakeAccept || acceptResult == SlotAcceptResult.InteractionAccept)
                     {
-                        result = res;
+                        result = acceptResult;
                         _landingPos = landingPos;
                         return true;
                     }
