@@ -7,7 +7,7 @@ namespace DRARITEC.Crafties.Manipulation.Controllers
 		private readonly GameObject _collision;
 		private readonly GameObject _stand;
 
-		private MODragState _isDraging;
+		private MODragState _dragState;
 		private bool _isAttached;
 
 		public MOCollision(GameObject collision, GameObject stand)
@@ -16,16 +16,16 @@ namespace DRARITEC.Crafties.Manipulation.Controllers
 			_stand = stand;
 		}
 
-		public MODragState IsDrag
+		public MODragState DragState
 		{
-			private get { return _isDraging; }
+			private get { return _dragState; }
 			set
 			{
-				_isDraging = value;
+				_dragState = value;
 
 				if (!_isAttached)
-					Stand.SetActive(_isDraging != MODragState.MainCamera);
-				Collision.SetActive(_isDraging != MODragState.DragCamera);
+					Stand.SetActive(_dragState != MODragState.MainCamera);
+				Collision.SetActive(_dragState != MODragState.DragCamera);
 			}
 		}
 

@@ -12,7 +12,7 @@ namespace DRARITEC.Crafties.Manipulation.Controllers
         private readonly GameObject _graphics;
         private readonly int _layer;
         private readonly RotateState _rotateState;
-        private MODragState _isDraging;
+        private MODragState _dragState;
 
 
         public MOGraphics(MovableObject mo, GameObject graphics, RotateState rotateState, GameObject shadowPrefab)
@@ -56,13 +56,13 @@ namespace DRARITEC.Crafties.Manipulation.Controllers
             Transform.localEulerAngles = Vector3.zero;
         }
 
-        public MODragState IsDrag
+        public MODragState DragState
         {
             set
             {
-                _isDraging = value;
+                _dragState = value;
 
-                switch (_isDraging)
+                switch (_dragState)
                 {
                     case MODragState.DragCamera:
                         ClearRotation();
@@ -81,7 +81,7 @@ namespace DRARITEC.Crafties.Manipulation.Controllers
                 var children = _graphics.transform.parent.GetComponentsInChildren<MovableObject>();
                 foreach (var child in children)
                     if (child.gameObject.GetInstanceID() != _graphics.transform.parent.gameObject.GetInstanceID())
-                        child.Graphics.IsDrag = value;
+                        child.Graphics.DragState = value;
             }
         }
 

@@ -184,20 +184,20 @@ namespace DRARITEC.Crafties.Manipulation.Controllers
         public void SwitchToDragCamera()
         {
             EnablePhysics(false);
-            Graphics.IsDrag = MODragState.DragCamera;
-            Collision.IsDrag = MODragState.DragCamera;
+            Graphics.DragState = MODragState.DragCamera;
+            Collision.DragState = MODragState.DragCamera;
         }
 
         public void StartSwitchingToMainCamera()
         {
-            Graphics.IsDrag = MODragState.StartMainCamera;
-            Collision.IsDrag = MODragState.StartMainCamera;
+            Graphics.DragState = MODragState.StartMainCamera;
+            Collision.DragState = MODragState.StartMainCamera;
         }
 
         public void StopSwitchingToMainCamera()
         {
-            Graphics.IsDrag = MODragState.MainCamera;
-            Collision.IsDrag = MODragState.MainCamera;
+            Graphics.DragState = MODragState.MainCamera;
+            Collision.DragState = MODragState.MainCamera;
 
             EnablePhysics(true);
 
