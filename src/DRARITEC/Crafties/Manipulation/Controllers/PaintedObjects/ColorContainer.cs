@@ -11,33 +11,33 @@ namespace DRARITEC.Crafties.Manipulation.Controllers.PaintedObjects
 
         private Renderer _renderer;
 
-        private Color _curentColor;
-        public Color Color { get { return _curentColor;} set { _curentColor = value; } }
+        private Color _currentColor;
+        public Color Color { get { return _currentColor;} set { _currentColor = value; } }
 
         public void Start()
         {
             _renderer = _mat.GetComponent<Renderer>();
-            _renderer.material.color = _curentColor;
+            _renderer.material.color = _currentColor;
         }
 
         public void ChangeColor(Color color)
         {
-            _curentColor = ColorBlender.Blend(_curentColor, color);
-            _renderer.material.color = _curentColor;
+            _currentColor = ColorBlender.Blend(_currentColor, color);
+            _renderer.material.color = _currentColor;
         }
 
         public void ApplyColor(Color color)
         {
-            _curentColor = color;
-            _renderer.material.color = _curentColor;
+            _currentColor = color;
+            _renderer.material.color = _currentColor;
         }
 
         public UniqueId UniqueId { get; set; }
 
         public ObjectState State
         {
-            get { return new ObjectState {{"Color", new SerializedColorRGB(_curentColor)}}; }
-            set { _curentColor = ((SerializedColorRGB) value["Color"]).ToColor(); }
+            get { return new ObjectState {{"Color", new SerializedColorRGB(_currentColor)}}; }
+            set { _currentColor = ((SerializedColorRGB) value["Color"]).ToColor(); }
         }
     }
 }
