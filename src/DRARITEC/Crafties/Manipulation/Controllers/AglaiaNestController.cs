@@ -114,7 +114,7 @@ namespace DRARITEC.Crafties.Manipulation.Controllers
             {
                 if (!_nestingChick && Controller != null)
                 {
-                    CreateChiken();
+                    CreateChicken();
                 }
             }
         }
@@ -147,11 +147,11 @@ namespace DRARITEC.Crafties.Manipulation.Controllers
             else if (_eggSlot.AttachedMovableObject.name == Egg)
             {
                 Controller.Handler["EggIdle"] = true;
-                CreateChiken();
+                CreateChicken();
             }
         }
 
-        private void CreateChiken()
+        private void CreateChicken()
         {
             if (!ObjectIndexer.TryToRelease(Chick, false))
             {
