@@ -14,7 +14,7 @@ namespace DRARITEC.Crafties.Manipulation.Generators {
             return transform;
         }
 
-        protected override void ReturnTransform(Transform transform1) {
+        protected override void ReturnTransform(Transform freeTransform) {
             Paused = true;
         }
     }

@@ -11,7 +11,7 @@ namespace DRARITEC.Crafties.Manipulation.Generators {
             _isFree = false;
             return transform;
         }
-        protected override void ReturnTransform(Transform transform1) {
+        protected override void ReturnTransform(Transform freeTransform) {
             _isFree = true;
         }
     }

@@ -72,17 +72,17 @@ namespace DRARITEC.Crafties.Manipulation.Generators {
         public void GenerateItem(bool animate = false) {
             if (CanGenerate()) {
                 if (animate) _growSound.Play(transform);
-                var transform1 = GetFreeTransform();
+                var freeTransform = GetFreeTransform();
                 MovableObject movableObject = null;
-                var itemGenerator = transform1.GetComponentInParent<IItemGenerator>();
+                var itemGenerator = freeTransform.GetComponentInParent<IItemGenerator>();
                 if (itemGenerator != null) {
                     movableObject = itemGenerator.Generate(_item);
                 }
                 if (movableObject == null) {
-                    movableObject = MovableObjectSpawner.Spawn(_item, transform1.position,
+                    movableObject = MovableObjectSpawner.Spawn(_item, freeTransform.position,
                     animate ? Ease.InOutElastic : Ease.Unset, PhysicsSpawnState.Disabled,
                     SpawnReason.Generator);
-                    movableObject.transform.parent = transform1;
+                    movableObject.transform.parent = freeTransform;
                     movableObject.transform.localEulerAngles = Vector3.zero;                    
                     movableObject.IsAttached = true;
 
@@ -92,7 +92,7 @@ namespace DRARITEC.Crafties.Manipulation.Generators {
                     else if (_dragStartType == DragStartType.Finished)
                         movableObject.OnDragFinishedCallback += OnMovableObjectDragFinished;
                 }
-                _attachStore[movableObject] = transform1;
+                _attachStore[movableObject] = freeTransform;
                 
 
                 if (OnGeneratedCallback != null)
@@ -133,8 +133,8 @@ namespace DRARITEC.Crafties.Manipulation.Generators {
             TryToGenerate();
         }
 
-        private void OnGeneratedObjectDestroyed(string pname, bool extra) {
-            if (extra && pname == _item) {
+        private void OnGeneratedObjectDestroyed(string itemName, bool extra) {
+            if (extra && itemName == _item) {
                 TryToGenerate();
             }
             
@@ -142,7 +142,7 @@ namespace DRARITEC.Crafties.Manipulation.Generators {
 
         //concrete implementation
         protected abstract Transform GetFreeTransform();
-        protected abstract void ReturnTransform(Transform transform1);
+        protected abstract void ReturnTransform(Transform freeTransform);
 
         public void TryToGenerate(bool immediate = false) {
             if (immediate)
@@ -196,8 +196,8 @@ namespace DRARITEC.Crafties.Manipulation.Generators {
             return t.Transform;
         }
 
-        protected override void ReturnTransform(Transform transform1) {
-            _queue.Add(new MultiGeneratorQueueElement(transform1));
+        protected override void ReturnTransform(Transform freeTransform) {
+            _queue.Add(new MultiGeneratorQueueElement(freeTransform));
         }
 
         private float _accumulator;
