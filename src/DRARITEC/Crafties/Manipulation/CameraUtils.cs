@@ -57,20 +57,20 @@ namespace DRARITEC.Crafties.Manipulation
 
             var dir = camera.ScreenPointToRay(position).direction;
 
-            var rigi = mo.GetComponent<Rigidbody>();
-            var pos = rigi.transform.position;
+            var rigidbody = mo.GetComponent<Rigidbody>();
+            var pos = rigidbody.transform.position;
             var camPos = camera.transform.position;
 
-            rigi.transform.position = camPos;
+            rigidbody.transform.position = camPos;
 
-            Physics.IgnoreLayerCollision(rigi.gameObject.layer, Layers.Drop.LayerIndex, false);
+            Physics.IgnoreLayerCollision(rigidbody.gameObject.layer, Layers.Drop.LayerIndex, false);
 
-            Debug.DrawRay(rigi.transform.position, dir * 100, Color.cyan, 3f);
+            Debug.DrawRay(rigidbody.transform.position, dir * 100, Color.cyan, 3f);
 
-            var casts = rigi.SweepTestAll(dir, 50);
+            var casts = rigidbody.SweepTestAll(dir, 50);
 
-            Physics.IgnoreLayerCollision(rigi.gameObject.layer, Layers.Drop.LayerIndex, true);
-            rigi.transform.position = pos;
+            Physics.IgnoreLayerCollision(rigidbody.gameObject.layer, Layers.Drop.LayerIndex, true);
+            rigidbody.transform.position = pos;
 
             foreach (var sweepTestColl in casts)
             {
