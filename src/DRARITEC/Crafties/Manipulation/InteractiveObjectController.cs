@@ -30,7 +30,7 @@ namespace DRARITEC.Crafties.Manipulation
             return _interactiveObjectsEnabled;
         }
 
-        public T[] GetIOControllerChildrens<T>() where T : InteractiveObject
+        public T[] GetIOControllerChildren<T>() where T : InteractiveObject
         {
             return GetComponentsInChildren<T>()
                 .Where(io => io.GetComponentInParent<InteractiveObjectController>().gameObject == gameObject)
@@ -40,7 +40,7 @@ namespace DRARITEC.Crafties.Manipulation
         private void SetInteractiveObjectsEnabled(bool enabled)
         {
             _interactiveObjectsEnabled = enabled;
-            foreach (var interactiveObject in GetIOControllerChildrens<InteractiveObject>())
+            foreach (var interactiveObject in GetIOControllerChildren<InteractiveObject>())
             {
                 interactiveObject.SetEnabled(enabled);
             }

@@ -96,7 +96,7 @@ namespace DRARITEC.Crafties.UI
 
 		private void InitSlot(CharacterSlotView slotView, string slotPath)
 		{
-			var slot = _movableObject.GetIOControllerChildrens<SlotDropDetector>()
+			var slot = _movableObject.GetIOControllerChildren<SlotDropDetector>()
 				.FirstOrDefault(s => (s.name == slotPath));
 
 			if (slot == null)
