@@ -35,22 +35,22 @@ namespace DRARITEC.Crafties.Manipulation.Controllers
 			_slot.ConsumeAccept += IsCookedChecker;
 		}
 
-		void IsCookedChecker(MovableObject obj)
+		void IsCookedChecker(MovableObject movableObject)
 		{
-			var cookComponent = obj.GetComponentInChildren<ICooked>();
+			var cookComponent = movableObject.GetComponentInChildren<ICooked>();
 
 			if (cookComponent != null)
 			{
 				if (cookComponent.IsCooked)
 				{
 					_slot.controlConsume = true;
-					ShowEffectcut();
+					ShowEffectCut();
 				}
-				else ShowEffectFull(obj);
+				else ShowEffectFull(movableObject);
 			}
 			else
 			{
-				ShowEffectFull(obj);
+				ShowEffectFull(movableObject);
 			}
 		}
 
@@ -80,11 +80,11 @@ namespace DRARITEC.Crafties.Manipulation.Controllers
 		private void ShowEffectFull(MovableObject otherObject)
 		{
 
-			ShowEffectcut();
+			ShowEffectCut();
 			CheckForDestroyNow();
 			StartCoroutine(OwenEffect());
 		}
-		private void ShowEffectcut()
+		private void ShowEffectCut()
 		{
 			_internalFx.SetActive(true);
 			_mash.SetActive(true);
