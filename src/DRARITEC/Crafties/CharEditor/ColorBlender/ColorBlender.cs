@@ -22,7 +22,7 @@ namespace DRARITEC.Crafties.CharEditor.ColorBlender
             var r = color.r - white;
             var g = color.g - white;
             var b = color.b - white;
-            var maxGreen = Mathf.Max(r, Mathf.Max(g, b));
+            var maxRgb = Mathf.Max(r, Mathf.Max(g, b));
 
             var y = Mathf.Min(r, g);
             r -= y;
@@ -35,10 +35,10 @@ namespace DRARITEC.Crafties.CharEditor.ColorBlender
             y += g;
             b += g;
 
-            var maxYellow = Mathf.Max(r, Mathf.Max(y, b));
-            if (maxYellow > 0f)
+            var maxRyb = Mathf.Max(r, Mathf.Max(y, b));
+            if (maxRyb > 0f)
             {
-                var n = maxGreen / maxYellow;
+                var n = maxRgb / maxRyb;
                 r *= n;
                 y *= n;
                 b *= n;
@@ -52,7 +52,7 @@ namespace DRARITEC.Crafties.CharEditor.ColorBlender
             var r = ryb.x - white;
             var y = ryb.y - white;
             var b = ryb.z - white;
-            var maxYellow = Mathf.Max(r, Mathf.Max(y, b));
+            var maxRyb = Mathf.Max(r, Mathf.Max(y, b));
 
             var g = Mathf.Min(y, b);
             y -= g;
@@ -65,10 +65,10 @@ namespace DRARITEC.Crafties.CharEditor.ColorBlender
             r += y;
             g += y;
 
-            var maxGreen = Mathf.Max(r, Mathf.Max(g, b));
-            if (maxGreen > 0f)
+            var maxRgb = Mathf.Max(r, Mathf.Max(g, b));
+            if (maxRgb > 0f)
             {
-                var n = maxYellow / maxGreen;
+                var n = maxRyb / maxRgb;
                 r *= n;
                 g *= n;
                 b *= n;
