@@ -275,20 +275,20 @@ namespace DRARITEC.Crafties.CharEditor
       bakePrefab.transform.localPosition = Vector3.zero;
       bakePrefab.transform.localScale = Vector3.one;
 
-      var frontGO = bakePrefab.FindChildRecoursively("Back");
-      if (frontGO == null)
+      var backGO = bakePrefab.FindChildRecoursively("Back");
+      if (backGO == null)
       {
         Debug.LogError("Back not found");
         return null;
       }
 
-      var bounds = CalcBounds(frontGO);
+      var bounds = CalcBounds(backGO);
 
       var camera = bakePrefab.GetComponentInChildren<Camera>();
       if (camera == null)
       {
         // Named Camera under Back so that the Back/Camera lookup in SetupPrefabAndRender finds it.
-        camera = new GameObject("Camera") { transform = { parent = frontGO.transform } }.AddComponent<Camera>();
+        camera = new GameObject("Camera") { transform = { parent = backGO.transform } }.AddComponent<Camera>();
       }
 
       camera.farClipPlane = 1;
@@ -507,8 +507,8 @@ namespace DRARITEC.Crafties.CharEditor
         ApplyTextureRecursively(go, textureToApply);
       }
 
-      var backGO = go.FindChild("Back/Camera");
-      var camera = backGO.GetComponent<Camera>();
+      var cameraGO = go.FindChild("Back/Camera");
+      var camera = cameraGO.GetComponent<Camera>();
       RenderTexture renderTexture;
       if (!actualSize)
       {
