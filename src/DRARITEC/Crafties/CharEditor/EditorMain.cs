@@ -64,7 +64,7 @@ namespace DRARITEC.Crafties.CharEditor
             {
                 UIEventListener.Get(button).onPress += OnPress;
             }
-            string charName = (string)UiFsm.blackboard.GetVariable<string>("charEditorName").value;
+            string charName = UiFsm.blackboard.GetVariable<string>("charEditorName").value;
             if (charName != string.Empty)
             {
                 this.EditCharacter(charName);
@@ -240,7 +240,7 @@ namespace DRARITEC.Crafties.CharEditor
 
         public void Bake()
         {
-            var texture = this.Controller.GetWrappedTexture();
+            this.Controller.GetWrappedTexture();
         }
         #endregion
 

@@ -25,7 +25,7 @@ namespace DRARITEC.Crafties.CharEditor {
 			}
 
 			_ui = NGUITools.AddChild(UnityEngine.Object.FindObjectOfType<UIRoot>().gameObject, _prefab);
-			_photoTile = (_ui.GetComponentInChildren<PhotoTexture>() as MonoBehaviour).gameObject;
+			_photoTile = _ui.GetComponentInChildren<PhotoTexture>().gameObject;
 			PhotoCameraView view = (_ui.GetComponentInChildren<PhotoCameraView>());
 			view.BackButtonPressed += OnBackButtonPressed;
 			view.ShotButtonPressed += OnShotButtonPressed;

@@ -466,8 +466,7 @@ namespace DRARITEC.Crafties.CharEditor
         return null;
       }
 
-      var texture = SetupPrefabAndRender(unwrapPrefab, GameObject.Find("Unwrap").transform, _texture, false, isColored);
-      return texture;
+      return SetupPrefabAndRender(unwrapPrefab, GameObject.Find("Unwrap").transform, _texture, false, isColored);
     }
 
     public Texture2D GetPrintTexture(bool isColored)
