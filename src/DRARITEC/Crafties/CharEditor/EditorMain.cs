@@ -253,16 +253,16 @@ namespace DRARITEC.Crafties.CharEditor
         {
             Sound.ToolsShow.Play();
 
-            foreach (var _leftPanel in _leftPanelList)
+            foreach (var leftPanel in _leftPanelList)
             {
-                _leftPanel.transform.localPosition = new Vector3(_leftPanel.transform.localPosition.x - _animationOffset, _leftPanel.transform.localPosition.y, _leftPanel.transform.localPosition.z);
-                TweenPosition.Begin(_leftPanel, _animationTime, new Vector3(_leftPanel.transform.localPosition.x + _animationOffset, _leftPanel.transform.localPosition.y, _leftPanel.transform.localPosition.z));
+                leftPanel.transform.localPosition = new Vector3(leftPanel.transform.localPosition.x - _animationOffset, leftPanel.transform.localPosition.y, leftPanel.transform.localPosition.z);
+                TweenPosition.Begin(leftPanel, _animationTime, new Vector3(leftPanel.transform.localPosition.x + _animationOffset, leftPanel.transform.localPosition.y, leftPanel.transform.localPosition.z));
             }
 
-            foreach (var _rightPanel in _rightPanelList)
+            foreach (var rightPanel in _rightPanelList)
             {
-                _rightPanel.transform.localPosition = new Vector3(_rightPanel.transform.localPosition.x + _animationOffset, _rightPanel.transform.localPosition.y, _rightPanel.transform.localPosition.z);
-                TweenPosition.Begin(_rightPanel, _animationTime, new Vector3(_rightPanel.transform.localPosition.x - _animationOffset, _rightPanel.transform.localPosition.y, _rightPanel.transform.localPosition.z));
+                rightPanel.transform.localPosition = new Vector3(rightPanel.transform.localPosition.x + _animationOffset, rightPanel.transform.localPosition.y, rightPanel.transform.localPosition.z);
+                TweenPosition.Begin(rightPanel, _animationTime, new Vector3(rightPanel.transform.localPosition.x - _animationOffset, rightPanel.transform.localPosition.y, rightPanel.transform.localPosition.z));
             }
         }
 
@@ -270,14 +270,14 @@ namespace DRARITEC.Crafties.CharEditor
         {
             Sound.ToolsShow.Play();
 
-            foreach (var _leftPanel in _leftPanelList)
+            foreach (var leftPanel in _leftPanelList)
             {
-                TweenPosition.Begin(_leftPanel, _animationTime, new Vector3(_leftPanel.transform.localPosition.x - _animationOffset, _leftPanel.transform.localPosition.y, _leftPanel.transform.localPosition.z));
+                TweenPosition.Begin(leftPanel, _animationTime, new Vector3(leftPanel.transform.localPosition.x - _animationOffset, leftPanel.transform.localPosition.y, leftPanel.transform.localPosition.z));
             }
 
-            foreach (var _rightPanel in _rightPanelList)
+            foreach (var rightPanel in _rightPanelList)
             {
-                TweenPosition.Begin(_rightPanel, _animationTime, new Vector3(_rightPanel.transform.localPosition.x + _animationOffset, _rightPanel.transform.localPosition.y, _rightPanel.transform.localPosition.z));
+                TweenPosition.Begin(rightPanel, _animationTime, new Vector3(rightPanel.transform.localPosition.x + _animationOffset, rightPanel.transform.localPosition.y, rightPanel.transform.localPosition.z));
             }
         }
     }

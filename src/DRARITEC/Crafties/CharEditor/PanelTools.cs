@@ -84,19 +84,19 @@ namespace DRARITEC.Crafties.CharEditor
             _currentTool.Enable(this.PanelPalette.GetCurrentColor());
         }
 
-        private void SelectTool(ToolType tool)
+        private void SelectTool(ToolType toolType)
         {
-            foreach (var tl in _tools)
+            foreach (var tool in _tools)
             {
-                if (tl.Type != tool)
+                if (tool.Type != toolType)
                     continue;
                 
                 if (OnChangeTool != null)
                 {
-                    OnChangeTool(tl.Type);
+                    OnChangeTool(tool.Type);
                 }
                 DisableAllTools();
-                _currentTool = tl;
+                _currentTool = tool;
                 _currentTool.Enable(this.PanelPalette.GetCurrentColor());
                 if( _currentTool.Type == ToolType.Eraser)
                 {

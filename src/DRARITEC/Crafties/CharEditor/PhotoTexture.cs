@@ -39,8 +39,8 @@ namespace DRARITEC.Crafties.CharEditor {
 				snapshot.SetPixels(_texture.GetPixels());
 				snapshot.Apply();
 
-				var c = GetComponent<UITexture>();
-				c.mainTexture = snapshot;
+				var uiTexture = GetComponent<UITexture>();
+				uiTexture.mainTexture = snapshot;
 				transform.localScale = Vector3.one;
 
 				_texture.Stop();

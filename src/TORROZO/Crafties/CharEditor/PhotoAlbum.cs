@@ -88,13 +88,13 @@ namespace TORROZO.Crafties.CharEditor
 
             if (tex.width > tex.height)
             {
-                var k = (float)tex.width / (float)tex.height;
-                uiTexture.width = (int)(k * uiTexture.height);
+                var ratio = (float)tex.width / (float)tex.height;
+                uiTexture.width = (int)(ratio * uiTexture.height);
             }
             else
             {
-                var k = (float)tex.height / (float)tex.width;
-                uiTexture.height = (int)(k * uiTexture.width);
+                var ratio = (float)tex.height / (float)tex.width;
+                uiTexture.height = (int)(ratio * uiTexture.width);
             }
 
             go.transform.parent = _attachRoot.transform;
