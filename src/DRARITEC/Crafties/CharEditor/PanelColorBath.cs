@@ -92,8 +92,7 @@ namespace DRARITEC.Crafties.CharEditor
 
         private void MixBathColor(PanelColorContainer newColorContainer)
         {
-            Color blendedColor = new Color();
-            blendedColor = ColorBlender.ColorBlender.Blend(_colorContainerInBath._color, newColorContainer._color);
+            Color blendedColor = ColorBlender.ColorBlender.Blend(_colorContainerInBath._color, newColorContainer._color);
             _colorContainerInBath._color = blendedColor;
             _colorContainerInBath.ColorContainerClick();
             _colorContainerInBath.SetColor(blendedColor);
