@@ -182,7 +182,7 @@ namespace DRARITEC.Crafties.UI
 			{
 				NGUITools.SetActive(_character, false);
 				GestureController.TransmitMovableObjectFromNGUI(_movableObject);
-				_movableObject.OnDragFinishedCallback += OnMovableObjectDragFinsihed;
+				_movableObject.OnDragFinishedCallback += OnMovableObjectDragFinished;
 				_iconMovedToGame = true;
 				Stats.CharPanel(GestureController.GetManipulator().MovableObjectSelected as CharacterMovableObject, false);
 				ObjectIndexer.PanelState.Characters[_movableObject.name] = SceneController.CurrentScene;
@@ -217,9 +217,9 @@ namespace DRARITEC.Crafties.UI
 			}
 		}
 
-		protected void OnMovableObjectDragFinsihed(MovableObject movableObject, DropInfo dropInfo)
+		protected void OnMovableObjectDragFinished(MovableObject movableObject, DropInfo dropInfo)
 		{
-			_movableObject.OnDragFinishedCallback -= OnMovableObjectDragFinsihed;
+			_movableObject.OnDragFinishedCallback -= OnMovableObjectDragFinished;
 
 			if (dropInfo.Type == DropType.NotFound)
 			{
