@@ -179,9 +179,9 @@ namespace DRARITEC.Crafties.UI
             StartCoroutine(_showRandomHintsCoroutine);
         }
 
-        private void ObjectIndexerOnOnObjectDespawnCallback(string s, bool extra)
+        private void ObjectIndexerOnOnObjectDespawnCallback(string objectName, bool extra)
         {
-            var movable = MovableObjects.FirstOrDefault(m => m != null && m.name == s);
+            var movable = MovableObjects.FirstOrDefault(m => m != null && m.name == objectName);
 
             if (movable != null)
             {
@@ -345,11 +345,11 @@ namespace DRARITEC.Crafties.UI
             MovableObjects = FindObjectsOfType<MovableObject>().ToList();
             Slots = FindObjectsOfType<SlotDropDetector>();
 
-            GenerateIfNoAnotherInScene[] genIfNo = FindObjectsOfType<GenerateIfNoAnotherInScene>();
+            GenerateIfNoAnotherInScene[] generators = FindObjectsOfType<GenerateIfNoAnotherInScene>();
 
-            foreach (GenerateIfNoAnotherInScene genrateIfNo in genIfNo)
+            foreach (GenerateIfNoAnotherInScene generator in generators)
             {
-                genrateIfNo.OnGeneratedCallback += obj =>
+                generator.OnGeneratedCallback += obj =>
                 {
                     MovableObjects.Add(obj);
                     return;
