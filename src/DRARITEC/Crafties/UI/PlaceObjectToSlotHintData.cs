@@ -69,7 +69,7 @@ namespace DRARITEC.Crafties.UI
             {
                 if (Id.Contains("Seed"))
                 {
-                    bool diged = false;
+                    bool digged = false;
 
                     var heaps =
                         HintManager.StaticRoot.GetComponentsInChildren<HeapController>();
@@ -78,12 +78,12 @@ namespace DRARITEC.Crafties.UI
                     {
                         if (heap.HeapState == HeapState.Digged)
                         {
-                            diged = true;
+                            digged = true;
                             break;
                         }
                     }
 
-                    if (!diged)
+                    if (!digged)
                     {
                         return false;
                     }
