@@ -33,8 +33,8 @@ namespace DRARITEC.Crafties.UI
                 }
                 if (Id.Contains("Dig"))
                 {
-                    var hcs = HintManager.StaticRoot.GetComponentsInChildren<HeapController>();
-                    var emptyHeaps = hcs.Count(hc => hc.HeapState == HeapState.Empty);
+                    var heaps = HintManager.StaticRoot.GetComponentsInChildren<HeapController>();
+                    var emptyHeaps = heaps.Count(heap => heap.HeapState == HeapState.Empty);
                     if (emptyHeaps == 0)
                     {
                         return true;
