@@ -39,7 +39,7 @@ namespace Tests.Unity
 
             Assert.Same(b, root.FindChild("A/B"));
             Assert.Null(root.FindChild("B"));
-            Assert.Same(d, root.FindChildRecoursively("D"));
+            Assert.Same(d, root.FindChildRecursively("D"));
             Assert.Same(d.transform, root.transform.FindChildByName("D"));
             Assert.Equal("Root/A/B", b.GetPath());
             Assert.Equal("A/B", b.GetPath(root));

@@ -275,7 +275,7 @@ namespace DRARITEC.Crafties.CharEditor
       bakePrefab.transform.localPosition = Vector3.zero;
       bakePrefab.transform.localScale = Vector3.one;
 
-      var backGO = bakePrefab.FindChildRecoursively("Back");
+      var backGO = bakePrefab.FindChildRecursively("Back");
       if (backGO == null)
       {
         Debug.LogError("Back not found");
@@ -713,7 +713,7 @@ namespace DRARITEC.Crafties.CharEditor
 
     private void SetupLayers()
     {
-      gameObject.FindChildRecoursively("DrawAreaPanel").SetLayerRecursively(LayerMask.NameToLayer("CharacterEditor"));
+      gameObject.FindChildRecursively("DrawAreaPanel").SetLayerRecursively(LayerMask.NameToLayer("CharacterEditor"));
     }
 
     #region Gizmos

@@ -106,7 +106,7 @@ namespace DRARITEC.Unity.Extensions
         /// <param name="root">The object to start looking from.</param>
         /// <param name="name">The name of the child to look for.</param>
         /// <returns>The first child game object by that name or null if it isn't found.</returns>
-        public static GameObject FindChildRecoursively(this GameObject root, string name)
+        public static GameObject FindChildRecursively(this GameObject root, string name)
         {
             // Direct children (or a path) are checked first, then each child's subtree in sibling
             // order. A deep match under an earlier sibling therefore wins over a shallow one under
@@ -118,7 +118,7 @@ namespace DRARITEC.Unity.Extensions
             for (int i = 0; i < root.transform.childCount; ++i)
             {
                 GameObject childObj = root.transform.GetChild(i).gameObject;
-                GameObject res = FindChildRecoursively(childObj, name);
+                GameObject res = FindChildRecursively(childObj, name);
                 if (res != null) return res;
             }
             // Also reached when the object has no children.
