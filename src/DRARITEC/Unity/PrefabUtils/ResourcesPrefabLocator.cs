@@ -14,13 +14,13 @@ namespace DRARITEC.Unity.PrefabUtils
 
     public GameObject GetPrefab(string prefabName)
     {
-      if (!_prefabPaths.Any((p) => p == prefabName || p.EndsWith("/" + prefabName)))
+      var prefabPath = _prefabPaths.FirstOrDefault((p) => p == prefabName || p.EndsWith("/" + prefabName));
+      if (prefabPath == null)
       {
         Debug.LogError(string.Format("Couldn't find prefab with name \"{0}\"! Check ResourcesPrefabLocator config!", prefabName));
         return null;
       }
 
-      var prefabPath = _prefabPaths.FirstOrDefault((p) => p == prefabName || p.EndsWith("/" + prefabName));
       return Resources.Load<GameObject>(prefabPath);
     }
   }
